@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+using Trainer.Faceplates.Base.ViewModel;
+
+namespace Trainer.Faceplates.Base.View;
+
+/// <summary>
+/// Логика взаимодействия для CustomValve01ToolbarView.xaml
+/// </summary>
+public partial class CustomValve01ToolbarView : UserControl
+{
+    public CustomValve01ToolbarView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Trainer.Faceplates.Base.ViewModel.Design;
+
+public sealed class OriginChangeValueBaseControlProcessViewModelDesign : BaseControlProcessViewModelDesign
+{
+   public OriginChangeValueBaseControlProcessViewModelDesign()
+   {
+      ChangeValue = new OriginChangeValueViewModelDesign();
+   }
+}

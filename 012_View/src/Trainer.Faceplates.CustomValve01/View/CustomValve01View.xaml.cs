@@ -1,0 +1,13 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Trainer.Faceplates.CustomValve01.View
+{
+    public partial class CustomValve01View : UserControl
+    {
+        public CustomValve01View()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using Trainer.Faceplates.Base.ViewModel;
+using Trainer.Model.ViewModel;
+using DataAccess.CommonBinding.ViewModel;
+
+namespace Trainer.Faceplates.Base.ViewModel;
+
+public sealed class MonAnSInnerImitationChangeValueViewModel : OriginChangeValueViewModel
+{
+    public MonAnSInnerImitationChangeValueViewModel(
+        string header,
+        TagBindingViewModel valueChangedBinding,
+        BaseControlProcessViewModel faceplate)
+            : base(header, valueChangedBinding, faceplate) { }
+
+    protected override void ApplyValue(object parameter)
+    {
+        _faceplate.ChangeValue = default!;
+        if (BaseViewModel.UsedInViewer && ValueChangedBinding.IsSet)
+        {
+            ValueChangedBinding.CurrentBinding!.Value = (IComparable)Value;
+
+            ExtendedProcessing?.Invoke(Value);
+        }
+    }
+}

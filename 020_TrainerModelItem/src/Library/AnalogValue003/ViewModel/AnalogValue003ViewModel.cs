@@ -1,0 +1,648 @@
+namespace Trainer.Model.Item.Library.AnalogValue003.ViewModel
+{
+    using System;
+    using System.IO;
+    using System.Windows;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using DataAccess.CommonBinding.ViewModel;
+
+    using DataAccess.Service;
+    using WelraDor.CurrentTrends.Component.Wpf;
+    using Trainer.Alarm.Controls;
+    using Trainer.Alarm.Storage;
+    using Trainer.CustomEventArgs;
+    using Trainer.Faceplates.MonAnS.ViewModel;
+    using Trainer.Model.Item.ViewModel;
+    using Trainer.Model.ViewModel;
+
+    /// <summary>
+    ///     Analog Value 003 ViewModel.
+    /// </summary>
+    public sealed class AnalogValue003ViewModel : FormItemViewModel
+    {
+        /// <summary>
+        ///     The switch off.
+        /// </summary>
+        private const int STROKE_OFF = 0;
+        private const int IMITATION_DISABLED = 0;
+        private const int IMITATION_ENABLED = 1;
+
+        /// <summary>
+        ///     The current item.
+        /// </summary>
+        private readonly AnalogValue003Item _model;
+
+        private Color _currentForegroundColor = Colors.Black;
+        private Color _currentBackgroundColor = Colors.White;
+        private AlarmCondition _currentAlarmCondition;
+        private Color _currentStrokeColor = Colors.Black;
+        private double _currentStrokeThickness;
+        private SwitchState _currentStrokeSwitchState;
+        private bool _isImitationMode;
+
+        public Color CurrentForegroundColor
+        {
+            get => _currentForegroundColor;
+            set => SetValue(ref _currentForegroundColor, value, nameof(CurrentForegroundColor));
+        }
+
+        public Color CurrentBackgroundColor
+        {
+            get => _currentBackgroundColor;
+            set => SetValue(ref _currentBackgroundColor, value, nameof(CurrentBackgroundColor));
+        }
+
+        public Color CurrentStrokeColor
+        {
+            get => _currentStrokeColor;
+            set => SetValue(ref _currentStrokeColor, value, nameof(CurrentStrokeColor));
+        }
+
+        public double CurrentStrokeThickness
+        {
+            get => _currentStrokeThickness;
+            set => SetValue(ref _currentStrokeThickness, value, nameof(CurrentStrokeThickness));
+        }
+
+        private object _currentValue = 0;
+
+        public object CurrentValue
+        {
+            get => _currentValue;
+            set => SetValue(ref _currentValue, value, nameof(CurrentValue));
+        }
+
+        public double ClampValue
+        {
+            get => _model.ClampValue;
+            set
+            {
+                _model.ClampValue = value;
+                OnPropertyChanged(nameof(ClampValue));
+                if (UsedInEditor && MainBinding.IsNotSet)
+                {
+                    CurrentValue = value;
+                }
+            }
+        }
+
+        public Color ClampForegroundColor
+        {
+            get => _model.ClampForegroundColor;
+            set
+            {
+                _model.ClampForegroundColor = value;
+                OnPropertyChanged(nameof(ClampForegroundColor));
+            }
+        }
+
+        public Color ClampBackgroundColor
+        {
+            get => _model.ClampBackgroundColor;
+            set
+            {
+                _model.ClampBackgroundColor = value;
+                OnPropertyChanged(nameof(ClampBackgroundColor));
+            }
+        }
+        public TextAlignment TextLabelAlignment
+        {
+            get => _model.TextLabelAlignment;
+            set
+            {
+                _model.TextLabelAlignment = value;
+                OnPropertyChanged(nameof(TextLabelAlignment));
+            }
+        }
+
+        public string Format
+        {
+            get => _model.Format;
+            set
+            {
+                _model.Format = value;
+                OnPropertyChanged(nameof(Format));
+            }
+        }
+
+        public FontFamily FontFamilyName
+        {
+            get => new FontFamily(_model.FontFamilyName);
+            set
+            {
+                _model.FontFamilyName = value.ToString();
+                OnPropertyChanged(nameof(FontFamilyName));
+            }
+        }
+
+        public double FontSize
+        {
+            get => _model.FontSize;
+            set
+            {
+                _model.FontSize = value;
+                OnPropertyChanged(nameof(FontSize));
+            }
+        }
+
+        public FontWeight TextFontWeight
+        {
+            get => Shared.FontOptions.FontHelper.GetFontWeight(_model.TextFontWeight);
+            set
+            {
+                _model.TextFontWeight = value.ToString();
+                OnPropertyChanged(nameof(TextFontWeight));
+            }
+        }
+
+        public FontStyle TextFontStyle
+        {
+            get => Shared.FontOptions.FontHelper.GetFontStyle(_model.TextFontStyle);
+            set
+            {
+                _model.TextFontStyle = value.ToString();
+                OnPropertyChanged(nameof(TextFontStyle));
+            }
+        }
+
+        public TagBindingViewModel StrokeControlBinding { get; set; }
+
+        public string StrokeControlSource
+        {
+            get => _model.StrokeControlSource;
+            set
+            {
+                _model.StrokeControlSource = value;
+                OnPropertyChanged(nameof(StrokeControlSource));
+            }
+        }
+
+        public Color StrokeColorOn
+        {
+            get => _model.StrokeColorOn;
+            set
+            {
+                _model.StrokeColorOn = value;
+                OnPropertyChanged(nameof(StrokeColorOn));
+            }
+        }
+
+        public Color StrokeColorOff
+        {
+            get => _model.StrokeColorOff;
+            set
+            {
+                _model.StrokeColorOff = value;
+                OnPropertyChanged(nameof(StrokeColorOff));
+            }
+        }
+
+        public double StrokeThicknessOn
+        {
+            get => _model.StrokeThicknessOn;
+            set
+            {
+                _model.StrokeThicknessOn = value;
+                OnPropertyChanged(nameof(StrokeThicknessOn));
+            }
+        }
+
+        public double StrokeThicknessOff
+        {
+            get => _model.StrokeThicknessOff;
+            set
+            {
+                _model.StrokeThicknessOff = value;
+                OnPropertyChanged(nameof(StrokeThicknessOff));
+            }
+        }
+
+        public Color NRBackgroundColor
+        {
+            get => _model.NRBackgroundColor;
+            set
+            {
+                _model.NRBackgroundColor = value;
+                OnPropertyChanged(nameof(NRBackgroundColor));
+            }
+        }
+
+        public Color HiHiBackgroundColor
+        {
+            get => _model.HiHiBackgroundColor;
+            set
+            {
+                _model.HiHiBackgroundColor = value;
+                OnPropertyChanged(nameof(HiHiBackgroundColor));
+            }
+        }
+
+        public Color HiBackgroundColor
+        {
+            get => _model.HiBackgroundColor;
+            set
+            {
+                _model.HiBackgroundColor = value;
+                OnPropertyChanged(nameof(HiBackgroundColor));
+            }
+        }
+
+        public Color LoBackgroundColor
+        {
+            get => _model.LoBackgroundColor;
+            set
+            {
+                _model.LoBackgroundColor = value;
+                OnPropertyChanged(nameof(LoBackgroundColor));
+            }
+        }
+
+        public Color LoLoBackgroundColor
+        {
+            get => _model.LoLoBackgroundColor;
+            set
+            {
+                _model.LoLoBackgroundColor = value;
+                OnPropertyChanged(nameof(LoLoBackgroundColor));
+            }
+        }
+
+        public Color FailBackgroundColor
+        {
+            get => _model.FailBackgroundColor;
+            set
+            {
+                _model.FailBackgroundColor = value;
+                OnPropertyChanged(nameof(FailBackgroundColor));
+            }
+        }
+
+        public Color NRForegroundColor
+        {
+            get => _model.NRForegroundColor;
+            set
+            {
+                _model.NRForegroundColor = value;
+                OnPropertyChanged(nameof(NRForegroundColor));
+            }
+        }
+
+        public Color HiHiForegroundColor
+        {
+            get => _model.HiHiForegroundColor;
+            set
+            {
+                _model.HiHiForegroundColor = value;
+                OnPropertyChanged(nameof(HiHiForegroundColor));
+            }
+        }
+
+        public Color HiForegroundColor
+        {
+            get => _model.HiForegroundColor;
+            set
+            {
+                _model.HiForegroundColor = value;
+                OnPropertyChanged(nameof(HiForegroundColor));
+            }
+        }
+
+        public Color LoForegroundColor
+        {
+            get => _model.LoForegroundColor;
+            set
+            {
+                _model.LoForegroundColor = value;
+                OnPropertyChanged(nameof(LoForegroundColor));
+            }
+        }
+
+        public Color LoLoForegroundColor
+        {
+            get => _model.LoLoForegroundColor;
+            set
+            {
+                _model.LoLoForegroundColor = value;
+                OnPropertyChanged(nameof(LoLoForegroundColor));
+            }
+        }
+
+        public Color FailForegroundColor
+        {
+            get => _model.FailForegroundColor;
+            set
+            {
+                _model.FailForegroundColor = value;
+                OnPropertyChanged(nameof(FailForegroundColor));
+            }
+        }
+
+        public TagBindingViewModel ImitationBinding { get; set; }
+
+        public TagBindingViewModel PVImitationBinding { get; set; }
+
+        public string ImitationSource
+        {
+            get => _model.ImitationSource;
+            set
+            {
+                _model.ImitationSource = value;
+                OnPropertyChanged(nameof(ImitationSource));
+            }
+        }
+
+        public string PVImitationSource
+        {
+            get => _model.PVImitationSource;
+            set
+            {
+                _model.PVImitationSource = value;
+                OnPropertyChanged(nameof(PVImitationSource));
+            }
+        }
+
+        public AlarmCondition CurrentAlarmCondition
+        {
+            get => _currentAlarmCondition;
+            set
+            {
+                SetValue(ref _currentAlarmCondition, value, nameof(CurrentAlarmCondition));
+                switch (_currentAlarmCondition)
+                {
+                    case AlarmCondition.NORMAL:
+                        CurrentBackgroundColor = NRBackgroundColor;
+                        CurrentForegroundColor = NRForegroundColor;
+                        break;
+                    case AlarmCondition.HI_HI:
+                        CurrentBackgroundColor = HiHiBackgroundColor;
+                        CurrentForegroundColor = HiHiForegroundColor;
+                        break;
+                    case AlarmCondition.HI:
+                        CurrentBackgroundColor = HiBackgroundColor;
+                        CurrentForegroundColor = HiForegroundColor;
+                        break;
+                    case AlarmCondition.LO:
+                        CurrentBackgroundColor = LoBackgroundColor;
+                        CurrentForegroundColor = LoForegroundColor;
+                        break;
+                    case AlarmCondition.LO_LO:
+                        CurrentBackgroundColor = LoLoBackgroundColor;
+                        CurrentForegroundColor = LoLoForegroundColor;
+                        break;
+                    default:
+                        CurrentBackgroundColor = ClampBackgroundColor;
+                        CurrentForegroundColor = ClampForegroundColor;
+                        break;
+                }
+            }
+        }
+
+        public SwitchState CurrentStrokeSwitchState
+        {
+            get => _currentStrokeSwitchState;
+            set
+            {
+                SetValue(ref _currentStrokeSwitchState, value, nameof(CurrentStrokeSwitchState));
+                switch (_currentStrokeSwitchState)
+                {
+                    case SwitchState.OFF:
+                        CurrentStrokeColor = StrokeColorOff;
+                        CurrentStrokeThickness = StrokeThicknessOff;
+                        break;
+                    case SwitchState.ON:
+                        CurrentStrokeColor = StrokeColorOn;
+                        CurrentStrokeThickness = StrokeThicknessOn;
+                        break;
+                    default:
+                        CurrentStrokeColor = StrokeColorOff;
+                        CurrentStrokeThickness = StrokeThicknessOff;
+                        break;
+                }
+            }
+        }
+
+        public int StrokeOff => STROKE_OFF;
+        public int ImitationEnabled => IMITATION_ENABLED;
+        public int ImitationDisabled => IMITATION_DISABLED;
+
+        private bool StateIsFormsFromAlarm =>
+            ControlProcessViewModel is MonAnSControlViewModel m && 
+            (m.IsEnabledSelfAlarms && m.PVBinding.IsSet || m.IsEnabledOuterAlarms && m.AlmBinding.IsSet);
+
+        public bool IsImitationMode
+        {
+            get => _isImitationMode;
+            set
+            {
+                if (_isImitationMode != value)
+                {
+                    _isImitationMode = value;
+                    OnPropertyChanged(nameof(IsImitationMode));
+                    if (_isImitationMode)
+                    {
+                        if (PVImitationBinding.CurrentBinding != null)
+                            PVImitationBinding.CurrentBinding.OnValueReadedReInvoke();
+                    }
+                    else
+                        MainBinding.CurrentBinding?.OnValueReadedReInvoke();
+                }
+            }
+        }
+
+        /// <summary>
+        ///     Gets a value indicating whether this instance is pid value.
+        /// </summary>
+        public override bool IsPIDValue => true;
+
+        /// <summary>
+        ///     Initializes a new instance of the <see cref="AnalogValue003ViewModel" /> class.
+        /// </summary>
+        public AnalogValue003ViewModel(AnalogValue003Item model)
+            : base(model)
+        {
+            _model = model ?? throw new ArgumentNullException($"{nameof(AnalogValue003ViewModel)} argument model is null.");
+            StrokeControlBinding = new TagBindingViewModel(StrokeControlSource).Subscribe(source => StrokeControlSource = source);
+            ImitationBinding = new TagBindingViewModel(ImitationSource).Subscribe(source => ImitationSource = source);
+            PVImitationBinding = new TagBindingViewModel(PVImitationSource)
+            {
+                IsEnabledClampLimits = true,
+                IsEnabledClampScale = true
+            }.Subscribe(source => PVImitationSource = source);
+
+            ResetState();
+
+            if (UsedInViewer)
+            {
+                if (StrokeControlBinding.IsSet)
+                {
+                    ServiceContext.DataAccessProvider.AddReadBinding(StrokeControlBinding.CurrentBinding);
+                    StrokeControlBinding.ValueReaded += StrokeControlReadedHandler;
+                }
+
+                if (ImitationBinding.IsSet)
+                {
+                    ServiceContext.DataAccessProvider.AddReadBinding(ImitationBinding.CurrentBinding);
+                    ImitationBinding.ValueReaded += ImitationReadedHandler;
+                }
+
+                if (PVImitationBinding.IsSet)
+                {
+                    ServiceContext.DataAccessProvider.AddReadBinding(PVImitationBinding.CurrentBinding);
+                    PVImitationBinding.ValueReaded += PVImitationBindingReadedHandler;
+                }
+
+                if (ControlProcessViewModel != null)
+                    ControlProcessViewModel.AlarmChanged += AlarmChangedHandler;
+            }
+            else
+            {
+                ImitationBinding.SetClampValue(0);
+                PVImitationBinding.SetClampValue(8.9d);
+            }
+        }
+
+        public override void ResetState()
+        {
+            _currentAlarmCondition = AlarmCondition.NORMAL;
+            _currentStrokeSwitchState = SwitchState.OFF;
+            _currentStrokeColor = StrokeColorOff;
+            _currentStrokeThickness = StrokeThicknessOff;
+            if (StateIsFormsFromAlarm)
+            {
+                _currentBackgroundColor = NRBackgroundColor;
+                _currentForegroundColor = NRForegroundColor;
+                _currentValue = 0;
+            }
+            else
+            {
+                _currentBackgroundColor = ClampBackgroundColor;
+                _currentForegroundColor = ClampForegroundColor;
+                _currentValue = ClampValue;
+            }
+
+            base.ResetState();
+        }
+
+        /// <summary>
+        ///     Copies this instance.
+        /// </summary>
+        /// <returns>A <see cref="BaseFormItemViewModel" />.</returns>
+        public override BaseFormItemViewModel Copy()
+        {
+            return new AnalogValue003ViewModel(_model.Copy() as AnalogValue003Item);
+        }
+
+        /// <summary>
+        ///     Creates new item.
+        /// </summary>
+        /// <param name="formFileName">Name of the form file.</param>
+        /// <param name="itemName">Name of the item.</param>
+        /// <returns>
+        ///     <see cref="ModelFormItem" />.
+        /// </returns>
+        public override ModelFormItem NewItem(string formFileName, string itemName)
+        {
+            return New<AnalogValue003Item>(Path.GetDirectoryName(formFileName), itemName);
+        }
+
+        /// <summary>
+        ///     Returns a <see cref="System.String" /> that represents this instance.
+        /// </summary>
+        /// <returns>
+        ///     A <see cref="System.String" /> that represents this instance.
+        /// </returns>
+        public override string ToString()
+        {
+            return _model.ItemName;
+        }
+
+        /// <summary>
+        ///     Called when [value readed].
+        /// </summary>
+        /// <param name="sender">The sender.</param>
+        /// <param name="args">The <see cref="ValueReadedEventArgs" /> instance containing the event data.</param>
+        protected override void MainBindingReadedHandler(object sender, ValueReadedEventArgs args)
+        {
+            if (!IsImitationMode)
+            {
+                CurrentValue = args.Value;
+            }
+        }
+
+        private void StrokeControlReadedHandler(object sender, ValueReadedEventArgs args)
+        {
+            if (args.ToInt() > 0)
+            {
+                CurrentStrokeSwitchState = SwitchState.ON;
+            }
+            else
+            {
+                CurrentStrokeSwitchState = SwitchState.OFF;
+            }
+        }
+
+        private void ImitationReadedHandler(object sender, ValueReadedEventArgs args)
+        {
+            try
+            {
+                int imitationState = args.ToInt();
+                IsImitationMode = imitationState == ImitationEnabled;
+            }
+            catch (Exception)
+            {
+                return;
+            }
+        }
+
+        private void PVImitationBindingReadedHandler(object sender, ValueReadedEventArgs args)
+        {
+            if (IsImitationMode)
+            {
+                CurrentValue = args.Value;
+            }
+        }
+
+        private void AlarmChangedHandler(object sender, AlarmChangedEventArgs args)
+        {
+            if (args.Alarm != null)
+            {
+                CurrentAlarmCondition = args.Alarm.Condition;
+            }
+            else
+            {
+                if (args.IsFailed)
+                {
+                    CurrentBackgroundColor = FailBackgroundColor;
+                    CurrentForegroundColor = FailForegroundColor;
+                }
+                else
+                {
+                    CurrentAlarmCondition = AlarmCondition.NORMAL;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Executes the mouse move command.
+        /// </summary>
+        /// <param name="parameter">The parameter.</param>
+        protected override void ExecuteMouseMoveCommand(object parameter)
+        {
+            if (UsedInViewer)
+            {
+                MouseEventArgs e = parameter as MouseEventArgs;
+                if (e is { LeftButton: MouseButtonState.Pressed })
+                {
+                    CurrentTrendVariable trend = GetTrendItem();
+                    if (trend != null)
+                        DragDrop.DoDragDrop(e.Source as DependencyObject, trend, DragDropEffects.Copy);
+                }
+            }
+            else
+            {
+                base.ExecuteMouseMoveCommand(parameter);
+            }
+        }
+    }
+}

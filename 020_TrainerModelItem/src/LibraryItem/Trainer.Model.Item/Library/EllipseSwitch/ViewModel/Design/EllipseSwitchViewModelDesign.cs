@@ -1,0 +1,33 @@
+using System.Windows.Media;
+
+using Trainer.Model.Item.ViewModel;
+using Trainer.Settings;
+
+namespace Trainer.Model.Item.Library.EllipseSwitch.ViewModel.Design
+{
+    public sealed class EllipseSwitchViewModelDesign : BaseFormSwitchItemViewModel
+    {
+        public Color StrokeColor { get; set; }
+        public double StrokeLength { get; set; }
+        public double SpaceLength { get; set; }
+        public PenLineCap StrokeDashCap { get; set; }
+        public double StrokeThickness { get; set; }
+
+        public EllipseSwitchViewModelDesign()
+        {
+            ItemColor = Colors.OrangeRed;
+            StrokeColor = Colors.Black;
+            StrokeLength = 1;
+            SpaceLength = 1;
+            StrokeThickness = 1;
+            ItemWidth = 150;
+            ItemHeight = 150;
+            ItemColor = DefaultColors.DefaultColor;
+        }
+
+        public override string ToString()
+        {
+            return @"Ellipse Switch";
+        }
+    }
+}

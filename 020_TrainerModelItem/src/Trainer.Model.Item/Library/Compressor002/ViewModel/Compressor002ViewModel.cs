@@ -1,0 +1,74 @@
+using System.IO;
+using System.Windows;
+using Trainer.Model.Item.ViewModel;
+
+namespace Trainer.Model.Item.Library.Compressor002.ViewModel
+{
+    public sealed class Compressor002ViewModel : FormDiscreteStateItemViewModel
+    {
+        public override bool CommandSettingsAvailable
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override bool BorderAttentionPropertyAvailable
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public Compressor002ViewModel(ModelFormDiscreteStateItem modelDiscreteStateItem) : base(modelDiscreteStateItem)
+        {
+            if (Trainer.Model.ViewModel.BaseViewModel.UsedInViewer)
+                base.InitView();
+
+            if (Trainer.Model.ViewModel.BaseViewModel.UsedInEditor)
+                InitEdit();
+        }
+
+        #region Service IFormItem/IDataTemplateCopy Members
+
+        public override BaseFormItemViewModel Copy()
+        {
+            var copyItem = new Compressor002ViewModel(this._modelDiscreteStateItem.Copy() as ModelFormDiscreteStateItem);
+
+            return copyItem;
+        }
+
+        public override ModelFormItem NewItem(string formFileName, string itemName)
+        {
+            return ModelFormItem.New<Compressor002Item>(Path.GetDirectoryName(formFileName), itemName);
+        }
+
+        public override string ToString()
+        {
+            return this._modelDiscreteStateItem.ItemName;
+        }
+
+        #endregion
+
+        public override CustomCommand CustomCommandType
+        {
+            get
+            {
+                // По умолчанию
+                if (_modelItem.CustomCommandType != CustomCommand.ControlWindow)
+                    _modelItem.CustomCommandType = CustomCommand.ControlWindow;
+
+                return _modelItem.CustomCommandType;
+            }
+            set
+            {
+                _modelItem.CustomCommandType = value;
+
+                base.OnPropertyChanged(nameof(CustomCommandType));
+                base.OnPropertyChanged(nameof(IsShowControlWindowCommand));
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace Trainer.Model.Item.Library.ElectroValve01.View
+{
+    /// <summary>
+    /// Interaction logic for ElectroValve01v03View.xaml
+    /// </summary>
+    public partial class ElectroValve01v03View : UserControl
+    {
+        public ElectroValve01v03View()
+        {
+            InitializeComponent();
+        }
+    }
+}

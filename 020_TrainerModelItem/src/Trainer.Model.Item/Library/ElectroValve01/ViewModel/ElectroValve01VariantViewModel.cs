@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using Trainer.Model.Item.ViewModel;
+
+namespace Trainer.Model.Item.Library.ElectroValve01.ViewModel
+{
+    /// <summary>
+    /// ViewModel для варианта отображения.
+    /// </summary>
+    public sealed class ElectroValve01VariantViewModel : VariantViewModel
+    {
+        public ElectroValve01VariantViewModel(int variant, string description) : base(variant, description)
+        {
+        }
+
+        public static List<ElectroValve01VariantViewModel> GetVariants()
+        {
+            return new List<ElectroValve01VariantViewModel>()
+            {
+                new ElectroValve01VariantViewModel(1, "Обычный"),
+                new ElectroValve01VariantViewModel(2, "Повернут на 90 гр."),
+                new ElectroValve01VariantViewModel(3, "Повернут на -90 гр."),
+                new ElectroValve01VariantViewModel(4, "Низкий"),
+            };
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace Trainer.Model.Item.Library.ElectroValve02.View
+{
+    /// <summary>
+    /// Interaction logic for ElectroValve02v01View.xaml
+    /// </summary>
+    public partial class ElectroValve02v01View : UserControl
+    {
+        public ElectroValve02v01View()
+        {
+            InitializeComponent();
+        }
+    }
+}
