@@ -53,6 +53,7 @@ public class AlarmItem
         State = alarm.State;
         Status = alarm.Status;
         Shelve = alarm.Shelve;
+        UnshelveTicks = alarm.UnshelveTicks;
     }
     public AlarmItem Copy(bool isBlank)
     {

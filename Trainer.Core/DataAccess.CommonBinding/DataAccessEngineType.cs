@@ -1,0 +1,11 @@
+namespace DataAccess.CommonBinding
+{
+    /// <summary>
+    /// Способ обмена данными с моделью процесса.
+    /// </summary>
+    public enum DataAccessEngineType
+    {
+        OPC,
+        MQ
+    }
+}

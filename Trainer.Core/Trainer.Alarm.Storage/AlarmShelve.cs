@@ -1,0 +1,11 @@
+namespace Trainer.Alarm.Storage
+{
+    /// <summary>
+    /// Сообщение отложено оператором или нет.
+    /// </summary>
+    public enum AlarmShelve
+    {
+        Unshelved,
+        Shelved
+    }
+}
