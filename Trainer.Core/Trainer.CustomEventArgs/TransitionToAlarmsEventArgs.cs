@@ -1,0 +1,11 @@
+using System;
+
+namespace Trainer.CustomEventArgs
+{
+    /// <summary>
+    /// Переход к списку сообщений.
+    /// </summary>
+    public class TransitionToAlarmsEventArgs : EventArgs
+    {
+    }
+}
