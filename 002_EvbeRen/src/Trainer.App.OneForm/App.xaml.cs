@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
 using DataAccess.Service;
-using DataAccess.Service.ViewModel;
 using Trainer.Alarm.Controls.ViewModel;
 using Trainer.Alarm.Storage.AmbientContext;
 using Trainer.Helpers;

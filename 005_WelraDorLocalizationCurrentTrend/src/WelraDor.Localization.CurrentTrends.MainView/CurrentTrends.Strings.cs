@@ -209,6 +209,18 @@ namespace WelraDor.Localization.CurrentTrends.MainView {
             }
         }
 
+        public static string Remove {
+            get {
+                return ResourceManager.GetString("Remove", resourceCulture);
+            }
+        }
+
+        public static string RemoveTrend {
+            get {
+                return ResourceManager.GetString("RemoveTrend", resourceCulture);
+            }
+        }
+
         public static string RightAxis {
             get {
                 return ResourceManager.GetString("RightAxis", resourceCulture);

@@ -7,7 +7,7 @@ using ScottPlot.Plottable;
 using WelraDor.CurrentTrends.Component.Wpf.ViewModels;
 using WelraDor.Common.TrendPlots.Wrappers;
 using ScottPlot;
-using WelraDor.Localization.CurrentTrends.Settings;
+using WelraDor.Localization.CurrentTrends.MainView;
 using MessageBox = System.Windows.MessageBox;
 
 namespace WelraDor.CurrentTrends.Component.Wpf.Views

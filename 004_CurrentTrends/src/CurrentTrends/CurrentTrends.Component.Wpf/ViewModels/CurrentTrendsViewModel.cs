@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using WelraDor.Common.Contracts;
-using WelraDor.CurrentTrends.Component.Wpf.ViewModels.Trends;
 using Exception = System.Exception;
 
 namespace WelraDor.CurrentTrends.Component.Wpf.ViewModels
@@ -112,11 +111,10 @@ namespace WelraDor.CurrentTrends.Component.Wpf.ViewModels
                     trendVariableViewModel.PlotEntities?.AddValues(values);
                     
                     OnPropertyChanged(nameof(IsAnyShowTrendData));
-                    
-                    WeakEventManager<Trainer.Trend.Storage.ITrendStorage, Trainer.Trend.Storage.TrendItemEventArgs>.AddHandler(
-                        Trainer.Trend.Storage.AmbientContext.TrendStorageContext.Storage, "NewItemEvent", NewItemEventHandler);
                 }
 
+                WeakEventManager<Trainer.Trend.Storage.ITrendStorage, Trainer.Trend.Storage.TrendItemEventArgs>.AddHandler(
+                    Trainer.Trend.Storage.AmbientContext.TrendStorageContext.Storage, "NewItemEvent", NewItemEventHandler);
                 AutoScaleXY();
             }
         }
@@ -166,7 +164,7 @@ namespace WelraDor.CurrentTrends.Component.Wpf.ViewModels
             if (trendVariable != null && !Trends.Any(e => e.ValueSource.Equals(trendVariable.ValueSource)))
             {
                 var trendVm = new CurrentTrendVariableViewModel(trendVariable);
-                trendVm.Index = Trends.Count + DefaultAxesCount;
+                trendVm.Index = Trends.Count == 0 ? DefaultAxesCount : Trends.Max(trend => trend.Index) + 1;
 
                 Trends.Add(trendVm);
 
@@ -188,9 +186,6 @@ namespace WelraDor.CurrentTrends.Component.Wpf.ViewModels
                     trendVm.PlotEntities?.AddValues(values);
 
                     OnPropertyChanged(nameof(IsAnyShowTrendData));
-
-                    WeakEventManager<Trainer.Trend.Storage.ITrendStorage, Trainer.Trend.Storage.TrendItemEventArgs>.AddHandler(
-                        Trainer.Trend.Storage.AmbientContext.TrendStorageContext.Storage, "NewItemEvent", NewItemEventHandler);
 
                     AutoScaleXY();
                 }
@@ -439,6 +434,7 @@ namespace WelraDor.CurrentTrends.Component.Wpf.ViewModels
             }
 
             OnPropertyChanged(nameof(IsAnyShowTrendData));
+            PrintCommand.NotifyCanExecuteChanged();
         }
 
         private void NewItemEventHandler(object sender, Trainer.Trend.Storage.TrendItemEventArgs e)

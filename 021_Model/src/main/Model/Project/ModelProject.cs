@@ -387,7 +387,7 @@ namespace Trainer.Model.Project
             {
                 case DataAccessEngineType.OPC:
                     return await ViewServiceContext.FetchAllDataAccessSourcesAsync(OpcConnection);
-                case DataAccessEngineType.MessageQueue:
+                case DataAccessEngineType.MQ:
                     return await ViewServiceContext.FetchAllDataAccessSourcesAsync(MqConnection);
                 default:
                     return new List<string>();

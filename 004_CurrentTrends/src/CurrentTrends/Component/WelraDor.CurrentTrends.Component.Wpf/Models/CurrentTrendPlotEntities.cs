@@ -11,7 +11,7 @@ using WelraDor.Common.TrendPlots.Extensions;
 using WelraDor.Common.TrendPlots.Interfaces;
 using WelraDor.Common.TrendPlots.Plottables;
 using WelraDor.Common.TrendPlots.Wrappers;
-using WelraDor.Common.Utils;
+using Shared.Utils;
 using WelraDor.CurrentTrends.Component.Wpf.ViewModels;
 using WelraDor.CurrentTrends.Contracts;
 
