@@ -96,7 +96,7 @@ namespace Trainer.Faceplates.Base
         [XLSheetColumnsRange(6, 31, Header = "LocalMode")]
         public TextDiscreteState LocalMode { get; set; }
 
-        [XLSheetColumnsRange(6, 34, Header = "DetachMode")]
+        [XLSheetColumnsRange(7, 34, Header = "DetachMode")]
         public TextDiscreteState DetachMode { get; set; }
 
         [XLSheetColumn(37, Header = "Привязка OUT"), Tag]

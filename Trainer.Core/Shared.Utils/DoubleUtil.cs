@@ -9,7 +9,7 @@ namespace Shared.Utils
     {
         private const double Epsilon = 2.2204460492503131e-016;
 
-        public static bool AreClose(double value1, double value2)
+        public static bool AreClose(this double value1, double value2)
         {
             if (value1.Equals(value2))
             {

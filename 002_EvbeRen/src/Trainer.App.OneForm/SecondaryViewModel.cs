@@ -574,7 +574,7 @@ public sealed class SecondaryViewModel : ViewModelBase
          IsVisibleBottomPanelAlarm = true;
 
          if (AlarmsViewModel.CurrentPage == AlarmsListPage.None)
-            AlarmsViewModel.CurrentPage = AlarmsListPage.UnAcknowledgedAlarmsPage;
+            AlarmsViewModel.CurrentPage = AlarmsListPage.UnacknowledgedBasic;
       }
    }
 
@@ -587,7 +587,7 @@ public sealed class SecondaryViewModel : ViewModelBase
    private void ShowIncomingAlarmsList(object obj)
    {
       if (AlarmsViewModel != null)
-         AlarmsViewModel.CurrentPage = AlarmsListPage.RealTimeAlarmsPage;
+         AlarmsViewModel.CurrentPage = AlarmsListPage.Incoming;
    }
 
    #endregion
@@ -599,7 +599,7 @@ public sealed class SecondaryViewModel : ViewModelBase
    private void ShowUnacknowledgedAlarmsList(object obj)
    {
       if (AlarmsViewModel != null)
-         AlarmsViewModel.CurrentPage = AlarmsListPage.UnAcknowledgedAlarmsPage;
+         AlarmsViewModel.CurrentPage = AlarmsListPage.UnacknowledgedBasic;
    }
 
    #endregion
@@ -611,7 +611,7 @@ public sealed class SecondaryViewModel : ViewModelBase
    private void ShowAcknowledgedAlarmsList(Object obj)
    {
       if (AlarmsViewModel != null)
-         AlarmsViewModel.CurrentPage = AlarmsListPage.AcknowledgedAlarmsPage;
+         AlarmsViewModel.CurrentPage = AlarmsListPage.Acknowledged;
    }
 
    #endregion
@@ -623,7 +623,7 @@ public sealed class SecondaryViewModel : ViewModelBase
    private void ShowGoneAlarmsList(Object obj)
    {
       if (AlarmsViewModel != null)
-         AlarmsViewModel.CurrentPage = AlarmsListPage.GoneAlarmsPage;
+         AlarmsViewModel.CurrentPage = AlarmsListPage.Gone;
    }
 
    #endregion
@@ -635,7 +635,7 @@ public sealed class SecondaryViewModel : ViewModelBase
    private void ShowShelvedAlarmsList(Object obj)
    {
       if (AlarmsViewModel != null)
-         AlarmsViewModel.CurrentPage = AlarmsListPage.ShelvedAlarmsPage;
+         AlarmsViewModel.CurrentPage = AlarmsListPage.Shelved;
    }
 
    #endregion
@@ -647,7 +647,7 @@ public sealed class SecondaryViewModel : ViewModelBase
    private void ShowActiveAlarmsList(object obj)
    {
       if (AlarmsViewModel != null)
-         AlarmsViewModel.CurrentPage = AlarmsListPage.AllActiveAlarmsPage;
+         AlarmsViewModel.CurrentPage = AlarmsListPage.Active;
    }
 
    #endregion
@@ -659,7 +659,7 @@ public sealed class SecondaryViewModel : ViewModelBase
    private void ShowOperatorActionsList(object obj)
    {
       if (AlarmsViewModel != null)
-         AlarmsViewModel.CurrentPage = AlarmsListPage.OperatorActionsPage;
+         AlarmsViewModel.CurrentPage = AlarmsListPage.OperatorActions;
    }
 
    #endregion
@@ -1061,7 +1061,7 @@ public sealed class SecondaryViewModel : ViewModelBase
       if (!string.IsNullOrEmpty(filePath))
       {
          CommonSettings.ProjectDirectory = Path.GetDirectoryName(filePath);
-         _currentProject = await ModelProject.OpenAsync(filePath, Progress, OpenStages.Model);
+         _currentProject = await ModelProject.OpenAsync(filePath, Progress, OpenStages.All);
 
          _sericeContextInitializer?.Invoke(_currentProject);
 

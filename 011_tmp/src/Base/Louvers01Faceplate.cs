@@ -69,6 +69,7 @@ namespace Trainer.Faceplates.Base
             MaxPercentageStepInChangeValuePanel = 5;
             IsPercentageChangeValuePanel = false;
             ModeMessages = new ModeMessages();
+            PumpCommandMessages = new PumpCommandMessages();
             ValveCommandMessages = new ValveCommandMessages();
         }
 
@@ -92,6 +93,7 @@ namespace Trainer.Faceplates.Base
                 CmdSetSource = this.CmdSetSource,
                 AlarmSource = this.AlarmSource,
                 ModeMessages = ModeMessages?.Copy(),
+                PumpCommandMessages = PumpCommandMessages?.Copy(),
                 ValveCommandMessages = ValveCommandMessages?.Copy()
             };
             this.CopyTo(controlProcess);

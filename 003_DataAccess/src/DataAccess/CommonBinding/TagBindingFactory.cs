@@ -16,7 +16,7 @@ namespace DataAccess.CommonBinding
 		{
 			get
 			{
-				if (string.IsNullOrEmpty(_bindingsDirectory))
+				if (_bindingsDirectory != Path.Combine(CommonSettings.ProjectDirectory, "Bindings"))
 				{
 					var commonSettings = CommonSettings.ProjectDirectory;
 					_bindingsDirectory = Path.Combine(commonSettings, "Bindings");

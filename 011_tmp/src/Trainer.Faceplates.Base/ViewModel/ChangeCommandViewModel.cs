@@ -4,10 +4,6 @@ using System.Windows.Input;
 using Trainer.Faceplates.Base;
 using Trainer.Faceplates.Base.ViewModel;
 using Trainer.Model;
-using Trainer.Model.ActionHistory;
-using Trainer.Model.Alarms;
-using Trainer.Model.Emails;
-using Trainer.Model.Scripts;
 using Trainer.Model.Valves;
 using Trainer.Model.ViewModel;
 
@@ -97,15 +93,15 @@ namespace Trainer.Faceplates.Base.ViewModel
             {
                 if (IsOpenChecked)
                 {
-                    _faceplate.WriteValveCommand(ValveCommands.OpenCommand);
+                    _faceplate.WriteValveCommand(ValveCommands.Open);
                 }
                 else if (IsCloseChecked)
                 {
-                    _faceplate.WriteValveCommand(ValveCommands.CloseCommand);
+                    _faceplate.WriteValveCommand(ValveCommands.Close);
                 }
                 else if (IsStopChecked)
                 {
-                    _faceplate.WriteValveCommand(ValveCommands.StopCommand);
+                    _faceplate.WriteValveCommand(ValveCommands.Stop);
                 }
             }
         }

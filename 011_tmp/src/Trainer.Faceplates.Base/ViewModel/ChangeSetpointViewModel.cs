@@ -4,10 +4,6 @@ using System.Windows.Input;
 using Trainer.Faceplates.Base;
 using Trainer.Faceplates.Base.ViewModel;
 using Trainer.Model;
-using Trainer.Model.ActionHistory;
-using Trainer.Model.Alarms;
-using Trainer.Model.Emails;
-using Trainer.Model.Scripts;
 using Trainer.Model.ViewModel;
 
 namespace Trainer.Faceplates.Base.ViewModel
@@ -78,17 +74,17 @@ namespace Trainer.Faceplates.Base.ViewModel
             {
                 if (IsInnerSetpointChecked)
                 {
-                    _faceplate.SelectedMode = _faceplate.CASMode;
+                    _faceplate.SelectedMode = _faceplate.AUTOMode;
                 }
                 else if (IsOuterSetpointChecked)
                 {
-                    _faceplate.SelectedMode = _faceplate.AUTOMode;
+                    _faceplate.SelectedMode = _faceplate.CASMode;
                 }
             }
         }
         private bool CanApplySetpoint(object parameter)
         {
-            return IsInnerSetpointChecked && _faceplate.CASMode.IsEnabled || IsOuterSetpointChecked && _faceplate.AUTOMode.IsEnabled;
+            return IsInnerSetpointChecked && _faceplate.AUTOMode.IsEnabled || IsOuterSetpointChecked && _faceplate.CASMode.IsEnabled;
         }
         private void CancelChangeSetpoint(object parameter)
         {

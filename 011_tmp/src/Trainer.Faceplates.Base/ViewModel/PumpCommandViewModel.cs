@@ -4,10 +4,6 @@ using System.Windows.Input;
 using Trainer.Faceplates.Base;
 using Trainer.Faceplates.Base.ViewModel;
 using Trainer.Model;
-using Trainer.Model.ActionHistory;
-using Trainer.Model.Alarms;
-using Trainer.Model.Emails;
-using Trainer.Model.Scripts;
 using Trainer.Model.Valves;
 using Trainer.Model.ViewModel;
 
@@ -96,11 +92,11 @@ namespace Trainer.Faceplates.Base.ViewModel
             {
                 if (IsStartChecked)
                 {
-                    _faceplate.WriteValveCommand(ValveCommands.OpenCommand);
+                    _faceplate.WriteValveCommand(ValveCommands.Open);
                 }
                 else if (IsStopChecked)
                 {
-                    _faceplate.WriteValveCommand(ValveCommands.CloseCommand);
+                    _faceplate.WriteValveCommand(ValveCommands.Close);
                 }
                 else if (IsNoCommandChecked)
                 {

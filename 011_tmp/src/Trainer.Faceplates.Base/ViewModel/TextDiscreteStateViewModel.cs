@@ -4,10 +4,6 @@ using System;
 using Trainer.Faceplates.Base;
 using Trainer.Faceplates.Base.ViewModel;
 using Trainer.Model;
-using Trainer.Model.ActionHistory;
-using Trainer.Model.Alarms;
-using Trainer.Model.Emails;
-using Trainer.Model.Scripts;
 using Trainer.Model.ViewModel;
 
 namespace Trainer.Faceplates.Base.ViewModel

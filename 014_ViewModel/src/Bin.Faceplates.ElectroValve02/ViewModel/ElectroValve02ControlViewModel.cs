@@ -13,7 +13,7 @@ using Trainer.Alarm.Storage.AmbientContext;
 using Trainer.Model.Valves;
 using Shared.Utils;
 using Trainer.UserTasksEngine.AmbientContext;
-using Shared.MvvmHelpers.ViewModel;
+using Trainer.Model.ViewModel;
 
 namespace Trainer.Faceplates.ElectroValve02.ViewModel
 {
@@ -546,7 +546,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
             ModeMessages = new ModeMessagesViewModel(_ev.ModeMessages);
             ValveCommandMessages = new ValveCommandMessagesViewModel(_ev.ValveCommandMessages);
 
-            if (UsedInViewer)
+            if (BaseViewModel.UsedInViewer)
             {
                 if (PVBinding.IsSet)
                 {
@@ -637,7 +637,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
                 CurrentStateColor = ClosedColor;
                 CurrentStateText = ClosedText;
                 CurrentStateTextColor = ClosedTextColor;
-                _currentCommand = ValveCommands.Undefined;
+                _currentCommand = ValveCommands.NoCommand;
                 CurrentCommandColor = StopCommandColor;
                 CurrentCommandText = NoCommandText;
                 CurrentCommandTextColor = StopCommandTextColor;
@@ -708,7 +708,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
                 }
             }
 
-            return ValveCommands.Undefined;
+            return ValveCommands.NoCommand;
         }
         private ValveCommands CommandProcessing(int cmdOn, int cmdOff, int cmdStop)
         {
@@ -736,7 +736,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
                 }
             }
 
-            return ValveCommands.Undefined;
+            return ValveCommands.NoCommand;
         }
         private void SwitchValveState(ValveStates processingState)
         {
@@ -853,7 +853,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
         protected override void InitState()
         {
             base.InitState();
-            if (UsedInViewer && STTBinding.IsSet)
+            if (BaseViewModel.UsedInViewer && STTBinding.IsSet)
             {
                 try
                 {
@@ -869,7 +869,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
 
         private void InitCommand()
         {
-            if (UsedInViewer)
+            if (BaseViewModel.UsedInViewer)
             {
                 if (MVBinding.IsSet)
                 {
@@ -921,7 +921,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
 
         private void InitErrors()
         {
-            if (UsedInViewer)
+            if (BaseViewModel.UsedInViewer)
             {
                 if (ErrorCloseBinding.IsSet)
                 {
@@ -968,7 +968,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
                 }
             }
 
-            return ValveCommands.Undefined;
+            return ValveCommands.NoCommand;
         }
         private void DetachProcessing()
         {
@@ -1091,7 +1091,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
             _currentStateColor = Colors.Transparent;
             _currentStateText = string.Empty;
             _currentStateTextColor = Colors.Black;
-            _currentCommand = ValveCommands.Undefined;
+            _currentCommand = ValveCommands.NoCommand;
             _currentCommandColor = Colors.Transparent;
             _currentCommandText = NoCommandText;
             _hasErrorClose = false;
@@ -1136,7 +1136,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
 
         protected override void ExecuteChangeModeCommand(object parameter)
         {
-            if (UsedInViewer)
+            if (BaseViewModel.UsedInViewer)
             {
                 CloseAllChangePanels();
                 ChangeMode = new ValveChangeModeViewModel(this);

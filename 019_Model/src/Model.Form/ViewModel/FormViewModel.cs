@@ -359,7 +359,7 @@ namespace Trainer.Model.Form.ViewModel
                     viewItem.InitAlarms();
                     if (UsedInViewer)
                     {
-                        if (viewItem.CustomCommandType == CustomCommand.AknowledgeForm)
+                        if (viewItem.CustomCommandType == CustomCommand.AckTheForm)
                         {
                             viewItem.AckTheFormEvent += AckTheFormEventHandler;
                         }
@@ -389,6 +389,7 @@ namespace Trainer.Model.Form.ViewModel
                 catch (Exception any)
                 {
                     System.Windows.MessageBox.Show($"{any.GetType()}{Environment.NewLine}Будет выполнена повторная загрузка", $"Загрузка {item.Name}", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    i++;
                 }
             }
 
@@ -402,7 +403,7 @@ namespace Trainer.Model.Form.ViewModel
                 item.InitAlarms();
                 if (UsedInViewer)
                 {
-                    if (item.CustomCommandType == CustomCommand.AknowledgeForm)
+                    if (item.CustomCommandType == CustomCommand.AckTheForm)
                     {
                         item.AckTheFormEvent += AckTheFormEventHandler;
                     }
@@ -457,7 +458,7 @@ namespace Trainer.Model.Form.ViewModel
                 _modelForm.FileName = Path.Combine(formsPath, Name + ".form");
                 foreach (GroupViewModel @group in Groups)
                 {
-                    group.Save(formsPath);
+                    group.Save(_modelForm.FileName);
                 }
                 foreach (ModelFormItem item in _modelForm.Items)
                 {
@@ -878,7 +879,7 @@ namespace Trainer.Model.Form.ViewModel
             {
                 var groupFileName = name + ".group";
                 ModelGroup newGroup = _modelForm.NewGroup(groupFileName);
-                GroupViewModel groupViewModel = newGroup.GetViewModel(this, _eventsBus);
+                GroupViewModel groupViewModel = newGroup.GetViewModel(_project, _eventsBus);
                 Groups.Add(groupViewModel);
                 TreeItems.Add(groupViewModel);
                 _modelForm.Groups.Add(newGroup);
@@ -917,7 +918,7 @@ namespace Trainer.Model.Form.ViewModel
             }
         }
 
-        private Alarm.Storage.GroupIndicatorState GetGroupIndicatorState()
+        private GroupIndicatorState GetGroupIndicatorState()
         {
             ProcessIndicators? alarmState = null, warningState = null;
             AlarmState? ackAlarmState = null, ackWarningtState = null;
@@ -931,11 +932,11 @@ namespace Trainer.Model.Form.ViewModel
             }
             if (_ackAlarmCode.HasValue)
             {
-                ackAlarmState = _ackAlarmCode.Value == 1 ? AlarmState.Aknowleged : AlarmState.Unaknowleged;
+                ackAlarmState = _ackAlarmCode.Value == 1 ? AlarmState.Acknowledged : AlarmState.Unacknowledged;
             }
             if (_ackWarningCode.HasValue)
             {
-                ackWarningtState = _ackWarningCode.Value == 1 ? AlarmState.Aknowleged : AlarmState.Unaknowleged;
+                ackWarningtState = _ackWarningCode.Value == 1 ? AlarmState.Acknowledged : AlarmState.Unacknowledged;
             }
             return new GroupIndicatorState(Name, alarmState, warningState, ackAlarmState, ackWarningtState);
         }

@@ -15,7 +15,7 @@ using Trainer.Model.Interface;
 using Trainer.Model.ViewModel;
 using Trainer.CustomEventArgs;
 using WelraDor.CurrentTrends.Component.Wpf;
-using Trainer.Model.Extensions;
+using Trainer.Alarm.GroupState;
 
 namespace Trainer.Model.Item.ViewModel
 {
@@ -44,7 +44,7 @@ namespace Trainer.Model.Item.ViewModel
 
 
         public virtual CustomCommand CustomCommandType { get; set; }
-        public virtual bool IsShowControlWindowCommand => CustomCommandType == CustomCommand.SHOW_CONTROL_WINDOW;
+        public virtual bool IsShowControlWindowCommand => CustomCommandType == CustomCommand.ShowControlWindow;
         public virtual bool CommandSettingsAvailable => true;
 
 

@@ -1382,7 +1382,7 @@ namespace Trainer.App.OneForm
             if (!string.IsNullOrEmpty(filePath))
             {
                 CommonSettings.ProjectDirectory = Path.GetDirectoryName(filePath);
-                _currentProject = await ModelProject.OpenAsync(filePath, Progress, Model.OpenStages.Loading);
+                _currentProject = await ModelProject.OpenAsync(filePath, Progress, Model.OpenStages.All);
                 _currentProject.Extension.IsVersionCompatibility(true);
                 _sericeContextInitializer?.Invoke(_currentProject);
                 TrendStorageContext.Storage.TrendDurationSec = _currentProject.TrendDuration * 60;

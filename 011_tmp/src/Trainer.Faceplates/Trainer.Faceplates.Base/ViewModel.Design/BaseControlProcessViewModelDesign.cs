@@ -14,13 +14,10 @@ using Trainer.Alarm.Storage;
 using Trainer.CustomAttributes;
 using Trainer.Faceplates.Base.Interfaces;
 using Trainer.GroupIndicator.ViewModels.Design;
-using Trainer.GroupIndicator.Models;
 using Trainer.Model;
 using Trainer.Model.Valves;
 using Enum = System.Enum;
 using DataAccess.CommonBinding.ViewModel;
-using Trainer.Faceplates.Base.Model;
-using Trainer.Faceplates.Base.Model.Valves;
 
 namespace Trainer.Faceplates.Base.ViewModel.Design
 {
@@ -554,13 +551,13 @@ namespace Trainer.Faceplates.Base.ViewModel.Design
          {
             ItemFullName = "111",
             Priority = AlarmPriority.MediumPriority,
-            State = AlarmState.Tripped,
-            Status = AlarmStatus.Unacknowledged,
+            State = AlarmState.Unacknowledged,
+            Status = AlarmStatus.Active,
             Shelve = AlarmShelve.Unshelved,
             TripTicks = DateTime.Now.Ticks,
             Location = Name,
             Source = PVBinding.Source,
-            Condition = AlarmCondition.Input_Watch_LLL,
+            Condition = AlarmCondition.LL,
             Username = "operator",
          };
          #endregion

@@ -34,16 +34,16 @@ namespace Trainer.Faceplates.MessageInfo.ViewModel
     {
 	    switch (message.Condition)
 	    {
-		    case AlarmCondition.HiHi:
+		    case AlarmCondition.HH:
 			    MessageConfigure(message, fields, HiHiMessage);
 				break;
-		    case AlarmCondition.Hi:
+		    case AlarmCondition.HI:
 			    MessageConfigure(message, fields, HiMessage);
 				break;
-		    case AlarmCondition.Lo:
+		    case AlarmCondition.LO:
 			    MessageConfigure(message, fields, LoMessage);
 				break;
-		    case AlarmCondition.LoLo:
+		    case AlarmCondition.LL:
 			    MessageConfigure(message, fields, LoLoMessage);
 				break;
 	    }

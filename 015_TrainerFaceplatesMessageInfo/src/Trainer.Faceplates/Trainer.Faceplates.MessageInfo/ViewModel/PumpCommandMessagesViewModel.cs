@@ -32,7 +32,7 @@ namespace Trainer.Faceplates.MessageInfo.ViewModel
         {
 	        switch (commandState.CurrentCommand)
 	        {
-		        case ValveCommands.Run:
+		        case ValveCommands.Open:
 			        message.Message      = $"{commandState.Name} {commandState.Description}. {CmdRunMessage.Message}";
 			        message.BackgroundColor = CmdRunMessage.BackgroundColor;
 			        message.ForegroundColor = CmdRunMessage.ForegroundColor;
@@ -44,7 +44,7 @@ namespace Trainer.Faceplates.MessageInfo.ViewModel
 			        message.ForegroundColor = NoCmdMessage.ForegroundColor;
                     break;
 
-		        case ValveCommands.Stop:
+		        case ValveCommands.Close:
 			        message.Message      = $"{commandState.Name} {commandState.Description}. {CmdStopMessage.Message}";
 			        message.BackgroundColor = CmdStopMessage.BackgroundColor;
 			        message.ForegroundColor = CmdStopMessage.ForegroundColor;
@@ -56,7 +56,7 @@ namespace Trainer.Faceplates.MessageInfo.ViewModel
         {
 	        switch (commandState.CurrentCommand)
 	        {
-		        case ValveCommands.Run:
+		        case ValveCommands.Open:
 			        return UserActionItem.InitAction
 				                         .ApplyMessage(commandState.Name, commandState.Description, CmdRunMessage.Message);
 
@@ -64,7 +64,7 @@ namespace Trainer.Faceplates.MessageInfo.ViewModel
 			        return UserActionItem.InitAction
 				                         .ApplyMessage(commandState.Name, commandState.Description, NoCmdMessage.Message);
 
-		        case ValveCommands.Stop:
+		        case ValveCommands.Close:
 			        return UserActionItem.InitAction
 				                         .ApplyMessage(commandState.Name, commandState.Description, CmdStopMessage.Message);
 
@@ -77,7 +77,7 @@ namespace Trainer.Faceplates.MessageInfo.ViewModel
         {
 	        switch (commandState.CurrentCommand)
 	        {
-		        case ValveCommands.Run:
+		        case ValveCommands.Open:
 			        return UserActionItem.DefaultAction
 				                         .ApplyMessage(commandState.Name, commandState.Description, CmdRunMessage.Message);
 
@@ -85,7 +85,7 @@ namespace Trainer.Faceplates.MessageInfo.ViewModel
 			        return UserActionItem.DefaultAction
 				                         .ApplyMessage(commandState.Name, commandState.Description, NoCmdMessage.Message);
 
-		        case ValveCommands.Stop:
+		        case ValveCommands.Close:
 			        return UserActionItem.DefaultAction
 				                         .ApplyMessage(commandState.Name, commandState.Description, CmdStopMessage.Message);
                 

@@ -187,7 +187,7 @@ namespace Trainer.Model.Form
          return result;
       }
 
-      public static ModelForm Open(string filename, ProgressViewModel progressViewModel, OpenStages openStagesAllowed = OpenStages.Groups | OpenStages.Items)
+      public static ModelForm Open(string filename, ProgressViewModel progressViewModel, OpenStages openStagesAllowed = OpenStages.Forms | OpenStages.Items)
       {
 
          ModelForm result = null;

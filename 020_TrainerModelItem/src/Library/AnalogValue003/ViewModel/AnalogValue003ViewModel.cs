@@ -374,7 +374,7 @@ namespace Trainer.Model.Item.Library.AnalogValue003.ViewModel
                         CurrentBackgroundColor = NRBackgroundColor;
                         CurrentForegroundColor = NRForegroundColor;
                         break;
-                    case AlarmCondition.HI_HI:
+                    case AlarmCondition.HH:
                         CurrentBackgroundColor = HiHiBackgroundColor;
                         CurrentForegroundColor = HiHiForegroundColor;
                         break;
@@ -386,7 +386,7 @@ namespace Trainer.Model.Item.Library.AnalogValue003.ViewModel
                         CurrentBackgroundColor = LoBackgroundColor;
                         CurrentForegroundColor = LoForegroundColor;
                         break;
-                    case AlarmCondition.LO_LO:
+                    case AlarmCondition.LL:
                         CurrentBackgroundColor = LoLoBackgroundColor;
                         CurrentForegroundColor = LoLoForegroundColor;
                         break;
@@ -406,11 +406,11 @@ namespace Trainer.Model.Item.Library.AnalogValue003.ViewModel
                 SetValue(ref _currentStrokeSwitchState, value, nameof(CurrentStrokeSwitchState));
                 switch (_currentStrokeSwitchState)
                 {
-                    case SwitchState.OFF:
+                    case SwitchState.Off:
                         CurrentStrokeColor = StrokeColorOff;
                         CurrentStrokeThickness = StrokeThicknessOff;
                         break;
-                    case SwitchState.ON:
+                    case SwitchState.On:
                         CurrentStrokeColor = StrokeColorOn;
                         CurrentStrokeThickness = StrokeThicknessOn;
                         break;
@@ -505,7 +505,7 @@ namespace Trainer.Model.Item.Library.AnalogValue003.ViewModel
         public override void ResetState()
         {
             _currentAlarmCondition = AlarmCondition.NORMAL;
-            _currentStrokeSwitchState = SwitchState.OFF;
+            _currentStrokeSwitchState = SwitchState.Off;
             _currentStrokeColor = StrokeColorOff;
             _currentStrokeThickness = StrokeThicknessOff;
             if (StateIsFormsFromAlarm)
@@ -543,7 +543,7 @@ namespace Trainer.Model.Item.Library.AnalogValue003.ViewModel
         /// </returns>
         public override ModelFormItem NewItem(string formFileName, string itemName)
         {
-            return New<AnalogValue003Item>(Path.GetDirectoryName(formFileName), itemName);
+            return ModelFormItem.New<AnalogValue003Item>(Path.GetDirectoryName(formFileName), itemName);
         }
 
         /// <summary>
@@ -574,11 +574,11 @@ namespace Trainer.Model.Item.Library.AnalogValue003.ViewModel
         {
             if (args.ToInt() > 0)
             {
-                CurrentStrokeSwitchState = SwitchState.ON;
+                CurrentStrokeSwitchState = SwitchState.On;
             }
             else
             {
-                CurrentStrokeSwitchState = SwitchState.OFF;
+                CurrentStrokeSwitchState = SwitchState.Off;
             }
         }
 

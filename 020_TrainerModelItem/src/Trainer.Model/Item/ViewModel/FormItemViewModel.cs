@@ -15,6 +15,7 @@ using Trainer.Settings;
 using Trainer.Settings.Common;
 using Trainer.Faceplates.Integrate;
 using Trainer.Alarm.Storage;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 using System.Windows.Media;
 using DataAccess.CommonBinding.ViewModel;
 using DataAccess.CommonBinding;
@@ -22,7 +23,6 @@ using Trainer.GroupIndicator;
 using Shared.MvvmHelpers;
 using WelraDor.CurrentTrends.Component.Wpf;
 using Trainer.CustomEventArgs;
-using DataAccess.CommonBinding.EventsBus;
 using System.Reflection;
 using Shared.Reflection.Helpers;
 using Trainer.Pano.View;
@@ -1345,7 +1345,7 @@ namespace Trainer.Model.Item.ViewModel
 						ShowFaceplate();
 					}
 					break;
-				case CustomCommand.AcknowledgeForm:
+				case CustomCommand.AckTheForm:
 					OnAckTheFormEvent();
 					break;
 				case CustomCommand.BackwardToForm:
@@ -1363,16 +1363,16 @@ namespace Trainer.Model.Item.ViewModel
 				case CustomCommand.AcknowledgeAll:
 					OnAcknowledgeAllEvent();
 					break;
-				case CustomCommand.SetConstantValueToVariableCommand:
+				case CustomCommand.SettingConstantValueToVariable:
 					SetConstantValueToVariable();
 					break;
-				case CustomCommand.CopyValueFromOneToAnother:
+				case CustomCommand.CopyingValueFromOneToAnother:
 					CopyValueFromOneToAnother();
 					break;
 				case CustomCommand.ViewImage:
 					PanoDialogView.Show(ViewImageSource);
 					break;
-				case CustomCommand.OpenInfo:
+				case CustomCommand.CloseWindowForm:
 					Parent.CloseWindowForm();
 					break;
 			}		
@@ -1865,7 +1865,7 @@ namespace Trainer.Model.Item.ViewModel
 		{
 			switch (faceplateType)
 			{
-				case FaceplateTypes.Analog:
+				case FaceplateTypes.MonAnS:
 					return _configuredFaceplates.FirstOrDefault(e => e.IsAnalog);
 				case FaceplateTypes.ElectroValve01:
 					return _configuredFaceplates.FirstOrDefault(e => e.IsElectroValve01);
@@ -1906,7 +1906,7 @@ namespace Trainer.Model.Item.ViewModel
 		{
 			if (IsSelfShowFaceplateAvailable)
 			{
-				if (!Trainer.Faceplates.Integrate.FaceplateWindowSlot.ActivateFaceplate(_faceplate))
+				if (!Trainer.Model.FaceplateWindowSlot.ActivateFaceplate(_faceplate))
 				{
 					_faceplate = GeneralDialogView.Show(ControlProcess.ViewModel);
 				}

@@ -4,8 +4,6 @@ using Trainer.Model.Form.Interface;
 using Trainer.Model.Form.ViewModel;
 using Trainer.Model.Project.Interface;
 using Trainer.Model.ViewModel;
-using Shared.FontOptions.ViewModel;
-using Trainer.Model.ViewModel.WpfHelpers;
 using System.Collections.ObjectModel;
 using Trainer.Settings;
 using DataAccess.OpcConnection;
@@ -69,6 +67,22 @@ namespace Trainer.Model.Project.ViewModel
         public virtual void ClearAllActions()
         {
             
+        }
+
+        /// <summary>
+        /// Лицензионное расширение проекта. У проекта без модели его нет.
+        /// </summary>
+        public virtual ProjectExtension GetExtension()
+        {
+            throw new System.NotSupportedException("У проекта нет модели.");
+        }
+
+        /// <summary>
+        /// Вставляет копию формы в проект. У проекта без модели вставлять некуда.
+        /// </summary>
+        public virtual void PasteForm(BaseFormViewModel copy)
+        {
+            throw new System.NotSupportedException("У проекта нет модели.");
         }
 
         public override string ToString()

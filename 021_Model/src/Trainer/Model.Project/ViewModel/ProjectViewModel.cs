@@ -19,7 +19,7 @@ using Trainer.Model.Form;
 using Trainer.Model.Form.Interface;
 using Trainer.Model.Form.ViewModel;
 using Trainer.Model.Item.Interfaces;
-using Trainer.Model.Project.Services;
+using Trainer.Model.Interface;
 using Trainer.Model.ViewModel;
 using Trainer.MQ.Connection.Wpf.ViewModel;
 using Trainer.SelectedDialogs.CopyItemSettingsDialog.ViewModel;
@@ -383,7 +383,7 @@ namespace Trainer.Model.Project.ViewModel
                 }
             }
 
-            Forms = new ObservableCollection<IFormViewModel>(forms);
+            foreach (var form in forms) Forms.Add(form);
             NoWindowForms = new ObservableCollection<IFormViewModel>(forms.Where(e => !e.IsWindowForm));
 
             if (modelProject.FuncKeys == null)
@@ -391,13 +391,6 @@ namespace Trainer.Model.Project.ViewModel
 
             if (modelProject.FuncKeys is { Count: 0 })
                 modelProject.InitFuncKeys();
-
-            if (modelProject.FuncKeys is { Count: > 0 })
-            {
-                var chooseScreenKey = modelProject.FuncKeys.FirstOrDefault(e => e.KeyValue == Key.F2);
-                if (chooseScreenKey != null && chooseScreenKey.CustomCommandType == CustomCommand.NotDefined)
-                    chooseScreenKey.CustomCommandType = CustomCommand.ChooseScreen;
-            }
 
             var funcKeyViewModels = modelProject.FuncKeys.Select(e => e.GetViewModel(_eventsBus)).ToArray();
             FuncKeys = new ObservableCollection<FuncKeyViewModel>(funcKeyViewModels);

@@ -23,6 +23,7 @@ using DataAccess.OpcConnection.Wpf.ViewModel;
 using DataAccess.ViewService;
 using Trainer.Model.Project.ViewModel;
 using System.Windows.Threading;
+using Trainer.Settings.Common;
 
 namespace Trainer.Model.Project
 {
@@ -188,6 +189,7 @@ namespace Trainer.Model.Project
             Directory.CreateDirectory(pathForFilename);
 
             var newFilename = Path.Combine(pathForFilename, Path.GetFileName(filename));
+            CommonSettings.ProjectDirectory = pathForFilename;
             project.FileName = newFilename;
             project.Name = projetFilename;
             project.Save();
@@ -223,7 +225,7 @@ namespace Trainer.Model.Project
                     TagBindingFactory.OpenBindings();
 
                     // Forms load
-                    if (openStagesAllowed.HasFlag(OpenStages.Full))
+                    if (openStagesAllowed.HasFlag(OpenStages.Forms))
                     {
                         await project.OpenFormsAsync(progressViewModel, openStagesAllowed);
                     }
@@ -335,13 +337,13 @@ namespace Trainer.Model.Project
         {
             FuncKeys.Clear();
             var func01 = new FuncKey() { KeyValue = System.Windows.Input.Key.F1 };
-            var func02 = new FuncKey() { KeyValue = System.Windows.Input.Key.F2 , CustomCommandType = CustomCommand.OpenQuickFormPlus };
+            var func02 = new FuncKey() { KeyValue = System.Windows.Input.Key.F2 };
             var func03 = new FuncKey() { KeyValue = System.Windows.Input.Key.F3 };
             var func04 = new FuncKey() { KeyValue = System.Windows.Input.Key.F4 };
             var func05 = new FuncKey() { KeyValue = System.Windows.Input.Key.F5 };
             var func06 = new FuncKey() { KeyValue = System.Windows.Input.Key.F6 };
-            var func07 = new FuncKey() { KeyValue = System.Windows.Input.Key.F7, CustomCommandType = CustomCommand.RestartApplication };
-            var func08 = new FuncKey() { KeyValue = System.Windows.Input.Key.F8, CustomCommandType = CustomCommand.LogOff };
+            var func07 = new FuncKey() { KeyValue = System.Windows.Input.Key.F7 };
+            var func08 = new FuncKey() { KeyValue = System.Windows.Input.Key.F8 };
             var func09 = new FuncKey() { KeyValue = System.Windows.Input.Key.F9 };
             var func10 = new FuncKey() { KeyValue = System.Windows.Input.Key.F10 };
             var func11 = new FuncKey() { KeyValue = System.Windows.Input.Key.F11 };

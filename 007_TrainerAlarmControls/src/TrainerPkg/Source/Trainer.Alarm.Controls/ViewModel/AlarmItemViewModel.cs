@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Timers;
 using System.Windows;
 using System.Windows.Input;
@@ -325,12 +326,12 @@ namespace Trainer.Alarm.Controls.ViewModel
         {
             // Redundant assignments
 
-            if (Status == AlarmStatus.InAlarm)
+            if (Status == AlarmStatus.Active)
             {
                 AlarmIcon.IsActive = true;
             }
             // Redundant else condition
-            if (Status == AlarmStatus.Normal)
+            if (Status == AlarmStatus.Inactive)
             {
                 AlarmIcon.IsActive = false;
             }
@@ -372,7 +373,7 @@ namespace Trainer.Alarm.Controls.ViewModel
 
         public void CheckUnshelve()
         {
-            if (Shelve == AlarmShelve.OneShot)
+            if (Shelve == AlarmShelve.Shelved)
             {
                 if (DateTime.Now.Ticks >= UnshelveTicks)
                 {
@@ -394,7 +395,7 @@ namespace Trainer.Alarm.Controls.ViewModel
         {
             // NOTE: Only based on an unacknowledged state and normal shelve state.
             return State == AlarmState.Unacknowledged
-                && Shelve == AlarmShelve.Normal;
+                && Shelve == AlarmShelve.Unshelved;
         }
 
         /// <summary>
@@ -414,7 +415,7 @@ namespace Trainer.Alarm.Controls.ViewModel
         private bool CanExecuteShelveAlarmCommand(object e)
         {
             // NOTE: Only based on a normal shelve state.
-            return Shelve == AlarmShelve.Normal;
+            return Shelve == AlarmShelve.Unshelved;
         }
 
         /// <summary>
@@ -423,6 +424,8 @@ namespace Trainer.Alarm.Controls.ViewModel
         /// <param name="e"></param>
         private void ExecuteShelveAlarmCommand(object e)
         {
+            // Параметр команды — на сколько минут отложить сообщение.
+            ToShelve(DateTime.Now.AddMinutes(Convert.ToDouble(e, CultureInfo.InvariantCulture)));
         }
 
         /// <summary>
@@ -433,7 +436,7 @@ namespace Trainer.Alarm.Controls.ViewModel
         private bool CanExecuteUnshelveAlarmCommand(object e)
         {
             // NOTE: Only based on a shelved shelve state.
-            return Shelve == AlarmShelve.OneShot;
+            return Shelve == AlarmShelve.Shelved;
         }
 
         /// <summary>
@@ -508,7 +511,7 @@ namespace Trainer.Alarm.Controls.ViewModel
                 return;
             }
 
-            if (State == AlarmState.Unacknowledged && Shelve == AlarmShelve.Normal)
+            if (State == AlarmState.Unacknowledged && Shelve == AlarmShelve.Unshelved)
             {
                 AlarmIcon.Blink = BaseViewModel.Blink;
             }

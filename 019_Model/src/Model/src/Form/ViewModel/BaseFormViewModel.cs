@@ -154,6 +154,31 @@ namespace Trainer.Model.Form.ViewModel
       {
       }
 
+      /// <summary>
+      /// Сохраняет форму в папку проекта. У формы без модели сохранять нечего.
+      /// </summary>
+      /// <param name="projectFileName">Файл проекта.</param>
+      public virtual void Save(string projectFileName)
+      {
+         throw new NotSupportedException("Форма без модели не сохраняется.");
+      }
+
+      /// <summary>
+      /// Добавляет модель формы в список моделей проекта.
+      /// </summary>
+      public virtual void AddModelTo(List<ModelForm> forms)
+      {
+         throw new NotSupportedException("У формы нет модели.");
+      }
+
+      /// <summary>
+      /// Убирает модель формы из списка моделей проекта.
+      /// </summary>
+      public virtual void RemoveModelFrom(List<ModelForm> forms)
+      {
+         throw new NotSupportedException("У формы нет модели.");
+      }
+
       public override string GetLocation()
       {
          return Description;

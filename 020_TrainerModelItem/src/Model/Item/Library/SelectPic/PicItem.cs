@@ -1,3 +1,4 @@
+using System;
 namespace Trainer.Model.Item.Library.SelectPic;
 
 /// <summary>

@@ -57,8 +57,8 @@ namespace Trainer.Model.Item.Library.Compressor001.ViewModel
             get
             {
                 // По умолчанию
-                if (_modelItem.CustomCommandType != CustomCommand.ControlWindow)
-                    _modelItem.CustomCommandType = CustomCommand.ControlWindow;
+                if (_modelItem.CustomCommandType != CustomCommand.ShowControlWindow)
+                    _modelItem.CustomCommandType = CustomCommand.ShowControlWindow;
 
                 return _modelItem.CustomCommandType;
             }

@@ -1,3 +1,4 @@
+using Trainer.Model.Item.ViewModel;
 using DataAccess.CommonBinding.ViewModel;
 using DataAccess.Service;
 using System;

@@ -161,6 +161,7 @@ namespace Trainer.Model.Item.Library.ValueBorderLabel
             Name = ItemName;
             Value = 0;
             FailureText = "*****";
+            LimitValueInCaseFailure = true;
             DeviceSymbol = string.Empty;
             FontFamilyName = "Times New Roman";
             FontSize = 15;

@@ -36,7 +36,7 @@ namespace Trainer.Alarm.Controls.View.BindingConverters
             {
                 // Check to see if the value converted to an urgent priority alarm.
                 AlarmPriority priority = (AlarmPriority)value;
-                if (priority == AlarmPriority.Urgent)
+                if (priority == AlarmPriority.Critical)
                 {
                     return "U 00";
                 }

@@ -20,7 +20,7 @@ namespace Trainer.Faceplates.Base.View
 
         private static bool IsTextAllowed(string text)
         {
-            if (Model.ViewModel.BaseViewModel.NumberDecimalSeparator == NumberDecimalSeparators.Point)
+            if (Model.ViewModel.BaseViewModel.NumberDecimalSeparator == NumberDecimalSeparators.Dot)
                 return !_regexDot.IsMatch(text);
 
             if (Model.ViewModel.BaseViewModel.NumberDecimalSeparator == NumberDecimalSeparators.Comma)

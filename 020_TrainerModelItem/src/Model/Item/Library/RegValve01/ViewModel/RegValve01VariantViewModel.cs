@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Trainer.Model.Item.ViewModel;
 
 namespace Trainer.Model.Item.Library.RegValve01.ViewModel;

@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Trainer.Model.Item.ViewModel;
 using Trainer.Model.Item.Interfaces;
 using Trainer.Model.Item.Valves.ViewModel;
 

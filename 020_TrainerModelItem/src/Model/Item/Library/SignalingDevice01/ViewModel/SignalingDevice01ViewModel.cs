@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Windows.Media;
 using Trainer.Model.Item.Interfaces;
 using Trainer.Model.Item.ViewModel;

@@ -24,7 +24,7 @@ namespace Trainer.Model.Item.Library.Compressor002.ViewModel.Design
 
         public Compressor002ViewModelDesign() : base()
         {
-            CustomCommandType = CustomCommand.ControlWindow;
+            CustomCommandType = CustomCommand.ShowControlWindow;
             Color1 = Colors.Green;
             Color2 = Colors.White;
             Color3 = Colors.BlueViolet;

@@ -157,7 +157,7 @@ namespace Trainer.Model.Item.Library.TextLabel.ViewModel
         /// <param name="itemName">Наименование элемента мнемосхемы</param>
         public override ModelFormItem NewItem(string formFileName, string itemName)
         {
-            return New<TextLabelItem>(System.IO.Path.GetDirectoryName(formFileName), itemName);
+            return ModelFormItem.New<TextLabelItem>(System.IO.Path.GetDirectoryName(formFileName), itemName);
         }
 
         /// <summary>

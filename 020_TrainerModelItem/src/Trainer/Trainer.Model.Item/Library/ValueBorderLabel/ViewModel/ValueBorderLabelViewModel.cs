@@ -38,7 +38,7 @@ namespace Trainer.Model.Item.Library.ValueBorderLabel.ViewModel
             {
                 switch (ItemState)
                 {
-                    case State.Valid:
+                    case State.Normal:
                         return _valueLabelItem.Value.ToString(Format);
 
                     case State.Failure:
@@ -497,9 +497,6 @@ namespace Trainer.Model.Item.Library.ValueBorderLabel.ViewModel
                 new TagBindingViewModel(BorderColorSource).Subscribe(source => { 
                     BorderColorSource = source;});
 
-            // Для прозрачного обмена по умолчанию ограничиваем значения в случае неисправности
-            LimitValueInCaseFailure = true;
-
             if (!UsedInViewer)
             {
                 ShowAlarmBorder = true;
@@ -515,7 +512,7 @@ namespace Trainer.Model.Item.Library.ValueBorderLabel.ViewModel
 
 
             // Проверяем команду перехода на другую форму при клике мыши на элементе мнемосхемы
-            if (CustomCommandType != CustomCommand.NotActive)
+            if (CustomCommandType != CustomCommand.TransitionToForm)
             {
                 // Создаем событие обработки обработчика события переключения формы
                 if (_valueLabelItem.EventsBus.TransitionToFormEventHandler == null)
@@ -570,7 +567,7 @@ namespace Trainer.Model.Item.Library.ValueBorderLabel.ViewModel
         /// <param name="itemName">Наименование элемента мнемосхемы</param>
         public override ModelFormItem NewItem(string formFileName, string itemName)
         {
-            return New<ValueBorderLabelItem>(System.IO.Path.GetDirectoryName(formFileName), itemName);
+            return ModelFormItem.New<ValueBorderLabelItem>(System.IO.Path.GetDirectoryName(formFileName), itemName);
         }
 
         /// <summary>

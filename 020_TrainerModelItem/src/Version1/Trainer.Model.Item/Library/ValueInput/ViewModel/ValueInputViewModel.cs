@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Windows;
 using System.Windows.Media;
+using Shared.FontOptions;
 using Trainer.CustomEventArgs;
 using Trainer.Helpers;
 using Trainer.Model.Item.ViewModel;
@@ -23,7 +24,7 @@ namespace Trainer.Model.Item.Library.ValueInput.ViewModel
             {
                 switch (ItemState)
                 {
-                    case State.UnderControl:
+                    case State.Normal:
 
                         return _model.Value.ToString(Format);
 
@@ -227,19 +228,19 @@ namespace Trainer.Model.Item.Library.ValueInput.ViewModel
 
                 switch (_itemState)
                 {
-                    case State.UnderControl:
+                    case State.Normal:
                         ItemColor = NormalColor;
                         ValueColor = ValueNormalColor;
                         break;
 
-                    case State.AlarmHighActive:
-                    case State.AlarmReturnActive:
+                    case State.Hi:
+                    case State.Lo:
                         ItemColor = AlarmColor;
                         ValueColor = ValueAlarmColor;
                         break;
 
-                    case State.AlarmLowActive:
-                    case State.AlarmLowHighActive:
+                    case State.LoLo:
+                    case State.HiHi:
                         ItemColor = DangerColor;
                         ValueColor = ValueDangerColor;
                         break;
@@ -277,7 +278,6 @@ namespace Trainer.Model.Item.Library.ValueInput.ViewModel
         {
             _model = model ?? throw new System.ArgumentNullException("ValueInputViewModel argument model is null.");
 
-            LimitValueInCaseFailure = true;
 
             if (UsedInViewer && MainBinding.IsSet)
                 ServiceContext.DataAccessProvider.AddWriteBinding(MainBinding.CurrentBinding);

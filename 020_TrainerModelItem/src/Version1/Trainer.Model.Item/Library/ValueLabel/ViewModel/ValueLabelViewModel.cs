@@ -23,7 +23,7 @@ namespace Trainer.Model.Item.Library.ValueLabel.ViewModel
             {
                 switch (ItemState)
                 {
-                    case State.UnderControl:
+                    case State.Normal:
 
                         return _valueLabelItem.Value.ToString(Format);
 
@@ -214,19 +214,19 @@ namespace Trainer.Model.Item.Library.ValueLabel.ViewModel
 
                 switch (_itemState)
                 {
-                    case State.UnderControl:
+                    case State.Normal:
                         ItemColor = NormalColor;
                         ValueColor = ValueNormalColor;
                         break;
                     
-                    case State.AlarmHighActive:
-                    case State.AlarmReturnActive:
+                    case State.Hi:
+                    case State.Lo:
                         ItemColor = AlarmColor;
                         ValueColor = ValueAlarmColor;
                         break;
                     
-                    case State.AlarmLowActive:
-                    case State.AlarmLowHighActive:
+                    case State.LoLo:
+                    case State.HiHi:
                         ItemColor = DangerColor;
                         ValueColor = ValueDangerColor;
                         break;
@@ -264,7 +264,6 @@ namespace Trainer.Model.Item.Library.ValueLabel.ViewModel
         {
             _valueLabelItem = valueLabelItem ?? throw new ArgumentNullException("ValueLabelViewModel argument valueLabelItem is null.");
 
-            LimitValueInCaseFailure = true;
         }
 
         public override void ResetState()

@@ -20,6 +20,7 @@ using Trainer.Model;
 using Trainer.Alarm.Controls.Interfaces;
 using Trainer.Alarm.Controls.ViewModel;
 using Trainer.Alarm.Storage;
+using AmbientContext = Trainer.Alarm.Storage.AmbientContext;
 using Shared.Reflection.Helpers;
 using Trainer.Model.Valves;
 using Trainer.Faceplates.MessageInfo.Interfaces;
@@ -240,7 +241,7 @@ namespace Trainer.Faceplates.Base.ViewModel
             _currentCommandColor = Colors.Transparent;
             _currentCommandText = NoCommandText;
             _hasBlockCommand = false;
-            _hasPower = false;
+            _hasPower = PowerBinding.IsNotSet;
             if (Trend != null)
             {
                 Trend.Reset();
@@ -285,14 +286,14 @@ namespace Trainer.Faceplates.Base.ViewModel
                         ServiceContext.DataAccessProvider.Write(MVBinding.CurrentBinding, MVBinding.Scale.Maximum);
                         if (IsEnabledAlarmsLog)
                         {
-                            AddMessage(ControlCommandTypes.MV, MVBinding.Scale.Maximum, DateTime.Now.Ticks, MVBinding);
+                            AddMessage(ControlCommandTypes.CommandChange, MVBinding.Scale.Maximum, DateTime.Now.Ticks, MVBinding);
                         }
                         break;
                     case ValveCommands.Close:
                         ServiceContext.DataAccessProvider.Write(MVBinding.CurrentBinding, MVBinding.Scale.Minimum);
                         if (IsEnabledAlarmsLog)
                         {
-                            AddMessage(ControlCommandTypes.MV, MVBinding.Scale.Minimum, DateTime.Now.Ticks, MVBinding);
+                            AddMessage(ControlCommandTypes.CommandChange, MVBinding.Scale.Minimum, DateTime.Now.Ticks, MVBinding);
                         }
                         break;
                     case ValveCommands.Stop:
@@ -300,7 +301,7 @@ namespace Trainer.Faceplates.Base.ViewModel
                         ServiceContext.DataAccessProvider.Write(MVBinding.CurrentBinding, middle);
                         if (IsEnabledAlarmsLog)
                         {
-                            AddMessage(ControlCommandTypes.MV, middle, DateTime.Now.Ticks, MVBinding);
+                            AddMessage(ControlCommandTypes.CommandChange, middle, DateTime.Now.Ticks, MVBinding);
                         }
                         break;
                 }
@@ -358,8 +359,8 @@ namespace Trainer.Faceplates.Base.ViewModel
             var msg = new AlarmItem {
                 ItemFullName = this.ItemFullName,
                 Priority = AlarmPriority.Diagnostic,
-                State = AlarmState.Active,
-                Status = AlarmStatus.Normal,
+                State = AlarmState.Unacknowledged,
+                Status = AlarmStatus.Inactive,
                 Shelve = AlarmShelve.Unshelved,
                 Location = Location,
                 Source = binding.Source,
@@ -671,7 +672,7 @@ namespace Trainer.Faceplates.Base.ViewModel
                         ServiceContext.DataAccessProvider.Write(MDBinding.CurrentBinding, _selectedMode.Code);
                         if (IsEnabledAlarmsLog)
                         {
-                            AddMessage(ControlCommandTypes.MODE, _selectedMode.Code, DateTime.Now.Ticks, MDBinding);
+                            AddMessage(ControlCommandTypes.ModeChange, _selectedMode.Code, DateTime.Now.Ticks, MDBinding);
                         }
                     }
 
@@ -713,7 +714,7 @@ namespace Trainer.Faceplates.Base.ViewModel
                         ServiceContext.DataAccessProvider.Write(RModeBinding.CurrentBinding, _selectedRMode.Code);
                         if (IsEnabledAlarmsLog)
                         {
-                            AddMessage(ControlCommandTypes.MODE, _selectedRMode.Code, DateTime.Now.Ticks, RModeBinding);
+                            AddMessage(ControlCommandTypes.ModeChange, _selectedRMode.Code, DateTime.Now.Ticks, RModeBinding);
                         }
                     }
                     OnPropertyChanged(nameof(IsRemoteModeSelected));
@@ -1131,7 +1132,7 @@ namespace Trainer.Faceplates.Base.ViewModel
             if (Alarm == null) return;
             if (BaseViewModel.UsedInViewer)
             {
-                if (Alarm.State == AlarmState.Active && !string.IsNullOrEmpty(ItemFullName))
+                if (Alarm.State == AlarmState.Unacknowledged && !string.IsNullOrEmpty(ItemFullName))
                 {
                     AmbientContext.AlarmStorageContext.Storage.Acknowledge(ItemFullName);
                 }
@@ -1140,7 +1141,7 @@ namespace Trainer.Faceplates.Base.ViewModel
 
         private bool CanAcknowledge(object parameter)
         {
-            return Alarm != null && Alarm.State == AlarmState.Active;
+            return Alarm != null && Alarm.State == AlarmState.Unacknowledged;
         }
 
         protected virtual void ExecuteChangeModeCommand(object parameter)

@@ -5,7 +5,6 @@ using System.Windows.Media;
 using System.Xml.Serialization;
 using Trainer.CustomAttributes;
 using Trainer.Model.Item.Interfaces;
-using State = Trainer.Helpers.State;
 using Trainer.Model.Item.Library.ValueInput.ViewModel;
 
 namespace Trainer.Model.Item.Library.ValueInput
@@ -83,6 +82,7 @@ namespace Trainer.Model.Item.Library.ValueInput
             Name = ItemName;
             Value = 0;
             FailureText = "*****";
+            LimitValueInCaseFailure = true;
             FontFamilyName = "Arial";
             FontSize = 15;
             TextFontWeight = FontWeights.Normal.ToString();

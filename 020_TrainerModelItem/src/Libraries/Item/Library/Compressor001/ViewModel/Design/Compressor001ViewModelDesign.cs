@@ -10,7 +10,7 @@ namespace Trainer.Model.Item.Library.Compressor001.ViewModel.Design
 
       public Compressor001ViewModelDesign()
       {
-         CustomCommandType = CustomCommand.ShowSettingsWindow;
+         CustomCommandType = CustomCommand.ShowControlWindow;
 
          Color1 = Colors.Green;
          Color2 = Colors.White;

@@ -13,8 +13,8 @@ namespace Trainer.Model.Item.Library.FormSwitchItems.BlockI.ViewModel
 
         public override ObservableCollection<CustomCommand> AvailableCommands => new ObservableCollection<CustomCommand>
         {
-            CustomCommand.ItemOpenForm,
-            CustomCommand.ItemShowInfoMessage
+            CustomCommand.TransitionToForm,
+            CustomCommand.ShowControlWindow
         };
 
         public BlockIViewModel(BlockIItem blockIItem) : base(blockIItem)

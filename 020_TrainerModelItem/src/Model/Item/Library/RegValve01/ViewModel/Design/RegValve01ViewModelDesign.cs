@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Trainer.Model.Item.Valves.ViewModel.Design;
 
 namespace Trainer.Model.Item.Library.RegValve01.ViewModel.Design;

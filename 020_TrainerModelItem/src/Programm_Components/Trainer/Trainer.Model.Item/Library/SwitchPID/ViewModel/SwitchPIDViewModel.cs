@@ -10,9 +10,9 @@ namespace Trainer.Model.Item.Library.SwitchPID.ViewModel
         {
             get
             {
-                if (_modelItem.CustomCommandType != CustomCommand.ChangingStateByState)
+                if (_modelItem.CustomCommandType != CustomCommand.ShowControlWindow)
                 {
-                    _modelItem.CustomCommandType = CustomCommand.ChangingStateByState;
+                    _modelItem.CustomCommandType = CustomCommand.ShowControlWindow;
                 }
                 return _modelItem.CustomCommandType;
             }

@@ -64,7 +64,7 @@ namespace Trainer.Model.Item.Library.Blower.ViewModel
       {
          get
          {
-            if( _modelItem.CustomCommandType != CustomCommand.ShowSettingsWindow ) _modelItem.CustomCommandType = CustomCommand.ShowSettingsWindow;
+            if( _modelItem.CustomCommandType != CustomCommand.ShowControlWindow ) _modelItem.CustomCommandType = CustomCommand.ShowControlWindow;
             return _modelItem.CustomCommandType;
          }
          set {_modelItem.CustomCommandType = value; OnPropertyChanged(); OnPropertyChanged( nameof( IsShowControlWindowCommand ) ); }

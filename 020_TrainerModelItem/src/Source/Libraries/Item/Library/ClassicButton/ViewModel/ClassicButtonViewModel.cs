@@ -72,11 +72,6 @@ namespace Trainer.Model.Item.Library.ClassicButton.ViewModel
 
       public override void InitActions()
       {
-         // опрашиваем специальный параметр, если он определен - вычитываем его
-         if( CustomCommandType == CustomCommand.GetStateFromDataBase )
-         {
-            DoubleUtil.AreClose( SettingDestinationBinding.ToDouble(), SettingConstantValue );
-         }
          base.InitActions();
       }
 

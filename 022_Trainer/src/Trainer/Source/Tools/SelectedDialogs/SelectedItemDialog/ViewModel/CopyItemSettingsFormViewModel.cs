@@ -30,7 +30,7 @@ namespace Trainer.SelectedDialogs.SelectedItemDialog.ViewModel
                 }
             }
 
-            foreach ( var item in Form.CanvasItems )
+            foreach ( var item in Form.Items )
             {
                 if ( item != _owner.Source )
                 {

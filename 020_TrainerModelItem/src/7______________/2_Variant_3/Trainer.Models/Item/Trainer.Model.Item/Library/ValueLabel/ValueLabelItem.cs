@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Media;
 using Trainer.CustomAttributes;
 using Trainer.Model.Item.Interfaces;
-using State = Trainer.Helpers.State;
 using Trainer.Model.Item.Library.ValueLabel.ViewModel;
 
 namespace Trainer.Model.Item.Library.ValueLabel
@@ -81,6 +80,7 @@ namespace Trainer.Model.Item.Library.ValueLabel
             Name = ItemName;
             Value = 0;
             FailureText = "*****";
+            LimitValueInCaseFailure = true;
             FontFamilyName = "Times New Roman";
             FontSize = 15;
             TextFontWeight = FontWeights.Normal.ToString();

@@ -9,7 +9,7 @@ namespace Trainer.Model.Item.Library.SwitchPID.ViewModel.Design
 
         public SwitchPIDViewModelDesign()
         {
-            CustomCommandType = CustomCommand.ChangingStateByState;
+            CustomCommandType = CustomCommand.ShowControlWindow;
 
             Value1 = 0;
             Value2 = 90;

@@ -12,7 +12,7 @@ namespace Trainer.Model.Item.Library.Blower.ViewModel.Design
       public override bool BorderAttentionPropertyAvailable => true;
       public BlowerViewModelDesign()
       {
-         CustomCommandType = CustomCommand.ShowSettingsWindow;
+         CustomCommandType = CustomCommand.ShowControlWindow;
 
          ItemWidth   = 134;
          ItemHeight  = 32;

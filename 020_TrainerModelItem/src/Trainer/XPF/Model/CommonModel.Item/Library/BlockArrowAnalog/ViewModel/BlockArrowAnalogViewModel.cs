@@ -118,16 +118,16 @@ namespace Trainer.Model.Item.Library.BlockArrowAnalog.ViewModel
                     case State.Normal:
                         ItemColor = NormalColor;
                         break;
-                    case State.InAlarmHigh:
+                    case State.Hi:
                         ItemColor = AlarmColor;
                         break;
-                    case State.InAlarmLow:
+                    case State.Lo:
                         ItemColor = AlarmColor;
                         break;
-                    case State.InDangerHigh:
+                    case State.HiHi:
                         ItemColor = DangerColor;
                         break;
-                    case State.InDangerLow:
+                    case State.LoLo:
                         ItemColor = DangerColor;
                         break;
                     case State.Failure:

@@ -6,7 +6,7 @@ using System.Windows.Media;
 
 using Trainer.Model.Form.ViewModel;
 
-using Trainer.Model.Item.Library.Valve.ViewModel.Design;
+using Trainer.Model.Item.Library.ElectroValve01.ViewModel.Design;
 using Trainer.Model.Item.Library.Button.ViewModel.Design;
 using Trainer.Model.Item.Library.BlockArrow.ViewModel.Design;
 using Trainer.Model.Item.Library.TextLabel.ViewModel.Design;
@@ -98,7 +98,7 @@ namespace Trainer.SelectedDialogs.SelectedItemDialog.ViewModel.Design
         #region forms
         public List<SelectedFormViewModel> GetForms()
         {
-            var valveItem = new ValveViewModelDesign();
+            var valveItem = new ElectroValve01ViewModelDesign();
             valveItem.Name = "Valve";
             valveItem.ItemColor = Colors.Fuchsia;
             valveItem.ItemWidth = 50;
