@@ -572,7 +572,7 @@ namespace Trainer.Model.Project.ViewModel
 
         private void ProjectPulseTimerHandler(object sender, ElapsedEventArgs e)
         {
-            Blink = !Blink;
+            Blink = e.SignalTime.Ticks / (long)(PulseTimer.Interval * TimeSpan.TicksPerMillisecond) % 2 == 0;
             ElapsedTimeOfReadProcessInMs = ServiceContext.DataAccessProvider.ElapsedTimeOfReadProcessInMs;
         }
 
