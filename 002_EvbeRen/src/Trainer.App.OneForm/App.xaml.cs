@@ -135,8 +135,8 @@ public partial class App : System.Windows.Application
 			if (!_servicesClosed)
 			{
 				args.Cancel = true;
+				return;
 			}
-			return;
 		}
 		foreach (SecondaryWindow secondaryWindow in _secondaryWindows)
 		{

@@ -412,6 +412,7 @@ namespace Trainer.App.Editor
                 _projects.Add(project);
 
                 CurrentOpenedProject = project.ViewModel;
+                BaseViewModel.IsGlobalLockedItems = project.IsLockedItems;
 
                 OpenedForms.Clear();
                 SelectedEntity = null;
@@ -438,6 +439,7 @@ namespace Trainer.App.Editor
         {
             string filePath = WindowsDialogs.SelectFileToOpen(path: _settings.LastOpenedProject, name: "project",
                 filter: "Файл проекта тренажера (*.project)|*.project");
+            if (string.IsNullOrEmpty(filePath)) return;
 
             OpenAsync(filePath);
 
@@ -535,6 +537,7 @@ namespace Trainer.App.Editor
         {
             var filters = new List<string>();
             filters.Add(Trainer.OPC.CSV.Export.WindowsDialogsFilter);
+            filters.Add(Trainer.Model.Item.XLSX.Export.WindowsDialogsFilter);
 
             string filePath = WindowsDialogs.SelectFilePathToSave(
                 filter: string.Join('|', filters));
@@ -600,6 +603,7 @@ namespace Trainer.App.Editor
         {
             var filters = new List<string>();
             filters.Add(Trainer.OPC.CSV.Import.WindowsDialogsFilter);
+            filters.Add(Trainer.Model.Item.XLSX.Import.WindowsDialogsFilter);
 
             string filePath = WindowsDialogs.SelectFileToOpen(
                 path: _settings.LastOpenedImport, 
@@ -1007,7 +1011,7 @@ namespace Trainer.App.Editor
         /// <returns>Возвращает, если можно выполнить команду</returns>
         private bool CanExecuteSearchQueryCommand(object parameter)
         {
-            return !string.IsNullOrEmpty(SearchQuery) && SearchQuery.Length > 1;
+            return CurrentOpenedProject is not null && !string.IsNullOrEmpty(SearchQuery) && SearchQuery.Length > 1;
         }
 
         /// <summary>

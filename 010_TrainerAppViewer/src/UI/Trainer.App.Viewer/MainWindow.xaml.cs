@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows;
 using System.Windows.Forms;
 using Trainer.Alarm.Controls.ViewModel;
+using Trainer.App.OneForm;
 using Trainer.Helpers;
 using Trainer.Model.Project;
 using Trainer.Settings;

@@ -1383,19 +1383,19 @@ namespace Trainer.App.OneForm
             {
                 CommonSettings.ProjectDirectory = Path.GetDirectoryName(filePath);
                 _currentProject = await ModelProject.OpenAsync(filePath, Progress, Model.OpenStages.All);
-                _currentProject.Extension.IsVersionCompatibility(true);
-                _sericeContextInitializer?.Invoke(_currentProject);
-                TrendStorageContext.Storage.TrendDurationSec = _currentProject.TrendDuration * 60;
-                TrendStorageContext.Storage.TrendStorageMaximumSizeInMb = _currentProject.TrendStorageMaximumSizeInMb;
-                TrendStorageContext.Storage.ProjectDirectory = Path.GetDirectoryName(_currentProject.FileName);
-
-                //Применение настроек сообщений
-                CommonSettings.MessagesStorageDepthInSeconds = _currentProject.AlarmsDepthStorage * 60;
-                CommonSettings.UseLocalFileDbForMessages = _currentProject.UseLocalFileDbForMessages;
-                CommonSettings.MessagesDbConnection = _currentProject.MessagesDbConnection;
-
                 if (_currentProject is not null)
                 {
+                    _currentProject.Extension.IsVersionCompatibility(true);
+                    _sericeContextInitializer?.Invoke(_currentProject);
+                    TrendStorageContext.Storage.TrendDurationSec = _currentProject.TrendDuration * 60;
+                    TrendStorageContext.Storage.TrendStorageMaximumSizeInMb = _currentProject.TrendStorageMaximumSizeInMb;
+                    TrendStorageContext.Storage.ProjectDirectory = Path.GetDirectoryName(_currentProject.FileName);
+
+                    //Применение настроек сообщений
+                    CommonSettings.MessagesStorageDepthInSeconds = _currentProject.AlarmsDepthStorage * 60;
+                    CommonSettings.UseLocalFileDbForMessages = _currentProject.UseLocalFileDbForMessages;
+                    CommonSettings.MessagesDbConnection = _currentProject.MessagesDbConnection;
+
                     if (_currentProject.IsEnabledOfLoadingLogics)
                     {
                         LoadLogics();
