@@ -39,12 +39,19 @@ namespace Shared.CustomProgress.ViewModel
         }
 
         /// <summary>
-        /// Показывать ли ход операции.
+        /// Показывать ли ход операции; показ начинает новую операцию и снимает отмену прежней.
         /// </summary>
         public bool ShowProgress
         {
             get => _showProgress;
-            set => SetValue(ref _showProgress, value);
+            set
+            {
+                SetValue(ref _showProgress, value);
+                if (value)
+                {
+                    SetValue(ref _canceled, false, nameof(Canceled));
+                }
+            }
         }
 
         /// <summary>

@@ -24,6 +24,11 @@ namespace Trainer.Model.Item.Views
             if (((FrameworkElement)sender).DataContext is FormItemViewModel item)
             {
                 (BaseViewModel.UsedInEditor ? item.MouseDownCommand : item.UserCustomCommand).Execute(e);
+                if (BaseViewModel.UsedInEditor)
+                {
+                    // Клавиши-стрелки сдвигают выбранный элемент.
+                    Keyboard.Focus((IInputElement)sender);
+                }
             }
         }
 

@@ -129,6 +129,7 @@ namespace Trainer.SelectedDialogs.CopyItemSettingsDialog.ViewModel
                 {
                     item.SetMemberValue(members.First(e => e.Name == member.Name), Source.GetMemberValue(member));
                 }
+                (item as ViewModelBase)?.OnPropertyChanged(string.Empty);
             }
         }
 

@@ -1046,7 +1046,7 @@ public sealed class SecondaryViewModel : ViewModelBase
 
    private void ModelPreparationFlagBinding_ValueReaded(object sender, ValueReadedEventArgs args)
    {
-      if (args.ToInt() == 1 && ServiceContext.DataAccessProvider.IsStarted)
+      if (args.ToInt() == 1)
          Stop();
    }
 

@@ -128,7 +128,7 @@ namespace WelraDor.CurrentTrends.Component.Wpf.ViewModels
 
             if (_trendPlotWrapper != null)
             {
-                Application.Current.Dispatcher.Invoke(_trendPlotWrapper.Refresh);
+                Application.Current.Dispatcher.BeginInvoke(_trendPlotWrapper.Refresh);
             }
         }
 
