@@ -39,8 +39,10 @@ namespace Trainer.Tests
                 SerializeHelperXML.Serialize(new List<TagBinding> { reopened }, typeof(List<TagBinding>),
                     Path.Combine(TagBindingFactory.BindingsDirectory, "U8.TIC801.bindings"));
 
+                TagBindingFactory.GetOrAdd("U9.PreviousProject.PV");
                 TagBindingFactory.OpenBindings();
 
+                Assert.Null(TagBindingFactory.Get("U9.PreviousProject.PV"));
                 var opened = TagBindingFactory.Get("U8.TIC801.PV");
                 Assert.Equal("м3/ч", opened.Scale.MeasureUnit);
                 Assert.Equal(200, opened.Limits.Hi);

@@ -66,6 +66,7 @@ namespace DataAccess.CommonBinding
 
 		public static void OpenBindings()
 		{
+			_storage.Clear();
 			LoadBindingContainers();
 
 			if (_storage.Count == 0)

@@ -190,6 +190,7 @@ namespace Trainer.Model.Project
 
             var newFilename = Path.Combine(pathForFilename, Path.GetFileName(filename));
             CommonSettings.ProjectDirectory = pathForFilename;
+            TagBindingFactory.OpenBindings();
             project.FileName = newFilename;
             project.Name = projetFilename;
             project.Save();
