@@ -4,7 +4,6 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 
-using Shared.FontOptions;
 using Shared.MvvmHelpers;
 
 using Trainer.Helpers;
@@ -114,30 +113,12 @@ namespace Trainer.Model.Project.ViewModel
         }
 
         /// <summary>
-        /// Насыщенность шрифта имён экранов.
-        /// </summary>
-        public FontWeight FontWeight
-        {
-            get => FontHelper.GetFontWeight(_model.TopScreensFont.Weight);
-            set { _model.TopScreensFont.Weight = value.ToString(); OnPropertyChanged(); }
-        }
-
-        /// <summary>
         /// Размер шрифта групповых сигнализаторов.
         /// </summary>
         public double IndicatorFontSize
         {
             get => _model.TopScreensGroupIndicatorFont.Size;
             set { _model.TopScreensGroupIndicatorFont.Size = value; OnPropertyChanged(); }
-        }
-
-        /// <summary>
-        /// Насыщенность шрифта групповых сигнализаторов.
-        /// </summary>
-        public FontWeight IndicatorFontWeight
-        {
-            get => FontHelper.GetFontWeight(_model.TopScreensGroupIndicatorFont.Weight);
-            set { _model.TopScreensGroupIndicatorFont.Weight = value.ToString(); OnPropertyChanged(); }
         }
 
         public TopScreensPanelViewModel(ProjectViewModel project, WeakEventsBus eventsBus)

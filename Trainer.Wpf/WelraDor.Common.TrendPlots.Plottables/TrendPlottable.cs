@@ -17,7 +17,6 @@ namespace WelraDor.Common.TrendPlots.Plottables
         private readonly List<double> _ys = new List<double>();
 
         public bool IsVisible { get; set; } = true;
-        public int XAxisIndex { get; set; }
         public int YAxisIndex { get; set; }
         public abstract System.Drawing.Color Color { get; set; }
         public float LineWidth { get; set; } = 1;

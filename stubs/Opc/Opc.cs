@@ -10,19 +10,15 @@ namespace Opc
     /// </summary>
     public class URL
     {
-        public string Scheme { get; }
         public string HostName { get; }
         public string Path { get; }
 
         public URL(string url)
         {
             var uri = new Uri(url);
-            Scheme = uri.Scheme;
             HostName = uri.Host;
             Path = Uri.UnescapeDataString(uri.AbsolutePath.TrimStart('/'));
         }
-
-        public override string ToString() => $"{Scheme}://{HostName}/{Path}";
     }
 
     /// <summary>

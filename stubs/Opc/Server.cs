@@ -1,5 +1,7 @@
 // Замена (stand-in) клиента OPC DA Opc.Da.Server из OpcNetApi: подключение, чтение, запись и просмотр тегов.
 // Вместо COM-вызовов к удалённому серверу обращается к StandInServer этого процесса для того же узла и имени сервера.
+// Правило замены: запись добавляет тег в таблицу сервера, если его не было, поэтому каждая запись отвечает S_OK;
+// чтение тега, которого нет в таблице, отвечает E_UNKNOWN_ITEM_NAME.
 using System;
 using System.Linq;
 using Opc.StandIn;
@@ -9,7 +11,7 @@ namespace Opc.Da
     /// <summary>
     /// Подключение к OPC DA серверу.
     /// </summary>
-    public class Server : IDisposable
+    public class Server
     {
         private StandInServer _server;
 
@@ -59,11 +61,6 @@ namespace Opc.Da
         public BrowseElement[] Browse()
         {
             return Connected().ItemNames.Select(name => new BrowseElement { ItemName = name }).ToArray();
-        }
-
-        public void Dispose()
-        {
-            Disconnect();
         }
 
         private StandInServer Connected()

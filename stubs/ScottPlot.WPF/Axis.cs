@@ -57,7 +57,7 @@ namespace ScottPlot.Renderable
         public int AxisIndex { get; }
         public string Title { get; set; }
         public bool IsVisible { get; set; } = true;
-        public bool IsHorizontal => Edge == Edge.Bottom || Edge == Edge.Top;
+        public bool IsHorizontal => Edge == Edge.Bottom;
         public bool GridVisible { get; private set; } = true;
         public Color AxisColor { get; private set; } = System.Drawing.Color.Black;
         public AxisDimensions Dims { get; } = new AxisDimensions();

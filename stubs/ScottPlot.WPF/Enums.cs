@@ -21,7 +21,6 @@ namespace ScottPlot.Renderable
     {
         Left,
         Right,
-        Bottom,
-        Top
+        Bottom
     }
 }

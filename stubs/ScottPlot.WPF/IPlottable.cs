@@ -7,7 +7,6 @@ namespace ScottPlot.Plottable
     public interface IPlottable
     {
         bool IsVisible { get; set; }
-        int XAxisIndex { get; set; }
         int YAxisIndex { get; set; }
 
         void Render(PlotDimensions dims, DrawingContext dc);

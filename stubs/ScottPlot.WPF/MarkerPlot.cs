@@ -15,7 +15,6 @@ namespace ScottPlot.Plottable
         public float MarkerLineWidth { get; set; } = 1;
         public MarkerShape MarkerShape { get; set; } = MarkerShape.filledCircle;
         public bool IsVisible { get; set; } = true;
-        public int XAxisIndex { get; set; }
         public int YAxisIndex { get; set; }
 
         public void Render(PlotDimensions dims, DrawingContext dc)

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Windows.Media.Imaging;
 using ScottPlot.Renderable;
 
 namespace ScottPlot
@@ -27,11 +26,6 @@ namespace ScottPlot
         public event RoutedEventHandler RightClicked;
         public event RoutedEventHandler AxesChanged;
 
-        public WpfPlot()
-        {
-            RightClicked += DefaultRightClickEvent;
-        }
-
         public void Refresh()
         {
             if (!CheckAccess())
@@ -42,12 +36,12 @@ namespace ScottPlot
             InvalidateVisual();
         }
 
-        /// <summary>Копирует изображение графика в буфер обмена.</summary>
+        /// <summary>
+        /// Действие правой кнопки по умолчанию (в ScottPlot — копирование картинки); его единственный пользователь,
+        /// текущие тренды, от него отписывается, поэтому замена ничего не подписывает и ничего не делает.
+        /// </summary>
         public void DefaultRightClickEvent(object sender, EventArgs e)
         {
-            var bitmap = new RenderTargetBitmap(Math.Max(1, (int)ActualWidth), Math.Max(1, (int)ActualHeight), 96, 96, PixelFormats.Pbgra32);
-            bitmap.Render(this);
-            Clipboard.SetImage(bitmap);
         }
 
         public (double x, double y) GetMouseCoordinates(int xAxisIndex = 0, int yAxisIndex = 0)
@@ -92,7 +86,7 @@ namespace ScottPlot
             dc.PushClip(new RectangleGeometry(_dataRect));
             foreach (var plottable in Plot.GetPlottables().Where(p => p.IsVisible))
             {
-                var dims = new PlotDimensions(Plot.GetAxis(true, plottable.XAxisIndex).Dims, Plot.GetAxis(false, plottable.YAxisIndex).Dims,
+                var dims = new PlotDimensions(Plot.GetAxis(true, 0).Dims, Plot.GetAxis(false, plottable.YAxisIndex).Dims,
                     _dataRect.Left, _dataRect.Top, _dataRect.Width, _dataRect.Height);
                 plottable.Render(dims, dc);
             }

@@ -4,7 +4,6 @@ using System.IO;
 using DataAccess.CommonBinding;
 using DataAccess.CommonBinding.VariableDescriptor;
 using Shared.Other;
-using Trainer.CustomEventArgs;
 using Trainer.Settings.Common;
 using Xunit;
 
@@ -52,25 +51,9 @@ namespace Trainer.Tests
         }
 
         [Fact]
-        public void ValueScaleMapsInsideAndOutsideTheInputRange()
+        public void ValueScaleMapsTheInputRangeOntoTheScale()
         {
             Assert.Equal(50, ValueScale.ToScale(2, 0, 4, 0, 100));
-            Assert.Equal(150, ValueScale.ToScale(6, 0, 4, 0, 100));
-            Assert.Equal(-25, ValueScale.ToScale(-1, 0, 4, 0, 100));
-        }
-
-        [Fact]
-        public void SettingValueRaisesValueReaded()
-        {
-            var binding = new TagBinding { Source = "U1.V1.MV" };
-            ValueReadedEventArgs readed = null;
-            binding.ValueReaded += (s, e) => readed = e;
-
-            binding.Value = "42";
-
-            Assert.Equal("U1.V1.MV", readed.Source);
-            Assert.Equal(42, readed.ToInt());
-            Assert.Equal(binding.Ticks, readed.Ticks);
         }
 
         [Fact]

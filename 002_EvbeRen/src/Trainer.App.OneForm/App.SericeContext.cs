@@ -2,8 +2,6 @@ using DataAccess.Service;
 using Trainer.Alarm.Storage.AmbientContext;
 using Trainer.Alarm.Storage.Internal;
 using Trainer.Model.Project;
-using Trainer.Trend.Storage;
-using Trainer.Trend.Storage.AmbientContext;
 
 namespace Trainer.App.OneForm
 {
@@ -30,7 +28,6 @@ namespace Trainer.App.OneForm
                 AlarmStorageContext.Storage = project.UseLocalFileDbForMessages
                     ? new AlarmsStoragesContainer()
                     : new AlarmsMongoStorage();
-                TrendStorageContext.Storage ??= new TrendStorage();
             }
         }
     }
