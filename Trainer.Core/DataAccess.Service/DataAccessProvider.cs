@@ -11,7 +11,7 @@ namespace DataAccess.Service
 {
     /// <summary>
     /// Поставщик данных: циклически читает переменные привязок с источника и пишет в него значения.
-    /// Привязки без лицензии (TagBinding.IsLicensed) не читаются и не пишутся.
+    /// Привязки без лицензии (TagBinding.IsLicensed) не читаются и не пишутся; пока поставщик не запущен, запись не идёт.
     /// </summary>
     public class DataAccessProvider
     {
@@ -96,7 +96,7 @@ namespace DataAccess.Service
 
         public void Write(TagBinding binding, IComparable value)
         {
-            if (binding == null || binding.IsNotSet || !binding.IsLicensed)
+            if (binding == null || binding.IsNotSet || !binding.IsLicensed || !IsStarted)
             {
                 return;
             }

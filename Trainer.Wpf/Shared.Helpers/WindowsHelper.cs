@@ -31,16 +31,22 @@ namespace Shared.Helpers
         }
 
         /// <summary>
-        /// Видимое окно приложения, на мониторе которого находится курсор мыши; иначе главное окно.
+        /// Видимое окно приложения под курсором мыши, подчинённые окна (фейсплейты) раньше своих владельцев;
+        /// иначе главное окно.
         /// </summary>
         public static Window GetWindowFromMousePosition()
         {
             var cursor = System.Windows.Forms.Cursor.Position;
-            var screen = System.Windows.Forms.Screen.FromPoint(cursor);
             return Application.Current.Windows.OfType<Window>()
-                .Where(w => w.IsVisible && w.Owner == null)
-                .FirstOrDefault(w => System.Windows.Forms.Screen.FromHandle(new WindowInteropHelper(w).Handle).DeviceName == screen.DeviceName)
+                .Where(w => w.IsVisible)
+                .OrderByDescending(OwnerDepth)
+                .FirstOrDefault(w => IsUnderPoint(w, w.PointFromScreen(new Point(cursor.X, cursor.Y))))
                 ?? Application.Current.MainWindow;
         }
+
+        private static int OwnerDepth(Window window) => window.Owner == null ? 0 : OwnerDepth(window.Owner) + 1;
+
+        private static bool IsUnderPoint(Window window, Point point) =>
+            point.X >= 0 && point.Y >= 0 && point.X < window.ActualWidth && point.Y < window.ActualHeight;
     }
 }

@@ -43,7 +43,7 @@ namespace Trainer.Faceplates.Integrate.View
             {
                 DataContext = viewModel,
                 Content = CreateView(viewModel),
-                Owner = WindowsHelper.GetWindowFromMousePosition() ?? Application.Current.MainWindow
+                Owner = TopOwner(WindowsHelper.GetWindowFromMousePosition() ?? Application.Current.MainWindow)
             };
             FaceplateWindowSlot.PinnedFaceplatesCollectionChanged += window.PinnedFaceplatesCollectionChangedHandler;
             FaceplateWindowSlot.AddUnpinnedFaceplate(window);
@@ -65,6 +65,12 @@ namespace Trainer.Faceplates.Integrate.View
             FaceplateWindowSlot.Close(this);
             base.OnClosed(e);
         }
+
+        /// <summary>
+        /// Фейсплейт принадлежит главному или второму окну, даже если мышь над другим фейсплейтом:
+        /// иначе он закрылся бы вместе с тем фейсплейтом.
+        /// </summary>
+        private static Window TopOwner(Window window) => window.Owner == null ? window : TopOwner(window.Owner);
 
         private static FrameworkElement CreateView(BaseControlProcessViewModel viewModel)
         {

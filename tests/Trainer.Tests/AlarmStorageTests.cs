@@ -113,7 +113,7 @@ namespace Trainer.Tests
         }
 
         [Fact]
-        public void AlarmsOlderThanDepthAreRemovedAndResetClearsStorage()
+        public void AlarmsOlderThanDepthAreRemovedAndResetClearsStorageAndProcessingGoesOn()
         {
             var old = NewAlarm(AlarmCondition.HI, AlarmPriority.High, DateTime.Now.AddHours(-2).Ticks);
             var removed = 0;
@@ -129,6 +129,11 @@ namespace Trainer.Tests
             _storage.Reset();
 
             Assert.Empty(_storage.Get(Item));
+            var afterReset = NewAlarm(AlarmCondition.LO, AlarmPriority.High, DateTime.Now.Ticks);
+            _storage.Add(afterReset);
+            Single(e => e.Id == afterReset.Id);
+            _storage.Acknowledge(Item, afterReset.Id);
+            Single(e => e.Id == afterReset.Id && e.State == AlarmState.Acknowledged);
         }
     }
 }

@@ -90,6 +90,7 @@ namespace Trainer.Tests
             Thread.Sleep(300);
             Assert.False(provider.IsStarted);
             Assert.DoesNotContain(7.5, values);
+            Assert.Equal(42.0, Convert.ToDouble(ServiceContext.DataAccessClient.Read(new[] { setpoint.Descriptor })[0]));
             Assert.Contains(setpoint, provider.GetReadBindings());
             ServiceContext.DataAccessClient.Close();
         }

@@ -222,6 +222,7 @@ public sealed class AlarmsMongoStorage : IMessagesStorage
       _watchCancellationTokenSource.Cancel();
       _processor.Reset();
       _notifier.Reset();
+      Connect();
    }
 
    public void Close()

@@ -119,6 +119,7 @@ namespace Trainer.Alarm.Storage.Internal
 			{
 				storage.Reset();
 			}
+			_processor.StartProcessing();
 		}
 
 		public void Close()

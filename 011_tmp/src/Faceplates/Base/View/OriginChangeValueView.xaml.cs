@@ -2,6 +2,7 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Markup;
 using Trainer.Faceplates.Base.ViewModel;
 using Trainer.Helpers;
 using Trainer.Model.ViewModel;
@@ -32,6 +33,8 @@ namespace Trainer.Faceplates.Base.View
         public OriginChangeValueView()
         {
             InitializeComponent();  
+            // Значение разбирается и показывается с десятичным разделителем проекта («12,5» или «12.5»).
+            ValueInputTextBox.Language = XmlLanguage.GetLanguage(BaseViewModel.NumberDecimalSeparator == Model.NumberDecimalSeparators.Comma ? "ru-RU" : "en-US");
         }
         #endregion
 
