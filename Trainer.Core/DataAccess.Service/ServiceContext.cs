@@ -47,34 +47,36 @@ namespace DataAccess.Service
 
         public static Task<bool> CheckDataAccessSourceAsync(CheckSourceAssets assets, OpcConnectionDetails details)
         {
-            return CheckAsync(new OpcDataAccessClient(details), assets);
+            return CheckAsync(() => new OpcDataAccessClient(details), assets);
         }
 
         public static Task<bool> CheckDataAccessSourceAsync(CheckSourceAssets assets, MqConnectionDetails details)
         {
-            return CheckAsync(new MqDataAccessClient(details), assets);
+            return CheckAsync(() => new MqDataAccessClient(details), assets);
         }
 
         public static Task<List<string>> FetchAllDataAccessSourcesAsync(OpcConnectionDetails details)
         {
-            return FetchAsync(new OpcDataAccessClient(details));
+            return FetchAsync(() => new OpcDataAccessClient(details));
         }
 
         public static Task<List<string>> FetchAllDataAccessSourcesAsync(MqConnectionDetails details)
         {
-            return FetchAsync(new MqDataAccessClient(details));
+            return FetchAsync(() => new MqDataAccessClient(details));
         }
 
         /// <summary>
-        /// Переменная есть на источнике и читается в пределах assets.Timeout мс.
+        /// Переменная есть на источнике и читается в пределах assets.Timeout мс; неверный адрес источника — false.
         /// </summary>
-        private static Task<bool> CheckAsync(DataAccessClient client, CheckSourceAssets assets)
+        private static Task<bool> CheckAsync(Func<DataAccessClient> createClient, CheckSourceAssets assets)
         {
             return Task.Run(() =>
             {
                 var stopwatch = Stopwatch.StartNew();
+                DataAccessClient client = null;
                 try
                 {
+                    client = createClient();
                     do
                     {
                         var descriptor = client.Resolve(assets.Source);
@@ -94,20 +96,22 @@ namespace DataAccess.Service
                 }
                 finally
                 {
-                    client.Close();
+                    client?.Close();
                 }
             });
         }
 
         /// <summary>
-        /// Все переменные источника; пустой список, если источник недоступен.
+        /// Все переменные источника; пустой список, если источник недоступен или его адрес неверен.
         /// </summary>
-        private static Task<List<string>> FetchAsync(DataAccessClient client)
+        private static Task<List<string>> FetchAsync(Func<DataAccessClient> createClient)
         {
             return Task.Run(() =>
             {
+                DataAccessClient client = null;
                 try
                 {
+                    client = createClient();
                     return client.FetchAllSources();
                 }
                 catch (Exception)
@@ -116,7 +120,7 @@ namespace DataAccess.Service
                 }
                 finally
                 {
-                    client.Close();
+                    client?.Close();
                 }
             });
         }

@@ -20,6 +20,7 @@ namespace Trainer.MQ.Connection
     {
         private static readonly TimeSpan ConnectTimeout = TimeSpan.FromSeconds(5);
         private const int FetchQuietPeriodMs = 500;
+        private const int FetchMaxPeriodMs = 3000;
 
         private readonly MqConnectionDetails _details;
         private readonly IMqttClient _client;
@@ -64,12 +65,14 @@ namespace Trainer.MQ.Connection
         }
 
         /// <summary>
-        /// Темы, сохранённые брокером (retain): собираются, пока сообщения идут чаще FetchQuietPeriodMs.
+        /// Темы, сохранённые брокером (retain): собираются, пока сообщения идут чаще FetchQuietPeriodMs,
+        /// но не дольше FetchMaxPeriodMs (модель может публиковать теги без пауз).
         /// </summary>
         public override List<string> FetchAllSources()
         {
             Connect();
-            while ((DateTime.UtcNow - _lastMessageTime).TotalMilliseconds < FetchQuietPeriodMs)
+            var stopwatch = System.Diagnostics.Stopwatch.StartNew();
+            while ((DateTime.UtcNow - _lastMessageTime).TotalMilliseconds < FetchQuietPeriodMs && stopwatch.ElapsedMilliseconds < FetchMaxPeriodMs)
             {
                 Thread.Sleep(FetchQuietPeriodMs / 10);
             }

@@ -43,5 +43,10 @@ namespace Trainer.Model.Interface
         /// Открывает вкладку формы.
         /// </summary>
         void SetOpenedForm(BaseViewModel form);
+
+        /// <summary>
+        /// Пересоздаёт модели представления проекта из его модели.
+        /// </summary>
+        void ReloadProject();
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Shared.MvvmHelpers;
 using Trainer.Model.Project;
 
 namespace Trainer.Model.Item.XLSX
@@ -35,7 +34,7 @@ namespace Trainer.Model.Item.XLSX
         }
 
         /// <summary>
-        /// Читает книгу и задаёт найденные настройки элементам; модели представления элементов обновляются.
+        /// Читает книгу и задаёт найденные настройки элементам.
         /// </summary>
         public void Load(string fileName)
         {
@@ -47,10 +46,7 @@ namespace Trainer.Model.Item.XLSX
                 {
                     try
                     {
-                        if (_book.Read(form, item, item.Name))
-                        {
-                            (item.ViewModel as ViewModelBase)?.OnPropertyChanged(string.Empty);
-                        }
+                        _book.Read(form, item, item.Name);
                     }
                     catch (Exception ex)
                     {

@@ -129,8 +129,8 @@ namespace Trainer.SelectedDialogs.CopyItemSettingsDialog.ViewModel
                 {
                     item.SetMemberValue(members.First(e => e.Name == member.Name), Source.GetMemberValue(member));
                 }
-                (item as ViewModelBase)?.OnPropertyChanged(string.Empty);
             }
+            BaseViewModel.EditorMainViewModel?.ReloadProject();
         }
 
         private IEnumerable<IFormItemViewModel> GetCheckedItems()

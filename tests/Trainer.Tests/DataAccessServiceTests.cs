@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using DataAccess.CommonBinding;
 using DataAccess.OpcConnection;
 using DataAccess.Service;
+using MQTTnet;
 using MQTTnet.Server;
 using Opc.StandIn;
 using Trainer.MQ.Connection;
@@ -33,6 +34,7 @@ namespace Trainer.Tests
             Assert.False(await ServiceContext.CheckDataAccessSourceAsync(new CheckSourceAssets { Source = "OPC.P1.Missing", Timeout = 200 }, details));
             Assert.Contains("OPC.P1.SV", await ServiceContext.FetchAllDataAccessSourcesAsync(details));
             Assert.Empty(await ServiceContext.FetchAllDataAccessSourcesAsync(new OpcConnectionDetails { ServerHost = "nowhere" }));
+            Assert.Empty(await ServiceContext.FetchAllDataAccessSourcesAsync(new OpcConnectionDetails { ServerHost = "my host" }));
         }
 
         [Fact]
@@ -52,7 +54,25 @@ namespace Trainer.Tests
 
             Assert.True(await ServiceContext.CheckDataAccessSourceAsync(new CheckSourceAssets { Source = "MQ.P1.SV" }, details));
             Assert.False(await ServiceContext.CheckDataAccessSourceAsync(new CheckSourceAssets { Source = "MQ.P1.Missing", Timeout = 200 }, details));
-            Assert.Equal(new[] { "MQ.P1.SV" }, await ServiceContext.FetchAllDataAccessSourcesAsync(details));
+
+            // the model publishes its tags every 100 ms, with no pause: the fetch still returns
+            // (more pool threads than the 2-core default, or the fetch's sleeping thread starves the publisher)
+            ThreadPool.SetMinThreads(8, 8);
+            using var publishing = new CancellationTokenSource();
+            var publisher = Task.Run(async () =>
+            {
+                while (!publishing.IsCancellationRequested)
+                {
+                    var message = new MqttApplicationMessageBuilder().WithTopic("model/MQ.P1.SV").WithPayload("42").WithRetainFlag(true).Build();
+                    await broker.InjectApplicationMessage(new InjectedMqttApplicationMessage(message));
+                    await Task.Delay(100);
+                }
+            });
+            var fetch = ServiceContext.FetchAllDataAccessSourcesAsync(details);
+            Assert.Same(fetch, await Task.WhenAny(fetch, Task.Delay(10000)));
+            Assert.Equal(new[] { "MQ.P1.SV" }, fetch.Result);
+            publishing.Cancel();
+            await publisher;
             await broker.StopAsync();
         }
 

@@ -619,6 +619,7 @@ namespace Trainer.App.Editor
                         var csv = new Trainer.OPC.CSV.Import(_projects.FirstOrDefault());
                         csv.Parse(filePath);
                         csv.SetBindings();
+                        ReloadProject();
 
                         _settings.LastOpenedImport = filePath;
 
@@ -638,6 +639,7 @@ namespace Trainer.App.Editor
                     {
                         var import = new Trainer.Model.Item.XLSX.Import(_projects.FirstOrDefault());
                         import.Load(filePath);
+                        ReloadProject();
 
                         _settings.LastOpenedImport = filePath;
 
@@ -1157,6 +1159,27 @@ namespace Trainer.App.Editor
 
                 _selectedOpenedForm = form;
                 OnPropertyChanged(nameof(SelectedOpenedForm));
+            }
+        }
+
+        /// <summary>
+        /// Пересоздаёт модели представления проекта из его модели (после импорта или копирования настроек),
+        /// чтобы панели свойств показали новые теги; открытые вкладки форм открываются снова.
+        /// </summary>
+        public void ReloadProject()
+        {
+            var project = _projects.FirstOrDefault();
+            if (project is null) return;
+
+            var openedNames = OpenedForms.OfType<IFormViewModel>().Select(e => e.Name).ToList();
+            Projects.Clear();
+            Projects.Add(project.GetViewModel(_eventsBus));
+            CurrentOpenedProject = project.ViewModel;
+            SelectedEntity = null;
+            OpenedForms.Clear();
+            foreach (var form in CurrentOpenedProject.Forms.Where(e => openedNames.Contains(e.Name)).OfType<BaseViewModel>())
+            {
+                OpenedForms.Add(form);
             }
         }
 

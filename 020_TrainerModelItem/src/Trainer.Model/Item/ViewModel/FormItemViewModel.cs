@@ -27,6 +27,8 @@ using System.Reflection;
 using Shared.Reflection.Helpers;
 using Trainer.Pano.View;
 using Trainer.Model.ViewModel;
+using Trainer.Model.GroupItems.ViewModel;
+using Trainer.Model.Item.Interfaces;
 
 namespace Trainer.Model.Item.ViewModel
 {
@@ -1282,7 +1284,8 @@ namespace Trainer.Model.Item.ViewModel
 
 		private void ExecuteCopyCommand(object parameter)
 		{
-			CopyService.ItemCopies = EditorMainViewModel.SelectedItems.ToArray();
+			CopyService.GroupCopies = EditorMainViewModel.SelectedItems.Where(e => e is GroupViewModel).ToArray();
+			CopyService.ItemCopies = EditorMainViewModel.SelectedItems.Where(e => e is IFormItemViewModel).ToArray();
 		}
 
 		private void ExecuteCopySettingsCommand(object parameter)
