@@ -84,9 +84,10 @@ namespace Trainer.Tests
             blank.Alarm.TripTicks = DateTime.Now.Ticks + 1;
             _storage.AddChangeStateTo(AlarmCondition.LO, blank);
 
-            Assert.Equal(AlarmStatus.Active, Single(e => e.Condition == AlarmCondition.LO).Status);
-            Assert.Equal(AlarmStatus.Inactive, Single(e => e.Condition == AlarmCondition.HH).Status);
-            Assert.Equal(AlarmStatus.Inactive, Single(e => e.Condition == AlarmCondition.HI).Status);
+            // the new condition is stored before the old ones are deactivated: wait for each state
+            Single(e => e.Condition == AlarmCondition.LO && e.Status == AlarmStatus.Active);
+            Single(e => e.Condition == AlarmCondition.HH && e.Status == AlarmStatus.Inactive);
+            Single(e => e.Condition == AlarmCondition.HI && e.Status == AlarmStatus.Inactive);
 
             _storage.Inactive(Item, "U1.FIC101.PV", AlarmPriority.High);
             Single(e => e.Condition == AlarmCondition.LO && e.Status == AlarmStatus.Inactive);

@@ -20,6 +20,9 @@ namespace Trainer.Alarm.Storage.Internal
 		private const int MaxTotalSizeCollectionNames = 8000;
 
 		private AlarmsProcessor _processor;
+		// LiteDB 5 ломается насовсем («page type must be collection page»), если коллекцию читают из другого потока,
+		// пока первая вставка её создаёт: чтение из других потоков и вставка идут по очереди.
+		private readonly object _databaseLock = new object();
 		private Dictionary<string, AlarmOwner> _owners;
 		private readonly Dictionary<string, GroupIndicatorState> _groupStatesDictionary;
 
@@ -73,7 +76,10 @@ namespace Trainer.Alarm.Storage.Internal
 			foreach (var owner in _owners.Values)
 			{
 				var collection = Database.GetCollection<AlarmItem>(owner.CollectionName, BsonAutoId.ObjectId);
-				alarms.AddRange(collection.FindAll());
+				lock (_databaseLock)
+				{
+					alarms.AddRange(collection.FindAll());
+				}
 			}
 			return alarms;
 		}
@@ -126,7 +132,10 @@ namespace Trainer.Alarm.Storage.Internal
 				return messages;
 			}
 			var collection = Database.GetCollection<AlarmItem>(_owners[itemFullName].CollectionName, BsonAutoId.ObjectId);
-			messages.AddRange(collection.FindAll());
+			lock (_databaseLock)
+			{
+				messages.AddRange(collection.FindAll());
+			}
 			return messages;
 		}
 
@@ -462,7 +471,10 @@ namespace Trainer.Alarm.Storage.Internal
 			{
 				return;
 			}
-			collection.Insert(alarm);
+			lock (_databaseLock)
+			{
+				collection.Insert(alarm);
+			}
 			var remuved = ShrinkAlarms(collection);
 			var groupState = EvaluateGroupState(alarm.ItemFullName, collection.FindAll());
 			var remuvedArgs = new AlarmItemsEventArgs(remuved, groupState);
