@@ -79,6 +79,11 @@ namespace Trainer.Tests
             Assert.Equal(new[] { 1.0, 2.0 }, readed);
             Assert.Equal(1, failed);
             Assert.Equal(2, TagBinding.ToInt(binding.Value));
+
+            binding.Descriptor.IsFailed = false;
+            binding.ResetValue();
+            binding.ForceValueReadedInvoke();
+            Assert.Equal(new[] { 1.0, 2.0, 0.0 }, readed);
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Shared.Other
 
             FileInfo fi = new FileInfo(fileName);
             FileSecurity fSecurity = fi.GetAccessControl();
-            if (CheckFileSecurityPermission(fSecurity, rights, account))
+            if (CheckFileSecurityPermission(fSecurity, rights, controlType, account))
                 return true;
             
             // Add the FileSystemAccessRule to the security settings.
@@ -49,7 +49,7 @@ namespace Shared.Other
 
             var di = new DirectoryInfo( directoryName );
             var dSecurity = di.GetAccessControl();
-            if ( CheckFileSecurityPermission( dSecurity, rights, account ) )
+            if ( CheckFileSecurityPermission( dSecurity, rights, controlType, account ) )
                 return true;
 
             // Add the FileSystemAccessRule to the security settings.
@@ -105,22 +105,22 @@ namespace Shared.Other
             return true;
         }
 
-        private static bool CheckFileSecurityPermission(DirectorySecurity dSecurity, FileSystemRights rights, string account)
+        private static bool CheckFileSecurityPermission(DirectorySecurity dSecurity, FileSystemRights rights, AccessControlType controlType, string account)
         {
             foreach (FileSystemAccessRule dacl in dSecurity.GetAccessRules(true, true, typeof (NTAccount)))
             {
-                if (dacl.IdentityReference.Value == account && dacl.FileSystemRights.HasFlag(rights))
+                if (dacl.IdentityReference.Value == account && dacl.AccessControlType == controlType && dacl.FileSystemRights.HasFlag(rights))
                     return true;
             }
 
             return false;
         }
 
-        private static bool CheckFileSecurityPermission(FileSecurity dSecurity, FileSystemRights rights, string account)
+        private static bool CheckFileSecurityPermission(FileSecurity dSecurity, FileSystemRights rights, AccessControlType controlType, string account)
         {
             foreach (FileSystemAccessRule dacl in dSecurity.GetAccessRules(true, true, typeof(NTAccount)))
             {
-                if (dacl.IdentityReference.Value == account && dacl.FileSystemRights.HasFlag(rights))
+                if (dacl.IdentityReference.Value == account && dacl.AccessControlType == controlType && dacl.FileSystemRights.HasFlag(rights))
                     return true;
             }
 

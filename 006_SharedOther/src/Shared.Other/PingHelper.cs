@@ -8,7 +8,7 @@ namespace Shared.Other
         {
             try
             {
-                var pingSender = new Ping();
+                using var pingSender = new Ping();
                 var reply = pingSender.Send(ip, timeout);
                 if (reply != null && reply.Status == IPStatus.Success)
                 {

@@ -87,12 +87,12 @@ namespace DataAccess.CommonBinding
 
 		public void OnValueReadedReInvoke()
 		{
-			ValueReaded?.Invoke(this, new ValueReadedEventArgs(Source, _value, _ticks.Value));
+			ValueReaded?.Invoke(this, new ValueReadedEventArgs(Source, _value, _ticks ?? DateTime.Now.Ticks));
 		}
 
 		private void OnValueReaded()
 		{
-			ValueReaded?.Invoke(this, new ValueReadedEventArgs(Source, _value, _ticks.Value));
+			ValueReaded?.Invoke(this, new ValueReadedEventArgs(Source, _value, _ticks ?? DateTime.Now.Ticks));
 		}
 
 		private void OnFailedReaded()

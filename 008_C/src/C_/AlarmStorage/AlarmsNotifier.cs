@@ -75,20 +75,23 @@ internal sealed class AlarmsNotifier
                 {
                     if (!removedArgs.IsEmpty)
                     {
-                        OnRemovedItemsEvent(removedArgs);
+                        var args = removedArgs;
                         removedArgs = new AlarmItemsEventArgs();
+                        OnRemovedItemsEvent(args);
                     }
 
                     if (!insertedArgs.IsEmpty)
                     {
-                        OnAddItemsEvent(insertedArgs);
+                        var args = insertedArgs;
                         insertedArgs = new AlarmItemsEventArgs();
+                        OnAddItemsEvent(args);
                     }
 
                     if (!updatedArgs.IsEmpty)
                     {
-                        OnUpdateItemsEvent(updatedArgs);
+                        var args = updatedArgs;
                         updatedArgs = new AlarmItemsEventArgs();
+                        OnUpdateItemsEvent(args);
                     }
                     
                     Thread.Sleep(500);

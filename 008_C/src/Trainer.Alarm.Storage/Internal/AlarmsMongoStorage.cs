@@ -54,42 +54,51 @@ public sealed class AlarmsMongoStorage : IMessagesStorage
           || stream.OperationType == ChangeStreamOperationType.Delete);
 
       BsonDocument resumeAfterDocument = null;
-      using (var stream = await _mongoDatabase.WatchAsync(pipeline, changeStreamOptions, cancellationToken))
+      try
       {
-         foreach (var changeStreamDocument in stream.ToEnumerable())
+         using (var stream = await _mongoDatabase.WatchAsync(pipeline, changeStreamOptions, cancellationToken))
          {
-            try
+            foreach (var changeStreamDocument in stream.ToEnumerable(cancellationToken))
             {
-               // If document was inserted or updated
-               if (changeStreamDocument.FullDocument != null)
+               try
                {
-                  var document = BsonSerializer.Deserialize<AlarmItem>(changeStreamDocument.FullDocument);
-                  if (document != null && document.Username == CommonSettings.Username)
+                  // If document was inserted or updated
+                  if (changeStreamDocument.FullDocument != null)
                   {
-                     EvaluateGroupState(document.ItemFullName);
+                     var document = BsonSerializer.Deserialize<AlarmItem>(changeStreamDocument.FullDocument);
+                     if (document != null && document.Username == CommonSettings.Username)
+                     {
+                        EvaluateGroupState(document.ItemFullName);
 
-                     ProcessOperation(changeStreamDocument.OperationType, document);
+                        ProcessOperation(changeStreamDocument.OperationType, document);
+                     }
+                  }
+                  // Otherwise the document is taken from its state before the change
+                  else if (changeStreamDocument.FullDocumentBeforeChange != null)
+                  {
+                     var document = BsonSerializer.Deserialize<AlarmItem>(changeStreamDocument.FullDocumentBeforeChange);
+                     if (document != null && document.Username == CommonSettings.Username)
+                     {
+                        EvaluateGroupState(document.ItemFullName);
+
+                        ProcessOperation(changeStreamDocument.OperationType, document);
+                     }
                   }
                }
-               // Otherwise the document is taken from its state before the change
-               else if (changeStreamDocument.FullDocumentBeforeChange != null)
+               catch (Exception)
                {
-                  var document = BsonSerializer.Deserialize<AlarmItem>(changeStreamDocument.FullDocumentBeforeChange);
-                  if (document != null && document.Username == CommonSettings.Username)
-                  {
-                     EvaluateGroupState(document.ItemFullName);
-
-                     ProcessOperation(changeStreamDocument.OperationType, document);
-                  }
+                  // ignore
                }
             }
-            catch (Exception)
-            {
-               // ignore
-            }
+
+            resumeAfterDocument = stream.GetResumeToken();
          }
-
-         resumeAfterDocument = stream.GetResumeToken();
+      }
+      catch (Exception exception)
+      {
+         // Watching stops: the database is unreachable or Reset/Close cancelled the watch
+         Console.WriteLine($@"{nameof(AlarmsMongoStorage)} watch exception: {exception.Message}");
+         return;
       }
 
       if (!cancellationToken.IsCancellationRequested)
@@ -288,7 +297,7 @@ public sealed class AlarmsMongoStorage : IMessagesStorage
       {
          if (!HasOwner(idGroup.Key))
          {
-            return;
+            continue;
          }
 
          var mongoCollection = _mongoDatabase.GetCollection<AlarmItem>(idGroup.Key);
@@ -525,7 +534,7 @@ public sealed class AlarmsMongoStorage : IMessagesStorage
 
       var mongoCollection = _mongoDatabase.GetCollection<AlarmItem>(alarm.ItemFullName);
       var filter = Builders<AlarmItem>.Filter.Eq(existAlarm => existAlarm.Id, alarm.Id);
-      var update = Builders<AlarmItem>.Update.Set(existAlarm => existAlarm.State, alarm.State).Set(existAlarm => existAlarm.Status, alarm.Status).Set(existAlarm => existAlarm.Shelve, alarm.Shelve);
+      var update = Builders<AlarmItem>.Update.Set(existAlarm => existAlarm.State, alarm.State).Set(existAlarm => existAlarm.Status, alarm.Status).Set(existAlarm => existAlarm.Shelve, alarm.Shelve).Set(existAlarm => existAlarm.UnshelveTicks, alarm.UnshelveTicks);
 
       var updateResult = mongoCollection.UpdateOne(filter, update);
       if (updateResult.IsAcknowledged)
@@ -551,7 +560,7 @@ public sealed class AlarmsMongoStorage : IMessagesStorage
          }
 
          var filter = Builders<AlarmItem>.Filter.Eq(existAlarm => existAlarm.Id, alarm.Id);
-         var update = Builders<AlarmItem>.Update.Set(existAlarm => existAlarm.State, alarm.State).Set(existAlarm => existAlarm.Status, alarm.Status).Set(existAlarm => existAlarm.Shelve, alarm.Shelve);
+         var update = Builders<AlarmItem>.Update.Set(existAlarm => existAlarm.State, alarm.State).Set(existAlarm => existAlarm.Status, alarm.Status).Set(existAlarm => existAlarm.Shelve, alarm.Shelve).Set(existAlarm => existAlarm.UnshelveTicks, alarm.UnshelveTicks);
 
          mongoCollection.UpdateOne(filter, update);
       }

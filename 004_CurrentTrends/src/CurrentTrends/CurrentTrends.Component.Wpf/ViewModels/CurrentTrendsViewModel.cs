@@ -23,6 +23,7 @@ namespace WelraDor.CurrentTrends.Component.Wpf.ViewModels
         private readonly IEnumerable<CurrentTrendVariable> _trends;
 
         private TrendPlotWrapper _trendPlotWrapper;
+        private List<CurrentTrendVariableViewModel> _shownTrends = new List<CurrentTrendVariableViewModel>();
         
         public TrendPlotWrapper TrendPlotWrapper
         {
@@ -92,8 +93,12 @@ namespace WelraDor.CurrentTrends.Component.Wpf.ViewModels
         {
             if (_trendPlotWrapper != null)
             {
-                foreach (var trendVariableViewModel in Trends)
+                foreach (var trendVariableViewModel in Trends.ToList())
                 {
+                    if (!Trends.Contains(trendVariableViewModel))
+                    {
+                        continue;
+                    }
                     trendVariableViewModel.SetTrendPlotWrapper(_trendPlotWrapper);
                     trendVariableViewModel.IsDisplayedOnPlotApply();
 
@@ -213,7 +218,7 @@ namespace WelraDor.CurrentTrends.Component.Wpf.ViewModels
 
         ~CurrentTrendsViewModel()
         {
-            DetachPlot();
+            Application.Current?.Dispatcher.BeginInvoke(new Action(DetachPlot));
         }
 
         #region Commands
@@ -424,7 +429,7 @@ namespace WelraDor.CurrentTrends.Component.Wpf.ViewModels
                     }
                     break;
                 case NotifyCollectionChangedAction.Reset:
-                    foreach (var trendVariableViewModel in Trends)
+                    foreach (var trendVariableViewModel in _shownTrends)
                     {
                         trendVariableViewModel.PlotEntities?.Detach();
                     }
@@ -433,6 +438,7 @@ namespace WelraDor.CurrentTrends.Component.Wpf.ViewModels
                     break;
             }
 
+            _shownTrends = Trends.ToList();
             OnPropertyChanged(nameof(IsAnyShowTrendData));
             PrintCommand.NotifyCanExecuteChanged();
         }

@@ -230,6 +230,7 @@ public sealed class CurrentTrendPlotEntities : ISetYAxisScale
             var xsArray = xs.ToArray();
             var ysArray = ys.ToArray();
             Series.AddRange(xsArray, ysArray);
+            LastPlotPoint = new Tuple<double, double>(ysArray[^1], xsArray[^1]);
         }
     }
 
@@ -288,7 +289,8 @@ public sealed class CurrentTrendPlotEntities : ISetYAxisScale
     {
         _plot.Plot.Remove(HighlightedMarker);
         _plot.Plot.Remove(Series);
-        _plot.Plot.RemoveAxis(GetYAxis());
+        _plot.Plot.RemoveAxis(YLeftAxis);
+        _plot.Plot.RemoveAxis(YRightAxis);
     }
 
     //toggle plot visibility
@@ -309,8 +311,8 @@ public sealed class CurrentTrendPlotEntities : ISetYAxisScale
 
     internal void UpdateColor()
     {
-        var yAxis = GetYAxis();
-        yAxis.Color(TrendColor);
+        YLeftAxis.Color(TrendColor);
+        YRightAxis.Color(TrendColor);
         Series.Color = TrendColor;
         HighlightedMarker.Color = TrendColor;
     }
@@ -372,6 +374,7 @@ public sealed class CurrentTrendPlotEntities : ISetYAxisScale
     public void Reset()
     {
         Series.Clear();
+        LastPlotPoint = null;
         PlotRefresh();
     }
 }

@@ -80,6 +80,8 @@ public sealed class CurrentTrendVariable
             Low = lowLimit;
         if(double.TryParse(valueMetadata.High, out var highLimit))
             High = highLimit;
+        else
+            High = 100;
         IsVisibleLeftAxis = true;
         IsVisibleRightAxis = false;
         IsSolidLineStyle = true;

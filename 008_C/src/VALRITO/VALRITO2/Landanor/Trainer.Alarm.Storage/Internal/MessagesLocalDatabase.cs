@@ -181,8 +181,12 @@ namespace Trainer.Alarm.Storage.Internal
 			{
 				return;
 			}
-			var alarms = Database.GetCollection<AlarmItem>(_owners[itemFullName].CollectionName, BsonAutoId.ObjectId)
-				.Find(_ => _.Priority == priority && _.Source == binding && _.Status == AlarmStatus.Active, 0, int.MaxValue).ToList();
+			List<AlarmItem> alarms;
+			lock (_databaseLock)
+			{
+				alarms = Database.GetCollection<AlarmItem>(_owners[itemFullName].CollectionName, BsonAutoId.ObjectId)
+					.Find(_ => _.Priority == priority && _.Source == binding && _.Status == AlarmStatus.Active, 0, int.MaxValue).ToList();
+			}
 			foreach (var alarm in alarms)
 			{
 				alarm.Status = AlarmStatus.Inactive;
@@ -200,8 +204,12 @@ namespace Trainer.Alarm.Storage.Internal
 			{
 				return;
 			}
-			var alarms = Database.GetCollection<AlarmItem>(_owners[itemFullName].CollectionName, BsonAutoId.ObjectId)
-				.Find(_ => _.State == AlarmState.Unacknowledged, 0, int.MaxValue).ToList();
+			List<AlarmItem> alarms;
+			lock (_databaseLock)
+			{
+				alarms = Database.GetCollection<AlarmItem>(_owners[itemFullName].CollectionName, BsonAutoId.ObjectId)
+					.Find(_ => _.State == AlarmState.Unacknowledged, 0, int.MaxValue).ToList();
+			}
 			foreach (var alarm in alarms)
 			{
 				alarm.State = AlarmState.Acknowledged;
@@ -220,7 +228,11 @@ namespace Trainer.Alarm.Storage.Internal
 				return;
 			}
 			var collection = Database.GetCollection<AlarmItem>(_owners[itemFullName].CollectionName, BsonAutoId.ObjectId);
-			var alarm = collection.FindOne(existedAlarm => existedAlarm.Id == alarmId);
+			AlarmItem alarm;
+			lock (_databaseLock)
+			{
+				alarm = collection.FindOne(existedAlarm => existedAlarm.Id == alarmId);
+			}
 			if (alarm == null)
 			{
 				return;
@@ -237,7 +249,11 @@ namespace Trainer.Alarm.Storage.Internal
 				var collection = Database.GetCollection<AlarmItem>(_owners[idGroup.Key].CollectionName, BsonAutoId.ObjectId);
 				foreach (var id in idGroup)
 				{
-					var alarm = collection.FindOne(existedAlarm => existedAlarm.Id == id);
+					AlarmItem alarm;
+					lock (_databaseLock)
+					{
+						alarm = collection.FindOne(existedAlarm => existedAlarm.Id == id);
+					}
 					if (alarm == null)
 					{
 						continue;
@@ -263,7 +279,11 @@ namespace Trainer.Alarm.Storage.Internal
 				return;
 			}
 			var collection = Database.GetCollection<AlarmItem>(_owners[itemFullName].CollectionName, BsonAutoId.ObjectId);
-			var alarm = collection.FindOne(existedAlarm => existedAlarm.Id == alarmId);
+			AlarmItem alarm;
+			lock (_databaseLock)
+			{
+				alarm = collection.FindOne(existedAlarm => existedAlarm.Id == alarmId);
+			}
 			if (alarm == null)
 			{
 				return;
@@ -284,7 +304,11 @@ namespace Trainer.Alarm.Storage.Internal
 				return;
 			}
 			var collection = Database.GetCollection<AlarmItem>(_owners[itemFullName].CollectionName, BsonAutoId.ObjectId);
-			var alarm = collection.FindOne(existedAlarm => existedAlarm.Id == alarmId);
+			AlarmItem alarm;
+			lock (_databaseLock)
+			{
+				alarm = collection.FindOne(existedAlarm => existedAlarm.Id == alarmId);
+			}
 			if (alarm == null)
 			{
 				return;
