@@ -84,6 +84,7 @@ namespace Trainer.Faceplates.Base
                 StoppedColor = StoppedColor,
                 CmdSetSource = CmdSetSource,
                 AlarmSource = AlarmSource,
+                LocalModeMessage = LocalModeMessage,
                 ModeMessages = ModeMessages?.Copy(),
                 PumpCommandMessages = PumpCommandMessages?.Copy(),
             };

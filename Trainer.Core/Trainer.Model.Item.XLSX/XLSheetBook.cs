@@ -129,7 +129,7 @@ namespace Trainer.Model.Item.XLSX
                     foreach (var inner in GetCells(nested))
                     {
                         yield return new SheetCell(range.Column + inner.Column - 1, $"{range.Header ?? member.Name} {inner.Header}",
-                            inner.Member, nested, target);
+                            inner.Member, inner.Holder, target);
                     }
                 }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using System.Windows;
 using System.Windows.Input;
 using DataAccess.Service;
 using Shared.MvvmHelpers;
@@ -158,7 +159,7 @@ namespace DataAccess.CommonBinding.ViewModel
         {
             if (_currentBinding != null)
             {
-                _currentBinding.ValueReaded -= CurrentBindingValueReaded;
+                WeakEventManager<TagBinding, ValueReadedEventArgs>.RemoveHandler(_currentBinding, nameof(TagBinding.ValueReaded), CurrentBindingValueReaded);
             }
             _source = source;
             var known = TagBindingFactory.Get(source);
@@ -169,7 +170,7 @@ namespace DataAccess.CommonBinding.ViewModel
             {
                 _currentBinding.Scale ??= new ValueScale();
                 _scale = new ValueScaleViewModel(_currentBinding.Scale);
-                _currentBinding.ValueReaded += CurrentBindingValueReaded;
+                WeakEventManager<TagBinding, ValueReadedEventArgs>.AddHandler(_currentBinding, nameof(TagBinding.ValueReaded), CurrentBindingValueReaded);
             }
         }
 

@@ -57,10 +57,7 @@ namespace Trainer.Faceplates.Base.ViewModel
             get => _currentState;
             set
             {
-                if (_currentState != value)
-                {
-                    SwitchValveState(value);
-                }
+                SwitchValveState(value);
             }
         }
 

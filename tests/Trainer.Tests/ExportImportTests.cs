@@ -15,8 +15,17 @@ namespace Trainer.Tests
             public string Name { get; set; }
         }
 
+        public sealed class Caption
+        {
+            [XLSheetColumn(1, Header = "Текст")]
+            public string Text { get; set; }
+        }
+
         public sealed class Mode
         {
+            [XLSheetColumnsRange(1, 3, Header = "Подпись")]
+            public Caption Caption { get; set; } = new Caption();
+
             [XLSheetColumn(1, Header = "Активность")]
             public bool IsEnabled { get; set; }
 
@@ -42,7 +51,7 @@ namespace Trainer.Tests
             var directory = TestEnvironment.NewProjectDirectory();
             string xlsx = Path.Combine(directory, "items.xlsx"), csv = Path.Combine(directory, "tags.csv");
             var form = new Form { Name = "F1" };
-            var valve = new Valve { MainSource = "U1.XV1.PV", Limit = 2.5, RemoteMode = { IsEnabled = true, Text = "Дист" } };
+            var valve = new Valve { MainSource = "U1.XV1.PV", Limit = 2.5, RemoteMode = { IsEnabled = true, Text = "Дист", Caption = { Text = "Клапан" } } };
             using (var book = new XLSheetBook())
             {
                 book.Write(form, valve, "XV1");
@@ -61,6 +70,7 @@ namespace Trainer.Tests
                 Assert.True(book.Read(form, copy, "XV1"));
             }
             Assert.Equal(("U1.XV1.PV", 2.5, true, "Дист"), (copy.MainSource, copy.Limit, copy.RemoteMode.IsEnabled, copy.RemoteMode.Text));
+            Assert.Equal("Клапан", copy.RemoteMode.Caption.Text);
 
             var row = Assert.Single(TagSourcesCsv.Read(csv));
             TagSourcesCsv.SetSource(copy, row.Property, "U2.XV1.PV");

@@ -123,7 +123,7 @@ namespace Trainer.App.Editor
                 OnPropertyChanged(nameof(Title));
 
                 // Подменяем настройки нового проекта
-                LocalSettings.SettingsTrainerViewer.SetNoWindowsForms(_currentOpenedProject.NoWindowForms);
+                LocalSettings.SettingsTrainerViewer.SetNoWindowsForms(_currentOpenedProject?.NoWindowForms);
             }
         }
 
@@ -1230,6 +1230,10 @@ namespace Trainer.App.Editor
                     // устанавливаем глобальную полную блокировку при открытии проекта
                     // так как в текущей логике, когда открывается редактор теги не работают
                     BaseViewModel.IsGlobalLockedItems = project.IsLockedItems;
+                }
+                else
+                {
+                    CurrentOpenedProject = null;
                 }
             }
         }

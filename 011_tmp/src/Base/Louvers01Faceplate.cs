@@ -90,6 +90,8 @@ namespace Trainer.Faceplates.Base
                 STTSource = this.STTSource,
                 OpenedColor = this.OpenedColor,
                 ClosedColor = this.ClosedColor,
+                WorkingColor = this.WorkingColor,
+                StoppedColor = this.StoppedColor,
                 CmdSetSource = this.CmdSetSource,
                 AlarmSource = this.AlarmSource,
                 ModeMessages = ModeMessages?.Copy(),

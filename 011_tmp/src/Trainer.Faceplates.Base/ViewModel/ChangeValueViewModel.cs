@@ -43,6 +43,7 @@ namespace Trainer.Faceplates.Base.ViewModel
             get { return _format; }
             set
             {
+                _format = value;
                 OnPropertyChanged("Format");
             }
         }
@@ -120,7 +121,7 @@ namespace Trainer.Faceplates.Base.ViewModel
 
             }
 
-            return Value.ToString();
+            return Value.ToString(_format, numberDeclarationFormatInfo);
         }
 
         protected virtual void ApplyValue(object parameter)

@@ -478,7 +478,11 @@ namespace Trainer.Model.Form.ViewModel
         {
             string oldName = Name;
             Name = Path.GetFileNameWithoutExtension(formName);
-            _modelForm.Rename(formName);
+            if (!_modelForm.Rename(formName))
+            {
+                Name = oldName;
+                return;
+            }
             _modelForm.Save(null);
             OnRenamedEvent(oldName, Name);
         }
@@ -606,13 +610,14 @@ namespace Trainer.Model.Form.ViewModel
                     _modelForm.Items.Add(item);
                     item.ViewModel.Parent = this;
                 }
-                _modelForm.MoveItemsFromGroup(groupModel);
+                bool moved = _modelForm.MoveItemsFromGroup(groupModel);
 
                 Groups.Remove(groupModel.ViewModel);
                 TreeItems.Remove(groupModel.ViewModel);
                 _modelForm.Groups.Remove(groupModel);
                 groupModel.Items.Clear();
-                groupModel.Remove();
+                if (moved)
+                    groupModel.Remove();
             }
         }
 
@@ -702,7 +707,7 @@ namespace Trainer.Model.Form.ViewModel
             {
                 BackgroundImageFilePath = imagePath;
                 _settings.LastOpenedImage = imagePath;
-                System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(imagePath);
+                using System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(imagePath);
                 FormWidth = bitmap.Width;
                 FormHeight = bitmap.Height;
             }

@@ -226,6 +226,7 @@ namespace Trainer.Model.Project.ViewModel
                     _container?.RemoveScreenFromIndex(this);
                 }
 
+                FormDescription = null;
                 _currentScreenForm = _project.GetForm(FormName) as IFormViewModel;
 
                 if (_currentScreenForm != null)

@@ -211,7 +211,8 @@ namespace Trainer.Model.Form
          return result;
       }
 
-      public void Rename(string formName)
+      /// <returns>Форма носит новое имя на диске.</returns>
+      public bool Rename(string formName)
       {
          if (File.Exists(FileName))
          {
@@ -232,9 +233,12 @@ namespace Trainer.Model.Form
             }
             catch (Exception)
             {
-
+               // папка формы не переименована: файлу формы возвращается старое имя
+               if (!File.Exists(FileName))
+                  File.Move(Path.Combine(Path.GetDirectoryName(FileName), formName), FileName);
             }
          }
+         return Path.GetFileName(FileName) == formName;
       }
 
       public TagBinding[] GetAllBindings()
@@ -340,17 +344,20 @@ namespace Trainer.Model.Form
                   string newItemFileName = Path.Combine(groupPathName, Path.GetFileName(itemFile));
                   File.Move(itemFile, newItemFileName);
                }
-
-               group.ActualizesFileNameItems();
             }
             catch (Exception)
             {
 
             }
+            finally
+            {
+               group.ActualizesFileNameItems();
+            }
          }
       }
 
-      public void MoveItemsFromGroup(ModelGroup group)
+      /// <returns>Все элементы группы перенесены в папку формы.</returns>
+      public bool MoveItemsFromGroup(ModelGroup group)
       {
          if (File.Exists(FileName))
          {
@@ -372,14 +379,18 @@ namespace Trainer.Model.Form
 
                   File.Move(item.FileName, newItemFileName);
                }
-
-               ActualizesFileNameItems();
+               return true;
             }
             catch (Exception)
             {
 
             }
+            finally
+            {
+               ActualizesFileNameItems();
+            }
          }
+         return false;
       }
    }
 }

@@ -211,7 +211,7 @@ namespace Trainer.Model.Project
                 {
                     if (result.TrendDuration == 0)
                     {
-                        result.TrendDuration = 240;
+                        result.TrendDuration = 5;
                     }
 
                     if (result.AlarmsDepthStorage == 0)

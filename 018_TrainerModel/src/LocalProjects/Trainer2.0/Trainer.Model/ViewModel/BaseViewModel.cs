@@ -417,7 +417,7 @@ public class BaseViewModel : ViewModelBase, IBaseViewModel
             // но мы хотим использовать полные пути, поэтому преобразуем в абсолютный путь.
             if (usingFullPaths)
             {
-                return Path.GetFullPath(path);
+                return GetFullPath(path);
             }
         }
 

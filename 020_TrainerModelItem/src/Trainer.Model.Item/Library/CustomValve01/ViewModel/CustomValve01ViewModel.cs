@@ -106,8 +106,8 @@ namespace Trainer.Model.Item.Library.CustomValve01.ViewModel
                 if (pv < middleLimit && Shared.Utils.DoubleUtil.AreClose(pv, MainBinding.Scale.Minimum))
                 return ValveStates.Closed;
 
-            if (pv > mv) return ValveStates.Opening;
-            if (pv < mv) return ValveStates.Closing;
+            if (pv > mv) return ValveStates.Closing;
+            if (pv < mv) return ValveStates.Opening;
 
             return ValveStates.Intermediate;
         }

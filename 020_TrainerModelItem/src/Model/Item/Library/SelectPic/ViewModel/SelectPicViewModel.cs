@@ -164,7 +164,7 @@ public sealed class SelectPicViewModel : FormItemViewModel
     {
         var newPic = new PicItem();
         _selectPicItem.ImageSources.Add(newPic);
-        ImageSources.Add(new PicItemViewModel(newPic, this));
+        ImageSources.Add(new PicItemViewModel(newPic, this) { UsingFullPaths = UsingFullPaths });
     }
 
     /// <summary>

@@ -232,6 +232,9 @@ namespace Trainer.Faceplates.Base.ViewModel
             ChangeMode = null;
             ChangeSetpoint = null;
             ChangeCommand = null;
+            ChangeValue = null;
+            PumpCommand = null;
+            Switch = null;
             SetValue(ref _selectedMode, MANMode, nameof(SelectedMode));
             SetValue(ref _selectedRMode, RemoteMode, nameof(SelectedRMode));
             SetValue(ref _mosEnabled, false, nameof(MOSEnabled));
@@ -667,7 +670,7 @@ namespace Trainer.Faceplates.Base.ViewModel
                 if (IsModeChangable && value != _selectedMode)
                 {
                     SetValue(ref _selectedMode, value, nameof(SelectedMode));
-                    if (MDBinding.IsSet)
+                    if (MDBinding.IsSet && _selectedMode != null)
                     {
                         ServiceContext.DataAccessProvider.Write(MDBinding.CurrentBinding, _selectedMode.Code);
                         if (IsEnabledAlarmsLog)

@@ -24,7 +24,7 @@ namespace Trainer.Model.Item.Library.Button.ViewModel.Design
          ItemColor  = Colors.Fuchsia;
          Text       = "Button";
 
-         ItemColor       = Colors.Black;
+         TextColor       = Colors.Black;
          FontFamilyName  = new FontFamily( "Segoe UI" );
          FontSize        = 12;
          TextFontWeight  = FontWeights.Normal;
