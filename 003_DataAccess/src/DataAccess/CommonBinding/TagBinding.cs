@@ -87,7 +87,7 @@ namespace DataAccess.CommonBinding
 
 		public void OnValueReadedReInvoke()
 		{
-			ValueReaded?.Invoke(this, new ValueReadedEventArgs(Source, _value, _ticks ?? DateTime.Now.Ticks));
+			OnValueReaded();
 		}
 
 		private void OnValueReaded()

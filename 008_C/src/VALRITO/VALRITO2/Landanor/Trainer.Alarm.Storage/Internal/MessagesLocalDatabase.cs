@@ -228,11 +228,7 @@ namespace Trainer.Alarm.Storage.Internal
 				return;
 			}
 			var collection = Database.GetCollection<AlarmItem>(_owners[itemFullName].CollectionName, BsonAutoId.ObjectId);
-			AlarmItem alarm;
-			lock (_databaseLock)
-			{
-				alarm = collection.FindOne(existedAlarm => existedAlarm.Id == alarmId);
-			}
+			var alarm = FindOne(collection, alarmId);
 			if (alarm == null)
 			{
 				return;
@@ -249,11 +245,7 @@ namespace Trainer.Alarm.Storage.Internal
 				var collection = Database.GetCollection<AlarmItem>(_owners[idGroup.Key].CollectionName, BsonAutoId.ObjectId);
 				foreach (var id in idGroup)
 				{
-					AlarmItem alarm;
-					lock (_databaseLock)
-					{
-						alarm = collection.FindOne(existedAlarm => existedAlarm.Id == id);
-					}
+					var alarm = FindOne(collection, id);
 					if (alarm == null)
 					{
 						continue;
@@ -279,11 +271,7 @@ namespace Trainer.Alarm.Storage.Internal
 				return;
 			}
 			var collection = Database.GetCollection<AlarmItem>(_owners[itemFullName].CollectionName, BsonAutoId.ObjectId);
-			AlarmItem alarm;
-			lock (_databaseLock)
-			{
-				alarm = collection.FindOne(existedAlarm => existedAlarm.Id == alarmId);
-			}
+			var alarm = FindOne(collection, alarmId);
 			if (alarm == null)
 			{
 				return;
@@ -304,11 +292,7 @@ namespace Trainer.Alarm.Storage.Internal
 				return;
 			}
 			var collection = Database.GetCollection<AlarmItem>(_owners[itemFullName].CollectionName, BsonAutoId.ObjectId);
-			AlarmItem alarm;
-			lock (_databaseLock)
-			{
-				alarm = collection.FindOne(existedAlarm => existedAlarm.Id == alarmId);
-			}
+			var alarm = FindOne(collection, alarmId);
 			if (alarm == null)
 			{
 				return;
@@ -646,6 +630,14 @@ namespace Trainer.Alarm.Storage.Internal
 		private void Storage_AddItemEvent(object sender, AlarmItemEventArgs e)
 		{
 			OnAddItemEvent(e);
+		}
+
+		private AlarmItem FindOne(ILiteCollection<AlarmItem> collection, ObjectId alarmId)
+		{
+			lock (_databaseLock)
+			{
+				return collection.FindOne(existedAlarm => existedAlarm.Id == alarmId);
+			}
 		}
 
 		private bool HasOwner(AlarmOwner owner)
