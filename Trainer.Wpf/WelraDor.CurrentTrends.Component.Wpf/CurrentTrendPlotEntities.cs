@@ -192,18 +192,17 @@ public sealed class CurrentTrendPlotEntities : ISetYAxisScale
 
     public void AddValue(CurrentTrendsVariableValue variableValue)
     {
-        var val = variableValue.ToDouble();
-        if (double.IsNaN(val))
+        var value = variableValue.ToDouble();
+        if (double.IsNaN(value))
             return;
-        if (LastPlotPoint != null && DoubleUtil.AreClose(LastPlotPoint.Item1, val))
+        if (LastPlotPoint != null && DoubleUtil.AreClose(LastPlotPoint.Item1, value))
         {
             Series.RemoveAt(Series.Count - 1);
         }
-        var timeStamp = new DateTime(variableValue.Timestamp);
-        var x = timeStamp.ToOADate();
-        Series.Add(x, val);
+        var x = new DateTime(variableValue.Timestamp).ToOADate();
+        Series.Add(x, value);
         LastVariableValue = variableValue;
-        LastPlotPoint = new Tuple<double, double>(val, x);
+        LastPlotPoint = new Tuple<double, double>(value, x);
     }
     public void AddValues(IEnumerable<CurrentTrendsVariableValue> variableValues)
     {
@@ -214,14 +213,13 @@ public sealed class CurrentTrendPlotEntities : ISetYAxisScale
         var ys = new List<double>(count);
         foreach (var variableValue in variableValues)
         {
-            var val = variableValue.ToDouble();
-            if (double.IsNaN(val))
+            var value = variableValue.ToDouble();
+            if (double.IsNaN(value))
                 continue;
 
-            var timeStamp = new DateTime(variableValue.Timestamp);
-            var x = timeStamp.ToOADate();
+            var x = new DateTime(variableValue.Timestamp).ToOADate();
 
-            ys.Add(val);
+            ys.Add(value);
             xs.Add(x);
         }
         LastVariableValue = variableValues.Last();
