@@ -31,9 +31,7 @@ public partial class CurrentTrendsWindow : Window
     {
         if (Trainer.Model.ViewModel.BaseViewModel.UsedInViewer)
         {
-            var data = e.Data.GetData(typeof(CurrentTrendVariable));
-            
-            if (data is CurrentTrendVariable dataTag)
+            if (e.Data.GetData(typeof(CurrentTrendVariable)) is CurrentTrendVariable dataTag)
             {
                 ViewModel.AddManualTrend(dataTag);
             }
