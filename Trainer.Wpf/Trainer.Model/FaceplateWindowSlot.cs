@@ -124,16 +124,16 @@ public sealed class FaceplateWindowSlot
                 }
             }
 
-            var owner = WinForms.Screen.FromHandle(new WindowInteropHelper(faceplate.Owner).Handle);
+            var ownerScreen = WinForms.Screen.FromHandle(new WindowInteropHelper(faceplate.Owner).Handle);
 
             // Доинициализация экрана, если был замечен запрос контрольной панели на новом экране.
-            if (!FaceplateSlots.ContainsKey(owner.DeviceName))
+            if (!FaceplateSlots.ContainsKey(ownerScreen.DeviceName))
             {
-                AddScreen(owner);
+                AddScreen(ownerScreen);
             }
 
             // Поиск свободного слота для показа контрольной панели.
-            foreach (var slot in FaceplateSlots[owner.DeviceName])
+            foreach (var slot in FaceplateSlots[ownerScreen.DeviceName])
             {
                 if (slot.IsEmpty)
                 {
@@ -143,7 +143,7 @@ public sealed class FaceplateWindowSlot
             }
 
             // Вытаканиваем контрольную панель и заменяем самой последней.
-            var unpinnedFaceplateSlot = FaceplateSlots[owner.DeviceName].OrderBy(s => s.ShowTime).FirstOrDefault();
+            var unpinnedFaceplateSlot = FaceplateSlots[ownerScreen.DeviceName].OrderBy(s => s.ShowTime).FirstOrDefault();
 
             if (unpinnedFaceplateSlot != null)
             {
@@ -250,11 +250,11 @@ public sealed class FaceplateWindowSlot
     {
         foreach (var unPinnedSlotKey in FaceplateSlots.Keys)
         {
-            var unPinnedSlot = FaceplateSlots[unPinnedSlotKey].FirstOrDefault(s => s.IsEmpty == false && s.Faceplate!.IsActive)?.Faceplate;
+            var activeFaceplate = FaceplateSlots[unPinnedSlotKey].FirstOrDefault(s => s.IsEmpty == false && s.Faceplate!.IsActive)?.Faceplate;
 
-            if (unPinnedSlot != null)
+            if (activeFaceplate != null)
             {
-                return unPinnedSlot;
+                return activeFaceplate;
             }
         }
 
