@@ -152,8 +152,8 @@ namespace Trainer.Model.Form
                foreach (ModelGroup group in Groups)
                   group.Remove();
 
-               foreach (ModelFormItem group in Items)
-                  group.Remove();
+               foreach (ModelFormItem item in Items)
+                  item.Remove();
 
                Directory.Delete(Path.GetDirectoryName(FileName));
             }
@@ -177,8 +177,7 @@ namespace Trainer.Model.Form
          string formPathName = Path.Combine(projectPath, formNameWE);
          Directory.CreateDirectory(formPathName);
 
-         string path = Path.Combine(formPathName, formName);
-         result.FileName = path;
+         result.FileName = Path.Combine(formPathName, formName);
 
          result.Save();
 
