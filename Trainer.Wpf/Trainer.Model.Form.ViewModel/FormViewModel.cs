@@ -116,9 +116,9 @@ namespace Trainer.Model.Form.ViewModel
                     SetValue(ref _selected, value, nameof(Selected));
                     if (_selected)
                     {
-                        foreach (var entitiy in EditorMainViewModel.SelectedEntities.ToArray())
+                        foreach (var entity in EditorMainViewModel.SelectedEntities.ToArray())
                         {
-                            entitiy.Selected = false;
+                            entity.Selected = false;
                         }
 
 
@@ -342,7 +342,7 @@ namespace Trainer.Model.Form.ViewModel
                 modelItem.Project = _project;
             }
 
-            var viewModelGroups = modelForm.Groups.Select(@as => @as.GetViewModel(_project, _eventsBus)).ToArray();
+            var viewModelGroups = modelForm.Groups.Select(group => group.GetViewModel(_project, _eventsBus)).ToArray();
             Groups = new ObservableCollection<GroupViewModel>(viewModelGroups);
             TreeItems = new ObservableCollection<BaseViewModel>(viewModelGroups);
 
@@ -386,9 +386,9 @@ namespace Trainer.Model.Form.ViewModel
                     }
                     i++;
                 }
-                catch (Exception any)
+                catch (Exception exception)
                 {
-                    System.Windows.MessageBox.Show($"{any.GetType()}{Environment.NewLine}Будет выполнена повторная загрузка", $"Загрузка {item.Name}", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    System.Windows.MessageBox.Show($"{exception.GetType()}{Environment.NewLine}Будет выполнена повторная загрузка", $"Загрузка {item.Name}", MessageBoxButton.OK, MessageBoxImage.Warning);
                     i++;
                 }
             }
@@ -456,7 +456,7 @@ namespace Trainer.Model.Form.ViewModel
                 if (!Directory.Exists(formsPath))
                     Directory.CreateDirectory(formsPath);
                 _modelForm.FileName = Path.Combine(formsPath, Name + ".form");
-                foreach (GroupViewModel @group in Groups)
+                foreach (GroupViewModel group in Groups)
                 {
                     group.Save(_modelForm.FileName);
                 }
@@ -510,27 +510,27 @@ namespace Trainer.Model.Form.ViewModel
             if (!UsedInViewer)
                 return;
 
-            List<IFormItemViewModel> alarmItems = new List<IFormItemViewModel>(CanvasItems.Where(@as => @as.CanAlarm));
-            AttentionValue = alarmItems.Any(@as => @as.AttentionValue);
-            HasAlarm = alarmItems.Any(@as => @as.HasAlarm);
+            List<IFormItemViewModel> alarmItems = new List<IFormItemViewModel>(CanvasItems.Where(item => item.CanAlarm));
+            AttentionValue = alarmItems.Any(item => item.AttentionValue);
+            HasAlarm = alarmItems.Any(item => item.HasAlarm);
 
-            IEnumerable<AlarmItem> alarmItemsItems = alarmItems.Where<IFormItemViewModel>(@as => @as.MostImportantActiveAlarm != null).Select<IFormItemViewModel, AlarmItem>(@as => @as.MostImportantActiveAlarm);
-            MostImportantActiveAlarm = AlarmItem.GetMostImportantActiveAlarmItem(alarmItemsItems);
+            IEnumerable<AlarmItem> activeAlarms = alarmItems.Where(item => item.MostImportantActiveAlarm != null).Select(item => item.MostImportantActiveAlarm);
+            MostImportantActiveAlarm = AlarmItem.GetMostImportantActiveAlarmItem(activeAlarms);
 
             if (UseSelfGroupState)
             {
-                var lst = new List<GroupIndicatorState>();
-                lst.AddRange(alarmItems.Where(a => a.GroupState != null).Select(a => a.GroupState));
-                lst.AddRange(OwnHierarchy.Where(a => a.GroupIndicator != null && a.GroupIndicator.GroupState != null).Select(a => a.GroupIndicator.GroupState));
-                var stat = lst.FirstOrDefault();
-                if (stat != null)
+                var groupStates = new List<GroupIndicatorState>();
+                groupStates.AddRange(alarmItems.Where(a => a.GroupState != null).Select(a => a.GroupState));
+                groupStates.AddRange(OwnHierarchy.Where(a => a.GroupIndicator != null && a.GroupIndicator.GroupState != null).Select(a => a.GroupIndicator.GroupState));
+                var groupState = groupStates.FirstOrDefault();
+                if (groupState != null)
                 {
-                    for (int i = 1; i < lst.Count; i++)
+                    for (int i = 1; i < groupStates.Count; i++)
                     {
-                        stat = GroupIndicatorState.Concat(Name, stat, lst[i]);
+                        groupState = GroupIndicatorState.Concat(Name, groupState, groupStates[i]);
 
                     }
-                    GroupIndicator?.SetGroupState(stat);
+                    GroupIndicator?.SetGroupState(groupState);
                 }
                 Owner?.EvaluateAttentionValue();
             }
@@ -543,7 +543,7 @@ namespace Trainer.Model.Form.ViewModel
 
         public override void MoveCanvasContent(Point offset)
         {
-            foreach (IFormItemViewModel item in CanvasItems.Where<IFormItemViewModel>((@as) => @as.Selected))
+            foreach (IFormItemViewModel item in CanvasItems.Where(canvasItem => canvasItem.Selected))
             {
                 item.X += offset.X;
                 item.Y += offset.Y;
@@ -583,8 +583,8 @@ namespace Trainer.Model.Form.ViewModel
             ModelGroup groupModel = CreateGroup();
             if (groupModel != null)
             {
-                var selectedItems = Items.Where((Func<IFormItemViewModel, bool>)(@as => @as.Selected)).OfType<BaseFormItemViewModel>().ToArray();
-                var fileNames = selectedItems.Select((Func<BaseFormItemViewModel, string>)(@as => @as.FileName)).ToArray();
+                var selectedItems = Items.Where(item => item.Selected).OfType<BaseFormItemViewModel>().ToArray();
+                var fileNames = selectedItems.Select(item => item.FileName).ToArray();
                 foreach (var selectedItem in selectedItems)
                 {
                     Items.Remove(selectedItem);
@@ -652,13 +652,13 @@ namespace Trainer.Model.Form.ViewModel
             {
                 InputStringViewModel input = new InputStringViewModel("Item")
                 {
-                    ForbiddenStrings = Items.Select(@as => @as.Name).ToList(),
+                    ForbiddenStrings = Items.Select(formItem => formItem.Name).ToList(),
                     Text = item.Name
                 };
-                string str = input.GetString();
-                if (!string.IsNullOrEmpty(str))
+                string newName = input.GetString();
+                if (!string.IsNullOrEmpty(newName))
                 {
-                    var newFileName = str + ".item";
+                    var newFileName = newName + ".item";
                     item.Rename(newFileName);
                 }
             }
@@ -669,7 +669,7 @@ namespace Trainer.Model.Form.ViewModel
         {
             InputStringItemViewModel input = new InputStringItemViewModel(_eventsBus, _project)
             {
-                ForbiddenStrings = Items.Select((Func<IFormItemViewModel, string>)(@as => @as.Name)).ToList()
+                ForbiddenStrings = Items.Select(item => item.Name).ToList()
             };
             string name = input.GetString();
             if (!string.IsNullOrEmpty(name))
@@ -717,13 +717,13 @@ namespace Trainer.Model.Form.ViewModel
         {
             InputStringViewModel input = new InputStringViewModel("Form")
             {
-                ForbiddenStrings = ProjectForms.Select((Func<IFormViewModel, string>)(@as => @as.Name)).ToList(),
+                ForbiddenStrings = ProjectForms.Select(form => form.Name).ToList(),
                 Text = Name
             };
-            string str = input.GetString();
-            if (!string.IsNullOrEmpty(str))
+            string newName = input.GetString();
+            if (!string.IsNullOrEmpty(newName))
             {
-                string newFileName = str + ".form";
+                string newFileName = newName + ".form";
                 Rename(newFileName);
             }
         }
@@ -735,12 +735,12 @@ namespace Trainer.Model.Form.ViewModel
 
         private bool CanExecutePasteCommand(object parameter)
         {
-            if (CopyService.ItemCopies != null && CopyService.ItemCopies.All((@as) => @as is IFormItemViewModel))
+            if (CopyService.ItemCopies != null && CopyService.ItemCopies.All(copy => copy is IFormItemViewModel))
                 return true;
             else
             {
                 if (CopyService.GroupCopies != null)
-                    return CopyService.GroupCopies.All((@as) => @as is GroupViewModel);
+                    return CopyService.GroupCopies.All(copy => copy is GroupViewModel);
                 return false;
             }
         }
@@ -749,18 +749,18 @@ namespace Trainer.Model.Form.ViewModel
         {
             if (CopyService.GroupCopies != null)//copy groups
             {
-                foreach (var gr in CopyService.GroupCopies)
+                foreach (var group in CopyService.GroupCopies)
                 {
-                    var grCopy = (gr as GroupViewModel).Copy();
-                    SetCopyName(grCopy);
-                    grCopy.Save(_modelForm.FileName);
-                    Groups.Add(grCopy);
-                    TreeItems.Add(grCopy);
-                    grCopy.AddModelTo(_modelForm.Groups);
-                    grCopy.UsingFullPaths = UsingFullPaths;
-                    grCopy.Parent = this;
+                    var groupCopy = (group as GroupViewModel).Copy();
+                    SetCopyName(groupCopy);
+                    groupCopy.Save(_modelForm.FileName);
+                    Groups.Add(groupCopy);
+                    TreeItems.Add(groupCopy);
+                    groupCopy.AddModelTo(_modelForm.Groups);
+                    groupCopy.UsingFullPaths = UsingFullPaths;
+                    groupCopy.Parent = this;
 
-                    foreach (var item in grCopy.Items)
+                    foreach (var item in groupCopy.Items)
                     {
                         CanvasItems.Add(item);
                         item.UsingFullPaths = UsingFullPaths;
@@ -770,17 +770,17 @@ namespace Trainer.Model.Form.ViewModel
 
             if (CopyService.ItemCopies != null)//copy items
             {
-                foreach (var itemCopy in CopyService.ItemCopies)
+                foreach (var item in CopyService.ItemCopies)
                 {
-                    var itCopy = (itemCopy as BaseFormItemViewModel).Copy();
-                    SetCopyName(itCopy);
-                    itCopy.Save(_modelForm.FileName);
-                    Items.Add(itCopy);
-                    CanvasItems.Add(itCopy);
-                    TreeItems.Add(itCopy);
-                    itCopy.AddModelTo(_modelForm.Items);
-                    itCopy.UsingFullPaths = UsingFullPaths;
-                    itCopy.Parent = this;
+                    var itemCopy = (item as BaseFormItemViewModel).Copy();
+                    SetCopyName(itemCopy);
+                    itemCopy.Save(_modelForm.FileName);
+                    Items.Add(itemCopy);
+                    CanvasItems.Add(itemCopy);
+                    TreeItems.Add(itemCopy);
+                    itemCopy.AddModelTo(_modelForm.Items);
+                    itemCopy.UsingFullPaths = UsingFullPaths;
+                    itemCopy.Parent = this;
                 }
             }
         }
@@ -877,7 +877,7 @@ namespace Trainer.Model.Form.ViewModel
         {
             InputStringViewModel input = new InputStringViewModel("Group")
             {
-                ForbiddenStrings = Groups.Select((Func<GroupViewModel, string>)(@as => @as.Name)).ToList()
+                ForbiddenStrings = Groups.Select(group => group.Name).ToList()
             };
             string name = input.GetString();
             if (!string.IsNullOrEmpty(name))
@@ -901,7 +901,7 @@ namespace Trainer.Model.Form.ViewModel
             for (int i = 1; i <= int.MaxValue; i++)
             {
                 copyName = $"{copy.Name} [{i}]";
-                if (Groups.All(@as => @as.Name != copyName))
+                if (Groups.All(group => group.Name != copyName))
                 {
                     copy.Name = copyName;
                     break;
@@ -915,7 +915,7 @@ namespace Trainer.Model.Form.ViewModel
             for (int i = 1; i <= int.MaxValue; i++)
             {
                 copyName = $"{copy.Name} [{i}]";
-                if (Items.All(@as => @as.Name != copyName))
+                if (Items.All(item => item.Name != copyName))
                 {
                     copy.Name = copyName;
                     break;
@@ -926,7 +926,7 @@ namespace Trainer.Model.Form.ViewModel
         private GroupIndicatorState GetGroupIndicatorState()
         {
             ProcessIndicators? alarmState = null, warningState = null;
-            AlarmState? ackAlarmState = null, ackWarningtState = null;
+            AlarmState? ackAlarmState = null, ackWarningState = null;
             if (_alarmCode.HasValue && _alarmCode.Value == 1)
             {
                 alarmState = ProcessIndicators.Alarm;
@@ -941,9 +941,9 @@ namespace Trainer.Model.Form.ViewModel
             }
             if (_ackWarningCode.HasValue)
             {
-                ackWarningtState = _ackWarningCode.Value == 1 ? AlarmState.Acknowledged : AlarmState.Unacknowledged;
+                ackWarningState = _ackWarningCode.Value == 1 ? AlarmState.Acknowledged : AlarmState.Unacknowledged;
             }
-            return new GroupIndicatorState(Name, alarmState, warningState, ackAlarmState, ackWarningtState);
+            return new GroupIndicatorState(Name, alarmState, warningState, ackAlarmState, ackWarningState);
         }
         #endregion
     }
