@@ -184,15 +184,15 @@ namespace Trainer.Model.Project
         {
             var project = new ModelProject();
             var projectPath = Path.GetDirectoryName(filename);
-            var projetFilename = Path.GetFileNameWithoutExtension(filename);
-            var pathForFilename = Path.Combine(projectPath, projetFilename);
+            var projectFilename = Path.GetFileNameWithoutExtension(filename);
+            var pathForFilename = Path.Combine(projectPath, projectFilename);
             Directory.CreateDirectory(pathForFilename);
 
             var newFilename = Path.Combine(pathForFilename, Path.GetFileName(filename));
             CommonSettings.ProjectDirectory = pathForFilename;
             TagBindingFactory.OpenBindings();
             project.FileName = newFilename;
-            project.Name = projetFilename;
+            project.Name = projectFilename;
             project.Save();
             return project;
         }
@@ -239,8 +239,7 @@ namespace Trainer.Model.Project
         public ModelForm NewForm(string formName)
         {
             var projectPath = Path.GetDirectoryName(FileName);
-            var result = ModelForm.New(projectPath, formName);
-            return result;
+            return ModelForm.New(projectPath, formName);
         }
 
         public async Task OpenFormsAsync(
@@ -259,8 +258,8 @@ namespace Trainer.Model.Project
 
         public void OpenForms(ProgressViewModel progressViewModel, OpenStages openStagesAllowed = OpenStages.All)
         {          
-            var pathFiles = Path.GetDirectoryName(FileName);
-            var directories = Directory.EnumerateDirectories(pathFiles);
+            var projectPath = Path.GetDirectoryName(FileName);
+            var directories = Directory.EnumerateDirectories(projectPath);
             foreach (var directory in directories)
             {
                 var directoryName = Path.GetFileName(directory);
@@ -287,14 +286,13 @@ namespace Trainer.Model.Project
         public static bool IsExistFormFile(string projectPath, string formFilename)
         {
             var containerPath = Path.GetDirectoryName(projectPath);
-            var filename =
+            var formDirectory =
                 Directory.EnumerateDirectories(containerPath).FirstOrDefault(formPath => Path.GetFileName(formPath) == formFilename);
-            if (!string.IsNullOrEmpty(filename))
+            if (!string.IsNullOrEmpty(formDirectory))
             {
-                var folerContent = Directory.EnumerateFiles(filename);
+                var folderContent = Directory.EnumerateFiles(formDirectory);
                 var formFilenameWithExtension = formFilename + ".form";
-                var result = folerContent.Any(e => Path.GetFileName(e) == formFilenameWithExtension);
-                return result;
+                return folderContent.Any(e => Path.GetFileName(e) == formFilenameWithExtension);
             }
 
             return false;
@@ -307,15 +305,14 @@ namespace Trainer.Model.Project
                 return false;
             }
             var filenames = Directory.EnumerateFiles(imageDirectoryPath);
-            var result = filenames.Any(e => Path.GetFileNameWithoutExtension(e) == imageFilename);
-            return result;
+            return filenames.Any(e => Path.GetFileNameWithoutExtension(e) == imageFilename);
         }
 
         private int GetCountFiles()
         {
             int result = 0;
-            var pathFiles = Path.GetDirectoryName(FileName);
-            var directories = Directory.EnumerateDirectories(pathFiles);
+            var projectPath = Path.GetDirectoryName(FileName);
+            var directories = Directory.EnumerateDirectories(projectPath);
             foreach (var directory in directories)
             {
                 result += Directory.EnumerateFiles(directory)
@@ -374,8 +371,8 @@ namespace Trainer.Model.Project
         /// </summary>
         public async Task AddAllBindingsToFactoryAsync()
         {
-            var sourses = await FetchAllDataAccessSourcesAsync();
-            foreach (var source in sourses)
+            var sources = await FetchAllDataAccessSourcesAsync();
+            foreach (var source in sources)
             {
                 TagBindingFactory.Add(source);
             }
