@@ -441,8 +441,8 @@ namespace Trainer.Model.Project.ViewModel
 
         public override void ShowCopyItemSettings(BaseViewModel viewModel)
         {
-            if (viewModel is IFormItemViewModel viewer)
-                CopyItemSettingsDialogViewModel.Show(viewer, this);
+            if (viewModel is IFormItemViewModel itemViewModel)
+                CopyItemSettingsDialogViewModel.Show(itemViewModel, this);
         }
 
         public override List<BaseViewModel> GetForms()
@@ -520,8 +520,7 @@ namespace Trainer.Model.Project.ViewModel
         {
             if (CopyService.Copy is BaseFormViewModel viewModel)
             {
-                var copy = viewModel.Copy();
-                PasteForm(copy);
+                PasteForm(viewModel.Copy());
             }
         }
 
@@ -604,8 +603,7 @@ namespace Trainer.Model.Project.ViewModel
 
             if (viewModel is IFormItemViewModel itemViewModel)
             {
-                var parent = itemViewModel.Parent;
-                parent?.Expand(viewModel);
+                itemViewModel.Parent?.Expand(viewModel);
             }
         }
 
