@@ -826,23 +826,23 @@ namespace Trainer.App.Editor
         {
             if (SelectedEntity is IFormItemViewModel itemViewModel)
             {
-                if (itemViewModel.Parent is IFormViewModel formViewModel)
+                if (itemViewModel.Parent is IFormViewModel parentFormViewModel)
                 {
-                    formViewModel.PasteCommand.Execute(parameter);
+                    parentFormViewModel.PasteCommand.Execute(parameter);
                 }
             }
 
             if (SelectedEntity is GroupViewModel group)
             {
-                if (group.Parent is IFormViewModel formModel)
+                if (group.Parent is IFormViewModel parentFormViewModel)
                 {
-                    formModel.PasteCommand.Execute(parameter);
+                    parentFormViewModel.PasteCommand.Execute(parameter);
                 }
             }
 
-            if (SelectedEntity is IFormViewModel formViewModel2)
+            if (SelectedEntity is IFormViewModel formViewModel)
             {
-                formViewModel2.PasteCommand.Execute(parameter);
+                formViewModel.PasteCommand.Execute(parameter);
             }
         }
 
