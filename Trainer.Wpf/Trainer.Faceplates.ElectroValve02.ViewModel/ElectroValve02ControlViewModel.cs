@@ -662,7 +662,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
             }
             else
             {
-                if (pv > internalTraverse && (pv).AreClose(PVBinding.Scale.Maximum))
+                if (pv > internalTraverse && pv.AreClose(PVBinding.Scale.Maximum))
                 {
                     return ValveStates.Opened;
                 }
@@ -677,7 +677,7 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
             }
             else
             {
-                if (pv < internalTraverse && (pv).AreClose(PVBinding.Scale.Minimum))
+                if (pv < internalTraverse && pv.AreClose(PVBinding.Scale.Minimum))
                 {
                     return ValveStates.Closed;
                 }
@@ -695,13 +695,13 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
             }
             else
             {
-                if (mv > internalTraverse && (mv).AreClose(MVBinding.Scale.Maximum))
+                if (mv > internalTraverse && mv.AreClose(MVBinding.Scale.Maximum))
                 {
                     return ValveCommands.Open;
                 }
                 else
                 {
-                    if (mv < internalTraverse && (mv).AreClose(MVBinding.Scale.Minimum))
+                    if (mv < internalTraverse && mv.AreClose(MVBinding.Scale.Minimum))
                     {
                         return ValveCommands.Close;
                     }
@@ -908,8 +908,8 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
                 {
                     try
                     {
-                        int comm = SetBinding.ToInt();
-                        SwitchValveColor((ValveStates)comm);
+                        int state = SetBinding.ToInt();
+                        SwitchValveColor((ValveStates)state);
                     }
                     catch
                     {
@@ -927,8 +927,8 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
                 {
                     try
                     {
-                        var command = ErrorCloseBinding.ToInt();
-                        HasErrorClose = command == 1;
+                        var error = ErrorCloseBinding.ToInt();
+                        HasErrorClose = error == 1;
                     }
                     catch
                     {
@@ -940,8 +940,8 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
                 {
                     try
                     {
-                        var command = ErrorOpenBinding.ToInt();
-                        HasErrorOpen = command == 1;
+                        var error = ErrorOpenBinding.ToInt();
+                        HasErrorOpen = error == 1;
                     }
                     catch
                     {
@@ -1188,23 +1188,22 @@ namespace Trainer.Faceplates.ElectroValve02.ViewModel
         }
         private void CmdReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            var prcCommand = CmdBindingProcessing();
-            CurrentCommand = prcCommand;
+            CurrentCommand = CmdBindingProcessing();
         }
         private void SetReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            var comm = args.ToInt();
-            SwitchValveColor((ValveStates)comm);
+            var state = args.ToInt();
+            SwitchValveColor((ValveStates)state);
         }
         private void ErrorCloseReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            var comm = args.ToInt();
-            HasErrorClose = comm == 1;
+            var error = args.ToInt();
+            HasErrorClose = error == 1;
         }
         private void ErrorOpenReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            var comm = args.ToInt();
-            HasErrorOpen = comm == 1;
+            var error = args.ToInt();
+            HasErrorOpen = error == 1;
         }
 
         private void RModeReadedHandler(object sender, ValueReadedEventArgs args)
