@@ -18,8 +18,7 @@ namespace DataAccess.CommonBinding
 			{
 				if (_bindingsDirectory != Path.Combine(CommonSettings.ProjectDirectory, "Bindings"))
 				{
-					var commonSettings = CommonSettings.ProjectDirectory;
-					_bindingsDirectory = Path.Combine(commonSettings, "Bindings");
+					_bindingsDirectory = Path.Combine(CommonSettings.ProjectDirectory, "Bindings");
 					if (!Directory.Exists(_bindingsDirectory))
 					{
 						Directory.CreateDirectory(_bindingsDirectory);
@@ -148,8 +147,7 @@ namespace DataAccess.CommonBinding
 			var pointsUnit = binding.Source
 				.Split('.')
 				.Take(2);
-			var pointsUnitJoined = string.Join(".", pointsUnit);
-			return pointsUnitJoined;
+			return string.Join(".", pointsUnit);
 		}
 	}
 }
