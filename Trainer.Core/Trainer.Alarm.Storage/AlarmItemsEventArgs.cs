@@ -23,7 +23,7 @@ public class AlarmItemsEventArgs : EventArgs
         Add(alarms, groupState);
     }
 
-    public bool ContainsItem(string bsonId) => _itemArgsDictionary.ContainsKey(bsonId);
+    public bool ContainsItem(string itemFullName) => _itemArgsDictionary.ContainsKey(itemFullName);
     public bool ContainsSource(string source) => _sourceArgsDictionary.ContainsKey(source);
     
     public void Add(AlarmItemEventArgs args)
@@ -52,11 +52,11 @@ public class AlarmItemsEventArgs : EventArgs
         }
     }
     
-    public AlarmItemEventArgs GetLastItemArgs(string bsonId)
+    public AlarmItemEventArgs GetLastItemArgs(string itemFullName)
     {
-        if (_itemArgsDictionary.ContainsKey(bsonId))
+        if (_itemArgsDictionary.ContainsKey(itemFullName))
         {
-            return _itemArgsDictionary[bsonId].Last();
+            return _itemArgsDictionary[itemFullName].Last();
         }
 
         return null;
