@@ -84,10 +84,10 @@ public class AlarmItem
         {
             var criticalness = alarmItems.Min(e => e.Priority);
             var filtered = alarmItems.Where(e => e.Priority == criticalness);
-            var enumerable = filtered as AlarmItem[] ?? filtered.ToArray();
-            if (enumerable.Any())
+            var mostCriticalAlarms = filtered as AlarmItem[] ?? filtered.ToArray();
+            if (mostCriticalAlarms.Any())
             {
-                return enumerable.OrderByDescending(e => e.TripTicks).FirstOrDefault();
+                return mostCriticalAlarms.OrderByDescending(e => e.TripTicks).FirstOrDefault();
             }
         }
 
