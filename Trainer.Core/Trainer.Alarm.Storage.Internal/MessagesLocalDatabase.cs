@@ -156,11 +156,11 @@ namespace Trainer.Alarm.Storage.Internal
 			{
 				if (Database != null)
 				{
-					foreach (var value in _owners.Values)
+					foreach (var owner in _owners.Values)
 					{
-						if (Database.CollectionExists(value.CollectionName))
+						if (Database.CollectionExists(owner.CollectionName))
 						{
-							Database.DropCollection(value.CollectionName);
+							Database.DropCollection(owner.CollectionName);
 						}
 					}
 				}
@@ -314,7 +314,7 @@ namespace Trainer.Alarm.Storage.Internal
 			}
 			if (blankAlarm.Alarm == null)
 			{
-				throw new ArgumentNullException(nameof(Alarm));
+				throw new ArgumentNullException(nameof(blankAlarm.Alarm));
 			}
 			if (!HasOwner(blankAlarm.Alarm.ItemFullName))
 			{
@@ -332,14 +332,14 @@ namespace Trainer.Alarm.Storage.Internal
 				collection.Find(existedAlarm => existedAlarm.Status == AlarmStatus.Active, 0, int.MaxValue);
 			var allActiveUnackForGroup =
 				collection.Find(existedAlarm => existedAlarm.Status == AlarmStatus.Active || existedAlarm.State == AlarmState.Unacknowledged, 0, int.MaxValue);
-			IEnumerable<AlarmItem> conditionsToStatusAcknowledge = new AlarmItem[] { };
-			var alarmsToInactive = new List<AlarmItem>();
+			IEnumerable<AlarmItem> alarmsToDeactivate = new AlarmItem[] { };
+			var alarmsToActivate = new List<AlarmItem>();
 			var alarmsToInsert = new List<AlarmItem>();
 			switch (condition)
 			{
 				case AlarmCondition.HH:
 
-					conditionsToStatusAcknowledge = allActiveForGroup.Where(e =>
+					alarmsToDeactivate = allActiveForGroup.Where(e =>
 						e.Condition == AlarmCondition.LO || e.Condition == AlarmCondition.LL);
 
 					if (blankAlarm.HiEnabled)
@@ -353,7 +353,7 @@ namespace Trainer.Alarm.Storage.Internal
 						}
 						else if (existedHiAlarmActiveUnack.Status == AlarmStatus.Inactive)
 						{
-							alarmsToInactive.Add(existedHiAlarmActiveUnack);
+							alarmsToActivate.Add(existedHiAlarmActiveUnack);
 						}
 					}
 					var existedHhAlarmActiveUnack = allActiveUnackForGroup.FirstOrDefault(e =>
@@ -365,13 +365,13 @@ namespace Trainer.Alarm.Storage.Internal
 					}
 					else if (existedHhAlarmActiveUnack.Status == AlarmStatus.Inactive)
 					{
-						alarmsToInactive.Add(existedHhAlarmActiveUnack);
+						alarmsToActivate.Add(existedHhAlarmActiveUnack);
 					}
 					break;
 
 				case AlarmCondition.HI:
 
-					conditionsToStatusAcknowledge = allActiveForGroup.Where(e =>
+					alarmsToDeactivate = allActiveForGroup.Where(e =>
 						e.Condition == AlarmCondition.HH || e.Condition == AlarmCondition.LO || e.Condition == AlarmCondition.LL);
 
 					var existedHiAlarm = allActiveUnackForGroup.FirstOrDefault(e =>
@@ -383,13 +383,13 @@ namespace Trainer.Alarm.Storage.Internal
 					}
 					else if (existedHiAlarm.Status == AlarmStatus.Inactive)
 					{
-						alarmsToInactive.Add(existedHiAlarm);
+						alarmsToActivate.Add(existedHiAlarm);
 					}
 					break;
 
 				case AlarmCondition.LO:
 
-					conditionsToStatusAcknowledge = allActiveForGroup.Where(e =>
+					alarmsToDeactivate = allActiveForGroup.Where(e =>
 						e.Condition == AlarmCondition.HH || e.Condition == AlarmCondition.HI || e.Condition == AlarmCondition.LL);
 					var existedLoAlarm = allActiveUnackForGroup.FirstOrDefault(e =>
 						e.Condition == AlarmCondition.LO);
@@ -400,12 +400,12 @@ namespace Trainer.Alarm.Storage.Internal
 					}
 					else if (existedLoAlarm.Status == AlarmStatus.Inactive)
 					{
-						alarmsToInactive.Add(existedLoAlarm);
+						alarmsToActivate.Add(existedLoAlarm);
 					}
 					break;
 				case AlarmCondition.LL:
 
-					conditionsToStatusAcknowledge = allActiveForGroup.Where(e =>
+					alarmsToDeactivate = allActiveForGroup.Where(e =>
 						e.Condition == AlarmCondition.HI || e.Condition == AlarmCondition.HH);
 
 					if (blankAlarm.LoEnabled)
@@ -414,12 +414,12 @@ namespace Trainer.Alarm.Storage.Internal
 							e.Condition == AlarmCondition.LO);
 						if (existedLoAlarmActiveUnack == null)
 						{
-							var alarmHI = blankAlarm.GetAlarm(AlarmPriority.High, AlarmCondition.LO);
-							alarmsToInsert.Add(alarmHI);
+							var alarmLo = blankAlarm.GetAlarm(AlarmPriority.High, AlarmCondition.LO);
+							alarmsToInsert.Add(alarmLo);
 						}
 						else if (existedLoAlarmActiveUnack.Status == AlarmStatus.Inactive)
 						{
-							alarmsToInactive.Add(existedLoAlarmActiveUnack);
+							alarmsToActivate.Add(existedLoAlarmActiveUnack);
 						}
 					}
 					var existedLlAlarmActiveUnack = allActiveUnackForGroup.FirstOrDefault(e =>
@@ -431,20 +431,20 @@ namespace Trainer.Alarm.Storage.Internal
 					}
 					else if (existedLlAlarmActiveUnack.Status == AlarmStatus.Inactive)
 					{
-						alarmsToInactive.Add(existedLlAlarmActiveUnack);
+						alarmsToActivate.Add(existedLlAlarmActiveUnack);
 					}
 					break;
 			}
 
 			var alarmsToUpdate = new List<AlarmItem>();
 
-			foreach (var existedAlarm in conditionsToStatusAcknowledge)
+			foreach (var existedAlarm in alarmsToDeactivate)
 			{
 				existedAlarm.Status = AlarmStatus.Inactive;
 				alarmsToUpdate.Add(existedAlarm);
 			}
 
-			foreach (var existedAlarm in alarmsToInactive)
+			foreach (var existedAlarm in alarmsToActivate)
 			{
 				existedAlarm.Status = AlarmStatus.Active;
 				alarmsToUpdate.Add(existedAlarm);
@@ -483,12 +483,12 @@ namespace Trainer.Alarm.Storage.Internal
 			{
 				collection.Insert(alarm);
 			}
-			var remuved = ShrinkAlarms(collection);
+			var removed = ShrinkAlarms(collection);
 			var groupState = EvaluateGroupState(alarm.ItemFullName, collection.FindAll());
-			var remuvedArgs = new AlarmItemsEventArgs(remuved, groupState);
-			if (!remuvedArgs.IsEmpty)
+			var removedArgs = new AlarmItemsEventArgs(removed, groupState);
+			if (!removedArgs.IsEmpty)
 			{
-				OnRemovedItemsEvent(remuvedArgs);
+				OnRemovedItemsEvent(removedArgs);
 			}
 			OnAddItemEvent(new AlarmItemEventArgs(alarm, groupState));
 		}
