@@ -249,13 +249,13 @@ public sealed class AlarmsMongoStorage : IMessagesStorage
       }
 
       var mongoCollection = _mongoDatabase.GetCollection<AlarmItem>(itemFullName);
-      var activeActiveAlarms = mongoCollection.Find(message => message.Priority == priority && message.Source == binding && message.Status == AlarmStatus.Active && message.Username == CommonSettings.Username).ToEnumerable().ToList();
-      foreach (var message in activeActiveAlarms)
+      var activeAlarms = mongoCollection.Find(message => message.Priority == priority && message.Source == binding && message.Status == AlarmStatus.Active && message.Username == CommonSettings.Username).ToEnumerable().ToList();
+      foreach (var message in activeAlarms)
       {
          message.Status = AlarmStatus.Inactive;
       }
 
-      _processor?.UpdateGroup(new Tuple<List<AlarmItem>, Action<List<AlarmItem>>>(activeActiveAlarms, Update));
+      _processor?.UpdateGroup(new Tuple<List<AlarmItem>, Action<List<AlarmItem>>>(activeAlarms, Update));
    }
 
    public void Acknowledge(string itemFullName)
