@@ -77,8 +77,7 @@ namespace Trainer.Alarm.Storage.Internal
 			var result = new List<AlarmItem>();
 			foreach (var storage in _storages.Values)
 			{
-				var items = storage.Get();
-				result.AddRange(items);
+				result.AddRange(storage.Get());
 			}
 			
 			return result;
@@ -158,15 +157,15 @@ namespace Trainer.Alarm.Storage.Internal
 		public void Acknowledge(ILookup<string, ObjectId> alarmIds)
 		{
 			var alarmsByStorages = new Dictionary<MessagesLocalDatabase, List<IGrouping<string, ObjectId>>>();
-			foreach (var pair in alarmIds)
+			foreach (var idGroup in alarmIds)
 			{
-				if (_storagesOwnerIndex.TryGetValue(pair.Key, out var storage))
+				if (_storagesOwnerIndex.TryGetValue(idGroup.Key, out var storage))
 				{
 					if (!alarmsByStorages.ContainsKey(storage))
 					{
 						alarmsByStorages.Add(storage, new List<IGrouping<string, ObjectId>>());
 					}
-					alarmsByStorages[storage].Add(pair);
+					alarmsByStorages[storage].Add(idGroup);
 				}
 			}
 
