@@ -116,9 +116,9 @@ namespace Shared.Other
             return false;
         }
 
-        private static bool CheckFileSecurityPermission(FileSecurity dSecurity, FileSystemRights rights, AccessControlType controlType, string account)
+        private static bool CheckFileSecurityPermission(FileSecurity fSecurity, FileSystemRights rights, AccessControlType controlType, string account)
         {
-            foreach (FileSystemAccessRule dacl in dSecurity.GetAccessRules(true, true, typeof(NTAccount)))
+            foreach (FileSystemAccessRule dacl in fSecurity.GetAccessRules(true, true, typeof(NTAccount)))
             {
                 if (dacl.IdentityReference.Value == account && dacl.AccessControlType == controlType && dacl.FileSystemRights.HasFlag(rights))
                     return true;
