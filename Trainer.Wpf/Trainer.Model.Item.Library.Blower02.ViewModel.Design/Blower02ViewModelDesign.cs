@@ -13,7 +13,7 @@ namespace Trainer.Model.Item.Library.Blower02.ViewModel.Design
 
         public Blower02ViewModelDesign()
         {
-            CustomCommandType = (CustomCommand)2;
+            CustomCommandType = CustomCommand.ShowControlWindow;
             Color1 = Colors.Green;
             Color2 = Colors.White;
             Color3 = Colors.BlueViolet;

@@ -12,8 +12,8 @@ namespace Trainer.Model.Item.Library.Blower02.ViewModel
         {
             get
             {
-                if (_modelItem.CustomCommandType != (CustomCommand)2)
-                    _modelItem.CustomCommandType = (CustomCommand)2;
+                if (_modelItem.CustomCommandType != CustomCommand.ShowControlWindow)
+                    _modelItem.CustomCommandType = CustomCommand.ShowControlWindow;
                 return _modelItem.CustomCommandType;
             }
             set
