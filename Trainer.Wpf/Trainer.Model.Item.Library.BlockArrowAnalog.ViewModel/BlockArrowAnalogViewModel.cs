@@ -165,8 +165,7 @@ namespace Trainer.Model.Item.Library.BlockArrowAnalog.ViewModel
 
         protected override void MainBindingReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            State state = Processing(args.ToDouble());
-            ItemState = state;
+            ItemState = Processing(args.ToDouble());
         }
 
         public System.Windows.Media.DoubleCollection GetStrokeDashArray()

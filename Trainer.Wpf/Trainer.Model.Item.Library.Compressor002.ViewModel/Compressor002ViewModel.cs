@@ -35,9 +35,7 @@ namespace Trainer.Model.Item.Library.Compressor002.ViewModel
 
         public override BaseFormItemViewModel Copy()
         {
-            var copyItem = new Compressor002ViewModel(this._modelDiscreteStateItem.Copy() as ModelFormDiscreteStateItem);
-
-            return copyItem;
+            return new Compressor002ViewModel(this._modelDiscreteStateItem.Copy() as ModelFormDiscreteStateItem);
         }
 
         public override ModelFormItem NewItem(string formFileName, string itemName)

@@ -121,9 +121,7 @@ namespace Trainer.Model.Item.Library.CustomValve01.ViewModel
 
         public override BaseFormItemViewModel Copy()
         {
-            var copyItem = new CustomValve01ViewModel(_model.Copy() as CustomValve01Item);
-
-            return copyItem;
+            return new CustomValve01ViewModel(_model.Copy() as CustomValve01Item);
         }
 
         public override ModelFormItem NewItem(string formFileName, string itemName)

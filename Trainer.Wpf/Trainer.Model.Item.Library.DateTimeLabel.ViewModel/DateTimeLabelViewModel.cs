@@ -102,9 +102,7 @@ namespace Trainer.Model.Item.Library.DateTimeLabel.ViewModel
 
         public override BaseFormItemViewModel Copy()
         {
-            var copyItem = new DateTimeLabelViewModel(_model.Copy() as DateTimeLabelItem);
-
-            return copyItem;
+            return new DateTimeLabelViewModel(_model.Copy() as DateTimeLabelItem);
         }
 
         public override ModelFormItem NewItem(string formFileName, string itemName)

@@ -356,9 +356,7 @@ namespace Trainer.Model.Item.Library.ValueInput.ViewModel
         protected override void MainBindingReadedHandler(object sender, ValueReadedEventArgs args)
         {
             double value = args.ToDouble();
-            State prevState = Processing(value);
-
-            ItemState = prevState;
+            ItemState = Processing(value);
             Value = value;
         }
     }

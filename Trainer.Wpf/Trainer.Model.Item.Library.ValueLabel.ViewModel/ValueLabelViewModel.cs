@@ -301,9 +301,7 @@ namespace Trainer.Model.Item.Library.ValueLabel.ViewModel
         protected override void MainBindingReadedHandler(object sender, ValueReadedEventArgs args)
         {
             double value = args.ToDouble();
-            State prevState = Processing(value);
-
-            ItemState = prevState;
+            ItemState = Processing(value);
             Value = value;
         }
     }
