@@ -327,10 +327,10 @@ namespace Trainer.Model.Item.Library.ValueBorderLabel.ViewModel
         /// </summary>
         public Color CurrentBorderColor
         {
-            get { return _сurrentBorderColor; }
+            get { return _currentBorderColor; }
             set
             {
-                _сurrentBorderColor = value;
+                _currentBorderColor = value;
 
                 OnPropertyChanged(nameof(CurrentBorderColor));
             }
@@ -411,7 +411,7 @@ namespace Trainer.Model.Item.Library.ValueBorderLabel.ViewModel
         /// <summary>
         /// Цвет по умолчанию
         /// </summary>
-        private Color _сurrentBorderColor = DefaultColors.DefaultColor;
+        private Color _currentBorderColor = DefaultColors.DefaultColor;
 
 
         /// <summary>
