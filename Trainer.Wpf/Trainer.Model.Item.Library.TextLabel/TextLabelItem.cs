@@ -100,7 +100,7 @@ namespace Trainer.Model.Item.Library.TextLabel
         /// <returns></returns>
         public override ModelFormItem Copy()
         {
-            var pl = new TextLabelItem()
+            var copy = new TextLabelItem()
             {
                 Text = Text,
                 TextColor = TextColor,
@@ -110,9 +110,9 @@ namespace Trainer.Model.Item.Library.TextLabel
                 TextFontStyle = TextFontStyle
             };
 
-            this.CopyTo(pl);
+            this.CopyTo(copy);
 
-            return pl;
+            return copy;
         }
 
         #endregion Операции

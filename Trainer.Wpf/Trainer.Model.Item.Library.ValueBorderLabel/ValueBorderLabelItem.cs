@@ -204,7 +204,7 @@ namespace Trainer.Model.Item.Library.ValueBorderLabel
         /// <returns></returns>
         public override ModelFormItem Copy()
         {
-            var pl = new ValueBorderLabelItem()
+            var copy = new ValueBorderLabelItem()
             {
                 Value = Value,
                 FailureText = FailureText,
@@ -227,9 +227,9 @@ namespace Trainer.Model.Item.Library.ValueBorderLabel
                 OffBorderThickness = OffBorderThickness
             };
 
-            CopyTo(pl);
+            CopyTo(copy);
 
-            return pl;
+            return copy;
         }
 
         #endregion Операции
