@@ -243,11 +243,11 @@ namespace Trainer.Model.Item.Library.StartupTimer.ViewModel
 
         private void ControlBindingReadedHandler(object sender, ValueReadedEventArgs args)
         {
-            var flag = args.ToInt();
+            var controlValue = args.ToInt();
 
             lock (_lockObject)
             {
-                switch (flag)
+                switch (controlValue)
                 {
                     case 0:
                         _started = false;

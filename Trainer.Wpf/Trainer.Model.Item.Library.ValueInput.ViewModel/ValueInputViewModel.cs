@@ -309,7 +309,7 @@ namespace Trainer.Model.Item.Library.ValueInput.ViewModel
         // Значение из строки в дабл для записи в бинд
         private double? ToDouble(string input)
         {
-            var ni = new NumberFormatInfo
+            var numberFormat = new NumberFormatInfo
             {
                 NumberDecimalSeparator = BaseViewModel.NumberDecimalSeparator == NumberDecimalSeparators.Dot ? "." : "," 
             };
@@ -318,7 +318,7 @@ namespace Trainer.Model.Item.Library.ValueInput.ViewModel
             // Преобразовать в дабл
             try
             {
-                double value = System.Convert.ToDouble(input, ni);
+                double value = System.Convert.ToDouble(input, numberFormat);
 
                 if (string.IsNullOrEmpty(Format))
                 {
