@@ -444,7 +444,7 @@ namespace Trainer.Model.Item.ViewModel
 				{
 					if (value)
 					{
-						if (EditorMainViewModel.IsMultiSelected && EditorMainViewModel.SelectedEntity != null && EditorMainViewModel.SelectedEntity.IsItem && (BaseViewModel)EditorMainViewModel.SelectedEntity.Parent == Parent)
+						if (EditorMainViewModel.IsMultiSelected && EditorMainViewModel.SelectedEntity != null && EditorMainViewModel.SelectedEntity.IsItem && EditorMainViewModel.SelectedEntity.Parent == Parent)
 						{
 							SetValue(ref _selected, value);
 							if (!EditorMainViewModel.SelectedEntities.Contains(this))
@@ -1897,12 +1897,12 @@ namespace Trainer.Model.Item.ViewModel
 
 		private BaseControlProcess GetFaceplate(FaceplateTypes faceplateType)
 		{
-			BaseControlProcess tmpFaceplate = GetConfiguredFaceplate(faceplateType);
-			if (tmpFaceplate == null)
+			BaseControlProcess faceplate = GetConfiguredFaceplate(faceplateType);
+			if (faceplate == null)
 			{
-				tmpFaceplate = BaseControlProcess.GetFaceplate(faceplateType);
+				faceplate = BaseControlProcess.GetFaceplate(faceplateType);
 			}
-			return tmpFaceplate;
+			return faceplate;
 		}
 
 		public override void ShowFaceplate()
