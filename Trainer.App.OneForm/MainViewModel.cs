@@ -68,7 +68,7 @@ namespace Trainer.App.OneForm
         /// <summary>
         /// Текущая форма.
         /// </summary>
-        private BaseFormViewModel _сurrentForm;
+        private BaseFormViewModel _currentForm;
         /// <summary>
         /// Текущей форма в истории перемещения по формам.
         /// </summary>
@@ -143,14 +143,14 @@ namespace Trainer.App.OneForm
         {
             get
             {
-                return _сurrentForm;
+                return _currentForm;
             }
             set
             {
-                SetValue(ref _сurrentForm, value);
-                if (_сurrentForm is not null)
+                SetValue(ref _currentForm, value);
+                if (_currentForm is not null)
                 {
-                    CurrentProject.TopScreens.CheckScreen(_сurrentForm.Name);
+                    CurrentProject.TopScreens.CheckScreen(_currentForm.Name);
                 }
                 else
                 {

@@ -38,7 +38,7 @@ public sealed class SecondaryViewModel : ViewModelBase
    private IProjectViewModel _currentProjectViewModel;
    private AlarmsViewModel _alarmsViewModel;
    private UserActionsViewModel _userActionsViewModel;
-   private BaseFormViewModel _сurrentForm;
+   private BaseFormViewModel _currentForm;
    private DateTime _currentTime = DateTime.Now;
    private LinkedListNode<BaseFormViewModel> _currentFormInMovementHistory;
    private bool _isVisibleBottomPanel1 = true;
@@ -146,12 +146,12 @@ public sealed class SecondaryViewModel : ViewModelBase
    /// </summary>
    public BaseFormViewModel CurrentForm
    {
-      get { return _сurrentForm; }
+      get { return _currentForm; }
       set
       {
-         SetValue(ref _сurrentForm, value);
-         if (_сurrentForm != null)
-            CurrentProject.TopScreens.CheckScreen(_сurrentForm.Name);
+         SetValue(ref _currentForm, value);
+         if (_currentForm != null)
+            CurrentProject.TopScreens.CheckScreen(_currentForm.Name);
          else
             CurrentProject.TopScreens.UncheckAllScreens();
       }
