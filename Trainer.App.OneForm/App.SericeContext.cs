@@ -12,13 +12,13 @@ namespace Trainer.App.OneForm
         /// хранилище сообщений и хранилище трендов. Окна вызывают его до создания модели представления проекта.
         /// </summary>
         /// <param name="project">Открытый проект; <c>null</c>, если проект не открыт.</param>
-        private void SericeContextInitializer(ModelProject project)
+        private void ServiceContextInitializer(ModelProject project)
         {
             if (project == null)
             {
                 return;
             }
-            lock (_sericeContextInitializerLock)
+            lock (_serviceContextInitializerLock)
             {
                 if (ServiceContext.DataAccessProvider != null)
                 {

@@ -38,7 +38,7 @@ public partial class App : System.Windows.Application
 
 	private bool _servicesClosed;
 
-	private object _sericeContextInitializerLock = new object();
+	private object _serviceContextInitializerLock = new object();
 
 	protected override void OnStartup(StartupEventArgs e)
 	{
@@ -80,7 +80,7 @@ public partial class App : System.Windows.Application
 
 	private void ShowMainWindow(System.Windows.Forms.Screen screen, double ratio, int windowWidth, int windowHeight)
 	{
-		_mainWindow = new MainWindow(_alarmsViewModel, _userActionsViewModel, SericeContextInitializer);
+		_mainWindow = new MainWindow(_alarmsViewModel, _userActionsViewModel, ServiceContextInitializer);
 		_mainWindow.Closing += Window_Closing;
 		_mainWindow.ViewModel.ProjectOpened += WindowProjectOpened;
 		_opened.Add(_mainWindow.ViewModel, value: false);
@@ -94,7 +94,7 @@ public partial class App : System.Windows.Application
 
 	private void ShowSecondaryWindow(System.Windows.Forms.Screen screen, double ratio, int windowWidth, int windowHeight)
 	{
-		SecondaryWindow window = new SecondaryWindow(_alarmsViewModel, _userActionsViewModel, SericeContextInitializer);
+		SecondaryWindow window = new SecondaryWindow(_alarmsViewModel, _userActionsViewModel, ServiceContextInitializer);
 		window.Closing += Window_Closing;
 		window.ViewModel.ProjectOpened += WindowProjectOpened;
 		_opened.Add(window.ViewModel, value: false);

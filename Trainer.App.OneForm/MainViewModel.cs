@@ -85,7 +85,7 @@ namespace Trainer.App.OneForm
         /// <summary>
         /// Делегат инициализации контекста сервисов по открытому проекту.
         /// </summary>
-        private Action<ModelProject> _sericeContextInitializer;
+        private Action<ModelProject> _serviceContextInitializer;
         /// <summary>
         /// Текущее время.
         /// </summary>
@@ -402,15 +402,15 @@ namespace Trainer.App.OneForm
         /// </summary>
         /// <param name="alarmsViewModel">ViewModel контрола оповещений.</param>
         /// <param name="userActionsViewModel">ViewModel контрола пользовательских операций.</param>
-        /// <param name="sericeContextInitializer">Делегат инициализации контекста сервисов.</param>
+        /// <param name="serviceContextInitializer">Делегат инициализации контекста сервисов.</param>
         public MainViewModel(AlarmsViewModel alarmsViewModel, UserActionsViewModel userActionsViewModel,
-            Action<ModelProject> sericeContextInitializer)
+            Action<ModelProject> serviceContextInitializer)
         {
             BaseViewModel.UsedInViewer = true;
             Progress = new ProgressViewModel().AddToDirector();
             _alarmsViewModel = alarmsViewModel;
             _userActionsViewModel = userActionsViewModel;
-            _sericeContextInitializer = sericeContextInitializer;
+            _serviceContextInitializer = serviceContextInitializer;
 
             _eventsBus = new WeakEventsBus();
             _eventsBus.FormCloseTabEventHandler = FormCloseTabEventHandler;
@@ -1386,7 +1386,7 @@ namespace Trainer.App.OneForm
                 if (_currentProject is not null)
                 {
                     _currentProject.Extension.IsVersionCompatibility(true);
-                    _sericeContextInitializer?.Invoke(_currentProject);
+                    _serviceContextInitializer?.Invoke(_currentProject);
                     TrendStorageContext.Storage.TrendDurationSec = _currentProject.TrendDuration * 60;
                     TrendStorageContext.Storage.TrendStorageMaximumSizeInMb = _currentProject.TrendStorageMaximumSizeInMb;
                     TrendStorageContext.Storage.ProjectDirectory = Path.GetDirectoryName(_currentProject.FileName);

@@ -15,11 +15,11 @@ public partial class MainWindow : Window
     private UserActionsViewModel _userActionsViewModel;
 
     public MainWindow(AlarmsViewModel alarmsViewModel, UserActionsViewModel userActionsViewModel,
-        Action<ModelProject> sericeContextInitializer)
+        Action<ModelProject> serviceContextInitializer)
     {
         this._alarmsViewModel = alarmsViewModel;
         this._userActionsViewModel = userActionsViewModel;
-        this.ViewModel = new MainViewModel(_alarmsViewModel, _userActionsViewModel, sericeContextInitializer);
+        this.ViewModel = new MainViewModel(_alarmsViewModel, _userActionsViewModel, serviceContextInitializer);
         this.ViewModel.Close = () => this.Close();
         this.ViewModel.GetWindow = () => this;
         this.DataContext = this.ViewModel;

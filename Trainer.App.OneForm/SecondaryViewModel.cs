@@ -45,18 +45,18 @@ public sealed class SecondaryViewModel : ViewModelBase
    private bool _isVisibleBottomPanel2;
    private bool _isVisibleBottomPanelAlarm;
    private WeakEventsBus _eventsBus;
-   private Action<ModelProject> _sericeContextInitializer;
+   private Action<ModelProject> _serviceContextInitializer;
 
    /// <summary>
    /// Конструктор.
    /// </summary>
-   /// <param name="sericeContextInitializer">Делегат для установки контекста сервисов.</param>
-   public SecondaryViewModel(AlarmsViewModel alarmsViewModel, UserActionsViewModel userActionsViewModel, Action<ModelProject> sericeContextInitializer)
+   /// <param name="serviceContextInitializer">Делегат для установки контекста сервисов.</param>
+   public SecondaryViewModel(AlarmsViewModel alarmsViewModel, UserActionsViewModel userActionsViewModel, Action<ModelProject> serviceContextInitializer)
    {
       Progress = new ProgressViewModel().AddToDirector();
       _alarmsViewModel = alarmsViewModel;
       _userActionsViewModel = userActionsViewModel;
-      _sericeContextInitializer = sericeContextInitializer;
+      _serviceContextInitializer = serviceContextInitializer;
 
       _eventsBus = new WeakEventsBus();
       _eventsBus.FormCloseTabEventHandler = FormCloseTabEventHandler;
@@ -1063,7 +1063,7 @@ public sealed class SecondaryViewModel : ViewModelBase
          CommonSettings.ProjectDirectory = Path.GetDirectoryName(filePath);
          _currentProject = await ModelProject.OpenAsync(filePath, Progress, OpenStages.All);
 
-         _sericeContextInitializer?.Invoke(_currentProject);
+         _serviceContextInitializer?.Invoke(_currentProject);
 
          if (_currentProject != null)
          {

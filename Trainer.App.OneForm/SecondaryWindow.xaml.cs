@@ -12,9 +12,9 @@ namespace Trainer.App.OneForm
     public partial class SecondaryWindow : Window
     {
         public SecondaryWindow(AlarmsViewModel alarmsViewModel, UserActionsViewModel userActionsViewModel,
-            Action<ModelProject> sericeContextInitializer)
+            Action<ModelProject> serviceContextInitializer)
         {
-            ViewModel = new SecondaryViewModel(alarmsViewModel, userActionsViewModel, sericeContextInitializer);
+            ViewModel = new SecondaryViewModel(alarmsViewModel, userActionsViewModel, serviceContextInitializer);
             ViewModel.Close = () => Close();
             ViewModel.GetWindow = () => this;
             DataContext = ViewModel;

@@ -26,11 +26,11 @@ namespace Trainer.App.Viewer
 
 		public MainWindow(AlarmsViewModel alarmsViewModel
 			, UserActionsViewModel userActionsViewModel
-			, Action<ModelProject> sericeContextInitializer)
+			, Action<ModelProject> serviceContextInitializer)
 		{
 			_alarmsViewModel = alarmsViewModel;
 			_userActionsViewModel = userActionsViewModel;
-			ViewModel = new MainViewModel(_alarmsViewModel, userActionsViewModel, sericeContextInitializer);
+			ViewModel = new MainViewModel(_alarmsViewModel, userActionsViewModel, serviceContextInitializer);
 			ViewModel.Close = () =>
 			{
 				Close();
