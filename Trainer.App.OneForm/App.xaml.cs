@@ -43,12 +43,12 @@ public partial class App : System.Windows.Application
 	protected override void OnStartup(StartupEventArgs e)
 	{
 		base.OnStartup(e);
-		double num = (double)System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width / SystemParameters.PrimaryScreenWidth;
-		double num2 = (double)System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height / SystemParameters.PrimaryScreenHeight;
-		double ratio = Math.Max(num, num2);
+		double widthRatio = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width / SystemParameters.PrimaryScreenWidth;
+		double heightRatio = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height / SystemParameters.PrimaryScreenHeight;
+		double ratio = Math.Max(widthRatio, heightRatio);
 		_alarmsViewModel = new AlarmsViewModel();
 		_userActionsViewModel = new UserActionsViewModel();
-		List<(ScreenSettings, System.Windows.Forms.Screen)> list = new List<(ScreenSettings, System.Windows.Forms.Screen)>();
+		List<(ScreenSettings, System.Windows.Forms.Screen)> viewerScreens = new List<(ScreenSettings, System.Windows.Forms.Screen)>();
 		foreach (ScreenSettings viewerOnScreen in _settings.ViewerOnScreens)
 		{
 			if (!viewerOnScreen.IsChecked)
@@ -58,21 +58,21 @@ public partial class App : System.Windows.Application
 			System.Windows.Forms.Screen screen = System.Windows.Forms.Screen.AllScreens.FirstOrDefault((System.Windows.Forms.Screen s) => s.DeviceName.Equals(viewerOnScreen.DeviceName));
 			if (screen != null)
 			{
-				list.Add((viewerOnScreen, screen));
+				viewerScreens.Add((viewerOnScreen, screen));
 			}
 		}
 		CommonSettings.Username = _settings.Username;
 		CommonSettings.Password = _settings.Password;
-		if (list.Count == 0)
+		if (viewerScreens.Count == 0)
 		{
 			ShowMainWindow(System.Windows.Forms.Screen.PrimaryScreen, ratio, 1920, 1200);
 		}
 		else
 		{
-			ShowMainWindow(list[0].Item2, ratio, list[0].Item1.MainWindowWidth, list[0].Item1.MainWindowHeight);
-			for (int i = 1; i < list.Count; i++)
+			ShowMainWindow(viewerScreens[0].Item2, ratio, viewerScreens[0].Item1.MainWindowWidth, viewerScreens[0].Item1.MainWindowHeight);
+			for (int i = 1; i < viewerScreens.Count; i++)
 			{
-				ShowSecondaryWindow(list[i].Item2, ratio, list[i].Item1.MainWindowWidth, list[i].Item1.MainWindowHeight);
+				ShowSecondaryWindow(viewerScreens[i].Item2, ratio, viewerScreens[i].Item1.MainWindowWidth, viewerScreens[i].Item1.MainWindowHeight);
 			}
 		}
 		System.Windows.Application.Current.ShutdownMode = ShutdownMode.OnMainWindowClose;
@@ -85,10 +85,10 @@ public partial class App : System.Windows.Application
 		_mainWindow.ViewModel.ProjectOpened += WindowProjectOpened;
 		_opened.Add(_mainWindow.ViewModel, value: false);
 		System.Windows.Application.Current.MainWindow = _mainWindow;
-		_mainWindow.Left = (double)screen.WorkingArea.Left / ratio;
-		_mainWindow.Top = (double)screen.WorkingArea.Top / ratio;
-		_mainWindow.Width = ((windowWidth <= screen.WorkingArea.Width) ? ((double)windowWidth / ratio) : ((double)screen.WorkingArea.Width / ratio));
-		_mainWindow.Height = ((windowHeight <= screen.WorkingArea.Height) ? ((double)windowHeight / ratio) : ((double)screen.WorkingArea.Height / ratio));
+		_mainWindow.Left = screen.WorkingArea.Left / ratio;
+		_mainWindow.Top = screen.WorkingArea.Top / ratio;
+		_mainWindow.Width = ((windowWidth <= screen.WorkingArea.Width) ? (windowWidth / ratio) : (screen.WorkingArea.Width / ratio));
+		_mainWindow.Height = ((windowHeight <= screen.WorkingArea.Height) ? (windowHeight / ratio) : (screen.WorkingArea.Height / ratio));
 		_mainWindow.Show();
 	}
 
@@ -99,10 +99,10 @@ public partial class App : System.Windows.Application
 		window.ViewModel.ProjectOpened += WindowProjectOpened;
 		_opened.Add(window.ViewModel, value: false);
 		_secondaryWindows.Add(window);
-		window.Left = (double)screen.WorkingArea.Left / ratio;
-		window.Top = (double)screen.WorkingArea.Top / ratio;
-		window.Width = ((windowWidth <= screen.WorkingArea.Width) ? ((double)windowWidth / ratio) : ((double)screen.WorkingArea.Width / ratio));
-		window.Height = ((windowHeight <= screen.WorkingArea.Height) ? ((double)windowHeight / ratio) : ((double)screen.WorkingArea.Height / ratio));
+		window.Left = screen.WorkingArea.Left / ratio;
+		window.Top = screen.WorkingArea.Top / ratio;
+		window.Width = ((windowWidth <= screen.WorkingArea.Width) ? (windowWidth / ratio) : (screen.WorkingArea.Width / ratio));
+		window.Height = ((windowHeight <= screen.WorkingArea.Height) ? (windowHeight / ratio) : (screen.WorkingArea.Height / ratio));
 		window.Show();
 	}
 
@@ -158,7 +158,7 @@ public partial class App : System.Windows.Application
 		if (_opened.ContainsKey(sender))
 		{
 			_opened[sender] = true;
-			if (_opened.Values.All((bool @as) => @as))
+			if (_opened.Values.All((bool opened) => opened))
 			{
 				_mainWindow.ViewModel.MainStartAsync();
 			}
