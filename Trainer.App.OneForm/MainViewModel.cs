@@ -1579,12 +1579,12 @@ namespace Trainer.App.OneForm
         {
             if (File.Exists(_settings.LogicsViewExecutable))
             {
-                using (Process logicViewwer = new Process())
+                using (Process logicsViewer = new Process())
                 {
-                    logicViewwer.StartInfo.WorkingDirectory = Path.GetDirectoryName(_settings.LogicsViewExecutable);
-                    logicViewwer.StartInfo.UseShellExecute = true;
-                    logicViewwer.StartInfo.FileName = _settings.LogicsViewExecutable;
-                    logicViewwer.Start();
+                    logicsViewer.StartInfo.WorkingDirectory = Path.GetDirectoryName(_settings.LogicsViewExecutable);
+                    logicsViewer.StartInfo.UseShellExecute = true;
+                    logicsViewer.StartInfo.FileName = _settings.LogicsViewExecutable;
+                    logicsViewer.Start();
                 }
             }
         }
@@ -1633,10 +1633,10 @@ namespace Trainer.App.OneForm
 
         private ICommand GetFuncKeyCommand(Key funcKey)
         {
-            var funcRes = _currentProject.FuncKeys.FirstOrDefault(e => e.KeyValue == funcKey);
-            if (funcRes != null)
+            var projectFuncKey = _currentProject.FuncKeys.FirstOrDefault(e => e.KeyValue == funcKey);
+            if (projectFuncKey != null)
             {
-                return funcRes.ViewModel.ExecuteCommand;
+                return projectFuncKey.ViewModel.ExecuteCommand;
             }
             return null;
         }
