@@ -544,12 +544,12 @@ public sealed class SecondaryViewModel : ViewModelBase
 
    #region TransitionToFormCommand
 
-   private bool CanExecuteTransitionToFormCommand(object arg) => arg is string str && !string.IsNullOrEmpty(str);
+   private bool CanExecuteTransitionToFormCommand(object arg) => arg is string formName && !string.IsNullOrEmpty(formName);
 
    private void ExecuteTransitionToFormCommand(object obj)
    {
-      if (obj is string str)
-         TransitionToFormEventHandler(null, new TransitionToFormEventArgs(str));
+      if (obj is string formName)
+         TransitionToFormEventHandler(null, new TransitionToFormEventArgs(formName));
    }
 
    #endregion
@@ -1026,11 +1026,11 @@ public sealed class SecondaryViewModel : ViewModelBase
 
    private void ToAssociatedFormEventHandler(object sender, EventArgs args)
    {
-      Window win = FaceplateWindowSlot.GetActiveFaceplate();
+      Window faceplateWindow = FaceplateWindowSlot.GetActiveFaceplate();
 
-      if (win != null)
+      if (faceplateWindow != null)
       {
-         BaseControlProcessViewModel viewModel = win.DataContext as BaseControlProcessViewModel;
+         BaseControlProcessViewModel viewModel = faceplateWindow.DataContext as BaseControlProcessViewModel;
 
          if (viewModel != null && !string.IsNullOrEmpty(viewModel.ItemFullName))
          {
@@ -1192,10 +1192,10 @@ public sealed class SecondaryViewModel : ViewModelBase
    /// </summary>
    private ICommand GetFuncKeyCommand(Key funcKey)
    {
-      FuncKey localFunc = _currentProject.FuncKeys.FirstOrDefault(e => e.KeyValue == funcKey);
+      FuncKey projectFuncKey = _currentProject.FuncKeys.FirstOrDefault(e => e.KeyValue == funcKey);
 
-      if (localFunc != null)
-         return localFunc.ViewModel.ExecuteCommand;
+      if (projectFuncKey != null)
+         return projectFuncKey.ViewModel.ExecuteCommand;
 
       return null;
    }
