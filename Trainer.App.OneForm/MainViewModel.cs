@@ -68,7 +68,7 @@ namespace Trainer.App.OneForm
         /// <summary>
         /// Текущая форма.
         /// </summary>
-        private BaseFormViewModel _сurrentForm;
+        private BaseFormViewModel _currentForm;
         /// <summary>
         /// Текущей форма в истории перемещения по формам.
         /// </summary>
@@ -85,7 +85,7 @@ namespace Trainer.App.OneForm
         /// <summary>
         /// Делегат инициализации контекста сервисов по открытому проекту.
         /// </summary>
-        private Action<ModelProject> _sericeContextInitializer;
+        private Action<ModelProject> _serviceContextInitializer;
         /// <summary>
         /// Текущее время.
         /// </summary>
@@ -143,14 +143,14 @@ namespace Trainer.App.OneForm
         {
             get
             {
-                return _сurrentForm;
+                return _currentForm;
             }
             set
             {
-                SetValue(ref _сurrentForm, value);
-                if (_сurrentForm is not null)
+                SetValue(ref _currentForm, value);
+                if (_currentForm is not null)
                 {
-                    CurrentProject.TopScreens.CheckScreen(_сurrentForm.Name);
+                    CurrentProject.TopScreens.CheckScreen(_currentForm.Name);
                 }
                 else
                 {
@@ -402,15 +402,15 @@ namespace Trainer.App.OneForm
         /// </summary>
         /// <param name="alarmsViewModel">ViewModel контрола оповещений.</param>
         /// <param name="userActionsViewModel">ViewModel контрола пользовательских операций.</param>
-        /// <param name="sericeContextInitializer">Делегат инициализации контекста сервисов.</param>
+        /// <param name="serviceContextInitializer">Делегат инициализации контекста сервисов.</param>
         public MainViewModel(AlarmsViewModel alarmsViewModel, UserActionsViewModel userActionsViewModel,
-            Action<ModelProject> sericeContextInitializer)
+            Action<ModelProject> serviceContextInitializer)
         {
             BaseViewModel.UsedInViewer = true;
             Progress = new ProgressViewModel().AddToDirector();
             _alarmsViewModel = alarmsViewModel;
             _userActionsViewModel = userActionsViewModel;
-            _sericeContextInitializer = sericeContextInitializer;
+            _serviceContextInitializer = serviceContextInitializer;
 
             _eventsBus = new WeakEventsBus();
             _eventsBus.FormCloseTabEventHandler = FormCloseTabEventHandler;
@@ -1386,7 +1386,7 @@ namespace Trainer.App.OneForm
                 if (_currentProject is not null)
                 {
                     _currentProject.Extension.IsVersionCompatibility(true);
-                    _sericeContextInitializer?.Invoke(_currentProject);
+                    _serviceContextInitializer?.Invoke(_currentProject);
                     TrendStorageContext.Storage.TrendDurationSec = _currentProject.TrendDuration * 60;
                     TrendStorageContext.Storage.TrendStorageMaximumSizeInMb = _currentProject.TrendStorageMaximumSizeInMb;
                     TrendStorageContext.Storage.ProjectDirectory = Path.GetDirectoryName(_currentProject.FileName);
@@ -1579,12 +1579,12 @@ namespace Trainer.App.OneForm
         {
             if (File.Exists(_settings.LogicsViewExecutable))
             {
-                using (Process logicViewwer = new Process())
+                using (Process logicsViewer = new Process())
                 {
-                    logicViewwer.StartInfo.WorkingDirectory = Path.GetDirectoryName(_settings.LogicsViewExecutable);
-                    logicViewwer.StartInfo.UseShellExecute = true;
-                    logicViewwer.StartInfo.FileName = _settings.LogicsViewExecutable;
-                    logicViewwer.Start();
+                    logicsViewer.StartInfo.WorkingDirectory = Path.GetDirectoryName(_settings.LogicsViewExecutable);
+                    logicsViewer.StartInfo.UseShellExecute = true;
+                    logicsViewer.StartInfo.FileName = _settings.LogicsViewExecutable;
+                    logicsViewer.Start();
                 }
             }
         }
@@ -1633,10 +1633,10 @@ namespace Trainer.App.OneForm
 
         private ICommand GetFuncKeyCommand(Key funcKey)
         {
-            var funcRes = _currentProject.FuncKeys.FirstOrDefault(e => e.KeyValue == funcKey);
-            if (funcRes != null)
+            var projectFuncKey = _currentProject.FuncKeys.FirstOrDefault(e => e.KeyValue == funcKey);
+            if (projectFuncKey != null)
             {
-                return funcRes.ViewModel.ExecuteCommand;
+                return projectFuncKey.ViewModel.ExecuteCommand;
             }
             return null;
         }

@@ -38,25 +38,25 @@ public sealed class SecondaryViewModel : ViewModelBase
    private IProjectViewModel _currentProjectViewModel;
    private AlarmsViewModel _alarmsViewModel;
    private UserActionsViewModel _userActionsViewModel;
-   private BaseFormViewModel _сurrentForm;
+   private BaseFormViewModel _currentForm;
    private DateTime _currentTime = DateTime.Now;
    private LinkedListNode<BaseFormViewModel> _currentFormInMovementHistory;
    private bool _isVisibleBottomPanel1 = true;
    private bool _isVisibleBottomPanel2;
    private bool _isVisibleBottomPanelAlarm;
    private WeakEventsBus _eventsBus;
-   private Action<ModelProject> _sericeContextInitializer;
+   private Action<ModelProject> _serviceContextInitializer;
 
    /// <summary>
    /// Конструктор.
    /// </summary>
-   /// <param name="sericeContextInitializer">Делегат для установки контекста сервисов.</param>
-   public SecondaryViewModel(AlarmsViewModel alarmsViewModel, UserActionsViewModel userActionsViewModel, Action<ModelProject> sericeContextInitializer)
+   /// <param name="serviceContextInitializer">Делегат для установки контекста сервисов.</param>
+   public SecondaryViewModel(AlarmsViewModel alarmsViewModel, UserActionsViewModel userActionsViewModel, Action<ModelProject> serviceContextInitializer)
    {
       Progress = new ProgressViewModel().AddToDirector();
       _alarmsViewModel = alarmsViewModel;
       _userActionsViewModel = userActionsViewModel;
-      _sericeContextInitializer = sericeContextInitializer;
+      _serviceContextInitializer = serviceContextInitializer;
 
       _eventsBus = new WeakEventsBus();
       _eventsBus.FormCloseTabEventHandler = FormCloseTabEventHandler;
@@ -146,12 +146,12 @@ public sealed class SecondaryViewModel : ViewModelBase
    /// </summary>
    public BaseFormViewModel CurrentForm
    {
-      get { return _сurrentForm; }
+      get { return _currentForm; }
       set
       {
-         SetValue(ref _сurrentForm, value);
-         if (_сurrentForm != null)
-            CurrentProject.TopScreens.CheckScreen(_сurrentForm.Name);
+         SetValue(ref _currentForm, value);
+         if (_currentForm != null)
+            CurrentProject.TopScreens.CheckScreen(_currentForm.Name);
          else
             CurrentProject.TopScreens.UncheckAllScreens();
       }
@@ -544,12 +544,12 @@ public sealed class SecondaryViewModel : ViewModelBase
 
    #region TransitionToFormCommand
 
-   private bool CanExecuteTransitionToFormCommand(object arg) => arg is string str && !string.IsNullOrEmpty(str);
+   private bool CanExecuteTransitionToFormCommand(object arg) => arg is string formName && !string.IsNullOrEmpty(formName);
 
    private void ExecuteTransitionToFormCommand(object obj)
    {
-      if (obj is string str)
-         TransitionToFormEventHandler(null, new TransitionToFormEventArgs(str));
+      if (obj is string formName)
+         TransitionToFormEventHandler(null, new TransitionToFormEventArgs(formName));
    }
 
    #endregion
@@ -1026,11 +1026,11 @@ public sealed class SecondaryViewModel : ViewModelBase
 
    private void ToAssociatedFormEventHandler(object sender, EventArgs args)
    {
-      Window win = FaceplateWindowSlot.GetActiveFaceplate();
+      Window faceplateWindow = FaceplateWindowSlot.GetActiveFaceplate();
 
-      if (win != null)
+      if (faceplateWindow != null)
       {
-         BaseControlProcessViewModel viewModel = win.DataContext as BaseControlProcessViewModel;
+         BaseControlProcessViewModel viewModel = faceplateWindow.DataContext as BaseControlProcessViewModel;
 
          if (viewModel != null && !string.IsNullOrEmpty(viewModel.ItemFullName))
          {
@@ -1063,7 +1063,7 @@ public sealed class SecondaryViewModel : ViewModelBase
          CommonSettings.ProjectDirectory = Path.GetDirectoryName(filePath);
          _currentProject = await ModelProject.OpenAsync(filePath, Progress, OpenStages.All);
 
-         _sericeContextInitializer?.Invoke(_currentProject);
+         _serviceContextInitializer?.Invoke(_currentProject);
 
          if (_currentProject != null)
          {
@@ -1192,10 +1192,10 @@ public sealed class SecondaryViewModel : ViewModelBase
    /// </summary>
    private ICommand GetFuncKeyCommand(Key funcKey)
    {
-      FuncKey localFunc = _currentProject.FuncKeys.FirstOrDefault(e => e.KeyValue == funcKey);
+      FuncKey projectFuncKey = _currentProject.FuncKeys.FirstOrDefault(e => e.KeyValue == funcKey);
 
-      if (localFunc != null)
-         return localFunc.ViewModel.ExecuteCommand;
+      if (projectFuncKey != null)
+         return projectFuncKey.ViewModel.ExecuteCommand;
 
       return null;
    }
