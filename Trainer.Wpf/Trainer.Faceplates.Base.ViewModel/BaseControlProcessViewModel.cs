@@ -359,7 +359,7 @@ namespace Trainer.Faceplates.Base.ViewModel
 
         protected AlarmItem CreateBlankMessage(long tripTicks, TagBindingViewModel binding)
         {
-            var msg = new AlarmItem {
+            return new AlarmItem {
                 ItemFullName = this.ItemFullName,
                 Priority = AlarmPriority.Diagnostic,
                 State = AlarmState.Unacknowledged,
@@ -371,7 +371,6 @@ namespace Trainer.Faceplates.Base.ViewModel
                 TripTicks = tripTicks,
                 Username = CommonSettings.Username
             };
-            return msg;
         }
         protected virtual void AddMessage(ControlCommandTypes controlCommandType, IComparable value, long tripTicks, TagBindingViewModel binding)
         {
@@ -1020,26 +1019,26 @@ namespace Trainer.Faceplates.Base.ViewModel
         #region Состояния конкретного элемента мнемосхемы. Содержат удобную команду для принудительного закрытия
 
         public bool IsChangeModeState => ChangeMode != null;
-        private ChangeModeViewModel _сhangeModeViewModel;
+        private ChangeModeViewModel _changeModeViewModel;
         public ChangeModeViewModel ChangeMode
         {
-            get => _сhangeModeViewModel;
+            get => _changeModeViewModel;
             set
             {
-                _сhangeModeViewModel = value;
+                _changeModeViewModel = value;
                 OnPropertyChanged(nameof(ChangeMode));
                 OnPropertyChanged(nameof(IsChangeModeState));
             }
         }
 
         public bool IsChangeSetpointState => ChangeSetpoint != null;
-        private ChangeSetpointViewModel _сhangeSetpointViewModel;
+        private ChangeSetpointViewModel _changeSetpointViewModel;
         public ChangeSetpointViewModel ChangeSetpoint
         {
-            get => _сhangeSetpointViewModel;
+            get => _changeSetpointViewModel;
             set
             {
-                _сhangeSetpointViewModel = value;
+                _changeSetpointViewModel = value;
                 OnPropertyChanged(nameof(ChangeSetpoint));
                 OnPropertyChanged(nameof(IsChangeSetpointState));
             }
@@ -1169,7 +1168,7 @@ namespace Trainer.Faceplates.Base.ViewModel
         {
             if (!IsChangeValueState)
             {
-                if (SelectedMode == CASMode && parameter is string parameter1 && parameter1.Equals(SPName))
+                if (SelectedMode == CASMode && parameter is string valueName && valueName.Equals(SPName))
                 {
                     return false;
                 }
