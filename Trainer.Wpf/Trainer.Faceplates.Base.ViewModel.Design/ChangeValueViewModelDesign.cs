@@ -70,7 +70,7 @@ namespace Trainer.Faceplates.Base.ViewModel.Design
 
       private Boolean CanApplyValue(Object parameter)
       {
-         return ValueChangedBinding.IsSet && CommonUtil.AreClose(ValueChangedBinding.Value, (IComparable)Value);
+         return ValueChangedBinding.IsSet && CommonUtil.AreClose(ValueChangedBinding.Value, Value);
       }
 
       private Boolean CanCancelChangeValue(Object parameter)

@@ -79,40 +79,40 @@ namespace Trainer.Faceplates.Base.ViewModel
 
         public string InputValueCorrector(string input)
         {
-            NumberFormatInfo numberDeclarationFormatInfo = new NumberFormatInfo();
-            numberDeclarationFormatInfo.NumberDecimalSeparator = BaseViewModel.NumberDecimalSeparator == NumberDecimalSeparators.Dot ? "." : ",";
+            NumberFormatInfo numberFormatInfo = new NumberFormatInfo();
+            numberFormatInfo.NumberDecimalSeparator = BaseViewModel.NumberDecimalSeparator == NumberDecimalSeparators.Dot ? "." : ",";
             try
             {
-                double inputValue = Convert.ToDouble(input, numberDeclarationFormatInfo);
+                double inputValue = Convert.ToDouble(input, numberFormatInfo);
                 if (String.IsNullOrEmpty(ValueChangedBinding.Scale.Format))
                 {
                     if (inputValue > ValueChangedBinding.Scale.Maximum)
                     {
                         double max = ValueChangedBinding.Scale.Maximum;
-                        return max.ToString(numberDeclarationFormatInfo);
+                        return max.ToString(numberFormatInfo);
                     }
                     else if (inputValue < ValueChangedBinding.Scale.Minimum)
                     {
                         double min = ValueChangedBinding.Scale.Minimum;
-                        return min.ToString(numberDeclarationFormatInfo);
+                        return min.ToString(numberFormatInfo);
                     }
                     else
-                        return inputValue.ToString(numberDeclarationFormatInfo);
+                        return inputValue.ToString(numberFormatInfo);
                 }
                 else
                 {
                     if (inputValue > ValueChangedBinding.Scale.Maximum)
                     {
                         double max = ValueChangedBinding.Scale.Maximum;
-                        return max.ToString(ValueChangedBinding.Scale.Format, numberDeclarationFormatInfo);
+                        return max.ToString(ValueChangedBinding.Scale.Format, numberFormatInfo);
                     }
                     else if (inputValue < ValueChangedBinding.Scale.Minimum)
                     {
                         double min = ValueChangedBinding.Scale.Minimum;
-                        return min.ToString(ValueChangedBinding.Scale.Format, numberDeclarationFormatInfo);
+                        return min.ToString(ValueChangedBinding.Scale.Format, numberFormatInfo);
                     }
                     else
-                        return inputValue.ToString(ValueChangedBinding.Scale.Format, numberDeclarationFormatInfo);
+                        return inputValue.ToString(ValueChangedBinding.Scale.Format, numberFormatInfo);
                 }
 
             }
@@ -121,7 +121,7 @@ namespace Trainer.Faceplates.Base.ViewModel
 
             }
 
-            return Value.ToString(_format, numberDeclarationFormatInfo);
+            return Value.ToString(_format, numberFormatInfo);
         }
 
         protected virtual void ApplyValue(object parameter)
