@@ -1,4 +1,3 @@
-using System;
 using Trainer.Faceplates.Base.ViewModel;
 using Trainer.Model.ViewModel;
 using DataAccess.CommonBinding.ViewModel;
@@ -15,10 +14,10 @@ public sealed class MonAnSInnerImitationChangeValueViewModel : OriginChangeValue
 
     protected override void ApplyValue(object parameter)
     {
-        _faceplate.ChangeValue = default!;
+        _faceplate.ChangeValue = null;
         if (BaseViewModel.UsedInViewer && ValueChangedBinding.IsSet)
         {
-            ValueChangedBinding.CurrentBinding!.Value = (IComparable)Value;
+            ValueChangedBinding.CurrentBinding.Value = Value;
 
             ExtendedProcessing?.Invoke(Value);
         }
