@@ -407,7 +407,7 @@ namespace Trainer.Faceplates.Base.ViewModel.Design
       /// </summary>
       public Boolean IsSwitchState { get { return Switch != null; } }
       /// <summary>
-      /// Under-модель смены тумблера
+      /// Под-модель смены тумблера
       /// </summary>
       public SwitchViewModelDesign Switch { get; set; }
 
@@ -699,8 +699,8 @@ namespace Trainer.Faceplates.Base.ViewModel.Design
          {
             if (SelectedMode == CASMode)
             {
-               var binding = parameter as String;
-               if (binding != null && binding.Equals("SP"))
+               var valueName = parameter as String;
+               if (valueName != null && valueName.Equals("SP"))
                   return false;
             }
             return true;
