@@ -24,7 +24,7 @@ namespace Trainer.Faceplates.Base.View
             Owner?.Activate();
         }
 
-        void ContextMenuWindow_Activated(object? sender, EventArgs e)
+        void ContextMenuWindow_Activated(object sender, EventArgs e)
         {
             WindowsPosition.MoveToMouseCursor(this);
         }
