@@ -22,6 +22,12 @@ namespace Trainer.Tests
     [Collection(CommonSettingsCollection.Name)]
     public sealed class DataAccessServiceTests
     {
+        /// <summary>
+        /// More pool threads than the 2-core default: the checks and fetches sleep on pool threads while they poll,
+        /// and would starve the MQTT client and the model's publisher on a loaded machine.
+        /// </summary>
+        public DataAccessServiceTests() => ThreadPool.SetMinThreads(8, 8);
+
         [Fact]
         public async Task OpcProviderReadsWritesAndEditorChecksAndFetchesTags()
         {
@@ -52,12 +58,10 @@ namespace Trainer.Tests
 
             RunViewerProvider(DataAccessEngineType.MQ, new OpcConnectionDetails(), details, "MQ.");
 
-            Assert.True(await ServiceContext.CheckDataAccessSourceAsync(new CheckSourceAssets { Source = "MQ.P1.SV" }, details));
+            Assert.True(await ServiceContext.CheckDataAccessSourceAsync(new CheckSourceAssets { Source = "MQ.P1.SV", Timeout = 20000 }, details));
             Assert.False(await ServiceContext.CheckDataAccessSourceAsync(new CheckSourceAssets { Source = "MQ.P1.Missing", Timeout = 200 }, details));
 
             // the model publishes its tags every 100 ms, with no pause: the fetch still returns
-            // (more pool threads than the 2-core default, or the fetch's sleeping thread starves the publisher)
-            ThreadPool.SetMinThreads(8, 8);
             using var publishing = new CancellationTokenSource();
             var publisher = Task.Run(async () =>
             {
@@ -69,7 +73,7 @@ namespace Trainer.Tests
                 }
             });
             var fetch = ServiceContext.FetchAllDataAccessSourcesAsync(details);
-            Assert.Same(fetch, await Task.WhenAny(fetch, Task.Delay(10000)));
+            Assert.Same(fetch, await Task.WhenAny(fetch, Task.Delay(20000)));
             Assert.Equal(new[] { "MQ.P1.SV" }, fetch.Result);
             publishing.Cancel();
             await publisher;

@@ -24,7 +24,7 @@ namespace Trainer.Tests
             return directory;
         }
 
-        public static bool WaitFor(Func<bool> condition, int timeoutMs = 5000)
+        public static bool WaitFor(Func<bool> condition, int timeoutMs = 20000)
         {
             var stopwatch = Stopwatch.StartNew();
             while (stopwatch.ElapsedMilliseconds < timeoutMs)

@@ -56,9 +56,9 @@ namespace Trainer.Tests
         [Fact]
         public async Task ValuesOlderThanDurationAreDroppedAndResetEmptiesIt()
         {
-            _storage.TrendDurationSec = 1;
+            _storage.TrendDurationSec = 2;
             _a.Value = 1.0;
-            Thread.Sleep(1100);
+            Thread.Sleep(2100);
             _a.Value = 2.0;
             _b.Value = 3.0;
 
