@@ -58,7 +58,7 @@ namespace Trainer.Tests
 
             RunViewerProvider(DataAccessEngineType.MQ, new OpcConnectionDetails(), details, "MQ.");
 
-            Assert.True(await ServiceContext.CheckDataAccessSourceAsync(new CheckSourceAssets { Source = "MQ.P1.SV", Timeout = 20000 }, details));
+            Assert.True(await ServiceContext.CheckDataAccessSourceAsync(new CheckSourceAssets { Source = "MQ.P1.SV", Timeout = TestEnvironment.TimeoutMs }, details));
             Assert.False(await ServiceContext.CheckDataAccessSourceAsync(new CheckSourceAssets { Source = "MQ.P1.Missing", Timeout = 200 }, details));
 
             // the model publishes its tags every 100 ms, with no pause: the fetch still returns
@@ -73,7 +73,7 @@ namespace Trainer.Tests
                 }
             });
             var fetch = ServiceContext.FetchAllDataAccessSourcesAsync(details);
-            Assert.Same(fetch, await Task.WhenAny(fetch, Task.Delay(20000)));
+            Assert.Same(fetch, await Task.WhenAny(fetch, Task.Delay(TestEnvironment.TimeoutMs)));
             Assert.Equal(new[] { "MQ.P1.SV" }, fetch.Result);
             publishing.Cancel();
             await publisher;

@@ -17,6 +17,11 @@ namespace Trainer.Tests
 
     internal static class TestEnvironment
     {
+        /// <summary>
+        /// How long a test waits for background work: tests run while the WPF projects build, on 2 cores.
+        /// </summary>
+        public const int TimeoutMs = 20000;
+
         public static string NewProjectDirectory()
         {
             var directory = Path.Combine(Path.GetTempPath(), "trainer-tests", Guid.NewGuid().ToString("N"));
@@ -24,7 +29,7 @@ namespace Trainer.Tests
             return directory;
         }
 
-        public static bool WaitFor(Func<bool> condition, int timeoutMs = 20000)
+        public static bool WaitFor(Func<bool> condition, int timeoutMs = TimeoutMs)
         {
             var stopwatch = Stopwatch.StartNew();
             while (stopwatch.ElapsedMilliseconds < timeoutMs)
